@@ -1,0 +1,9 @@
+/// <summary>
+/// None is 0 and is the default.
+/// </summary>
+public enum EquipmentLoot
+{
+	None,
+	Armor,
+	Ring
+}

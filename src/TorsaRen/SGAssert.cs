@@ -1,0 +1,21 @@
+using UnityEngine;
+using Zenject;
+
+namespace TorsaRen
+{
+    public static class SGAssert
+    {
+
+        public static void NotInProjectContext(SGBehaviour mono)
+        {
+           
+        }
+
+        public static void SpriteNotNull(SpriteRenderer sprite)
+        {
+           
+        }
+        
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace TorsaRen.UI
+{
+	public class ConfirmPopUp : SGUIElement
+	{
+	}
+}
