@@ -8,7 +8,7 @@ using Hero;
 /// </summary>
 public static class MedalHelper
 {
-    public static int Rank(MedalId id, Hero.MainStats stats)
+    public static int Rank(this MedalId id, Hero.MainStats stats)
         => id switch
         {
             MedalId.Mission => TrainingMedalData.GetMedalMissionGrade(MissionState.Instance.GetNum(stats)),
@@ -20,7 +20,7 @@ public static class MedalHelper
     /// </summary>
     public static string RankName(MedalId id, Hero.MainStats stats) => Loc.Get("HeroStats/Rank" + (Rank(id, stats) - 1));
 
-    public static bool Available(MedalId id, Hero.MainStats stats)
+    public static bool Available(this MedalId id, Hero.MainStats stats)
     {
         int mRank = StatsRankHelper.Rank(stats);
         if (id == MedalId.Mission)
@@ -32,7 +32,7 @@ public static class MedalHelper
         return TrainingMedalData.GetNextRequirementCombos(type) <= TrainingMedalData.GetRequirementCombos(type, mRank + extraRank);
     }
 
-    public static int Next(MedalId id, Hero.MainStats stats)
+    public static int Next(this MedalId id, Hero.MainStats stats)
         => id == MedalId.Mission ? TrainingMedalData.GetRequirementMission(Rank(id, stats) + 1) : TrainingMedalData.GetNextRequirementCombos(stats + id.Str());
 
     public static int NbMedalOfRank(MedalId id, int rank)

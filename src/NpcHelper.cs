@@ -98,12 +98,12 @@ public static class NpcHelper
 		return SGExtString.CamelList(id.Str())[1];
 	}
 	
-	public static bool IsMerc(NpcId id)
+	public static bool IsMerc(this NpcId id)
 	{
 		return id.Str().StartsWith("SoulMerc");
 	}
 
-	public static bool IsPet(NpcId id)
+	public static bool IsPet(this NpcId id)
 	{
 		return PetData.PetList.Contains(id);
 	}

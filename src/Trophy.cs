@@ -21,7 +21,7 @@ public static class Trophy
 		return "Trophy/Description/" + (IsLostChild(id) ? "LostChildren" : id.Str());
 	}
 
-	public static string GetNameTerm(TrophyId id)
+	public static string GetNameTerm(this TrophyId id)
 	{
 		return "Trophy/Name/" + (IsLostChild(id) ? "LostChildren" : id.Str());
 	}
@@ -141,7 +141,7 @@ public static class Trophy
 		}
 	}
 	
-	public static string ToChildGender(TrophyId id)
+	public static string ToChildGender(this TrophyId id)
 	{
 		if (IsLostChild(id))
 		{

@@ -8,9 +8,9 @@ namespace Hero
 	public static class ItemHelper
 	{
 		/// <summary>
-		/// Anything not in ItemData.Consumables counts as Key, including rings and books.
+		/// Anything not in ItemData.Consumables counts as Unique, including rings and books.
 		/// </summary>
-		public static ItemCategory	GetCategory(ItemId	id) { return IsConsumable(id) ? ItemCategory.Consumable : ItemCategory.Key; }
+		public static ItemCategory	GetCategory(ItemId	id) { return IsConsumable(id) ? ItemCategory.Consumable : ItemCategory.Unique; }
 		/// <summary>
 		/// Rings use the equipment localization terms; every other item uses the per-category item
 		/// term.
@@ -53,16 +53,16 @@ namespace Hero
 		static List<ItemId> consumables;
 		
 		
-		public static bool IsBook(ItemId id)			{ return id.Str().StartsWith("Book"); }
-		public static bool IsConsumable(ItemId id)		{ return ItemData.Consumables.Contains(id); }
+		public static bool IsBook(this ItemId id)			{ return id.Str().StartsWith("Book"); }
+		public static bool IsConsumable(this ItemId id)		{ return ItemData.Consumables.Contains(id); }
 		/// <summary>
 		/// Music books also begin with "Book", so IsBook is true for them too.
 		/// </summary>
 		public static bool IsMusic(ItemId id)			{ return id.Str().StartsWith("BookMusic"); }
 		public static bool IsQuest(ItemId id)			{ return id.Str().StartsWith("Quest"); }
-		public static bool IsRing(ItemId id)			{ return id.Str().StartsWith("Ring"); }
+		public static bool IsRing(this ItemId id)			{ return id.Str().StartsWith("Ring"); }
 		public static bool IsPotion(ItemId id)			{ return id == ItemId.Potion1 || id == ItemId.Potion2 || id == ItemId.Potion3; }
 		
-		public static bool IsItem(string id) { foreach(var i in SGUtils.EnumToArray<ItemId>()) if (i.Str() == id) return true; return false; }
+		public static bool IsItem(this string id) { foreach(var i in SGUtils.EnumToArray<ItemId>()) if (i.Str() == id) return true; return false; }
 	}
 }

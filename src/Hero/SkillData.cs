@@ -104,7 +104,7 @@ namespace Hero
 
 public static class SkillHelper
 {
-	public static bool IsActive(Hero.SkillId id)
+	public static bool IsActive(this Hero.SkillId id)
 	{
 		foreach (var i in Hero.SkillData.ActiveSkills)
 			if (i == id)
@@ -112,7 +112,7 @@ public static class SkillHelper
 		return false;
 	}
 	
-	public static bool IsUnlocked(Hero.HeroState heroState, Hero.SkillId id, TrainingState trainingState)
+	public static bool IsUnlocked(this Hero.HeroState heroState, Hero.SkillId id, TrainingState trainingState)
 	{
 		// Omnisoul follows whichever stat is currently highest for the hero.
 		var category = id == Hero.SkillId.Omnisoul ? heroState.GetHighest() : Hero.SkillData.GetCategory(id);

@@ -21,7 +21,7 @@ namespace TorsaRen
 		/// <summary>
 		/// Kills tweens that target the material, so a running Pulse is also stopped.
 		/// </summary>
-		public static Tweener Flash(Material material, Color color, float from, float to, float duration, Ease ease = Ease.Unset, TweenCallback onComplete = null)
+		public static Tweener Flash(this Material material, Color color, float from, float to, float duration, Ease ease = Ease.Unset, TweenCallback onComplete = null)
 		{
 			// Make sure to kill any prior tweens
 			DOTween.Kill(material, false);
@@ -38,7 +38,7 @@ namespace TorsaRen
 			return flashIntensityTween;
 		}
 
-		public static Tweener Pulse(Material material, Color color, float intensity, float duration, Ease ease = Ease.Linear, TweenCallback onComplete = null)
+		public static Tweener Pulse(this Material material, Color color, float intensity, float duration, Ease ease = Ease.Linear, TweenCallback onComplete = null)
 		{
 			DOTween.Kill(material, false);
 			material.SetColor(FlashColor, color);

@@ -6,7 +6,7 @@ namespace TorsaRen
     public static class SGAssert
     {
 
-        public static void NotInProjectContext(SGBehaviour mono)
+        public static void NotInProjectContext(this SGBehaviour mono)
         {
            
         }

@@ -6,9 +6,9 @@ using UnityEngine;
 namespace TorsaRen {
     public static class SGUtils
     {
-        public static Array EnumToArray<T> ()
+        public static T[] EnumToArray<T> ()
         {
-            return Enum.GetValues (typeof (T));
+            return (T[]) Enum.GetValues (typeof (T));
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace TorsaRen {
         /// A missing method is logged and then Invoke throws on null. Only public instance methods
         /// are found.
         /// </summary>
-        public static object CallMethodNamed (object src, string methodName)
+        public static object CallMethodNamed (this object src, string methodName)
         {
             MethodInfo meth = src.GetType ().GetMethod (methodName);
             if (meth == null)

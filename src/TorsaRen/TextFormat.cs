@@ -24,7 +24,7 @@ namespace TorsaRen
             return day + "th";
         }
 
-        public static string USNumber(float value)
+        public static string USNumber(this float value)
         {
             // "n0" rounds to a whole number with group separators from the current culture, so the
             // result is US-style only under such a culture.

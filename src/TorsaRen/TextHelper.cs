@@ -11,7 +11,7 @@ namespace TorsaRen
 
         #region Field
 
-        public static string FirstToUpper (string str)
+        public static string FirstToUpper (this string str)
         {
             if (str == null)
                 return null;
@@ -35,7 +35,7 @@ namespace TorsaRen
             return false;
         }
 
-        public static string StretchVowels (string word, int min, int max, bool randomizeCase)
+        public static string StretchVowels (this string word, int min = 1, int max = 4, bool randomizeCase = false)
         {
             string finalStr = string.Empty;
 

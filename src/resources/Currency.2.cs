@@ -37,7 +37,7 @@ namespace resources {
             return price * Mathf.Pow(1000, (int)inCurrency);
         }
 
-        public static float GetAbsolute(Relative relative) {
+        public static float GetAbsolute(this Relative relative) {
             return GetAbsolute(relative.Value, (CurrencyId)relative.Currency);
         }
 
@@ -52,7 +52,7 @@ namespace resources {
             return big ? iconsBig[GetCurrency(value)] : icons[GetCurrency(value)];
         }
 
-        public static Relative GetRelative(float value) {
+        public static Relative GetRelative(this float value) {
             Relative currentValue = new Relative(value, 0);
             // Divides by 1000 until under 1000 or at the top tier: 1500 becomes 1.5 at tier 1.
             while (currentValue.Value >= 1000 && currentValue.Currency < Currency.Nb - 1) {
