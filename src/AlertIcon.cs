@@ -1,4 +1,3 @@
-using RPG;
 using TorsaRen;
 using UnityEngine;
 using TorsaRen.UI;

@@ -11,5 +11,7 @@ public enum AlertId
 	Purse,
 	Book,
 	Pet,
-	Quest
+	Quest,
+	BarmanDialog,
+	NpcDialog,
 }

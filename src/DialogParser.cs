@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using TorsaRen;
-using reactKeys;
-
 public static class DialogParser
 {
     public const string TagInput = "[input]";

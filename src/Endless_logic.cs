@@ -203,7 +203,7 @@ public class EndlessData
                 enemies = new System.Collections.Generic.List<NpcId>();
 
                 foreach (var enemy in SGUtils.EnumToArray<NpcId>()) {
-                    if (enemy == NpcId.Hero || enemy == NpcId.Soph || enemy == NpcId.Soph2 ||
+                    if (enemy == NpcId.None || enemy == NpcId.Soph || enemy == NpcId.Soph2 ||
                         enemy == NpcId.SoulMerc1 || enemy == NpcId.SoulMerc2 || enemy == NpcId.SoulMerc3)
                         continue;
 

@@ -1,4 +1,3 @@
-using RPG;
 using TorsaRen.UI;
 using TorsaRen;
 using UnityEngine;

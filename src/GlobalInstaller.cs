@@ -2,13 +2,10 @@ using UnityEngine;
 using Zenject;
 using system;
 using resources;
-using tweening;
-
 using Museum;
 using TorsaRen;
 using TorsaRen.UI;
 using Hero;
-using Sound;
 using Merc;
 using Home;
 using Town;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TorsaRen;
-using TorsaRen.WindowsApi;
 using TorsaRen.UI;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -46,7 +46,7 @@ public class MainCredits : MonoBehaviour
 
 		// FromTavern is consumed here, so each visit to the credits returns to the tavern at most
 		// once.
-		buttonBack.TargetScene = FromTavern ? ScenesId.Tavern : ScenesId.Main;
+		buttonBack.TargetScene = FromTavern ? ScenesId.Tavern : ScenesId.MainTitle;
 		FromTavern = false;
 	}
 

@@ -3,8 +3,7 @@ using DarkTonic.MasterAudio;
 using TorsaRen;
 using Zenject;
 
-using resources = Hero.resources;
-using Loot = Hero.resources.Loot;
+using Loot = resources.Loot;
 
 
 /// <summary>

@@ -46,18 +46,18 @@ public class TitlePopup : SGUIElement
     /// With isPlainText the string is shown as given in upper case, otherwise it is looked up as a
     /// localization term.
     /// </summary>
-    public void Appear(string termOrText, Vector3 pos, bool isPlainText = false)
+    public void Appear(string loc, Vector3 position, bool isPlainText = false)
     {
         if(isPlainText)
         {
-            SetText(termOrText);
+            SetText(loc);
         }
         else
         {
-            SetTerm(termOrText);
+            SetTerm(loc);
         }
 
-        Display.Set(null, pos);
+        Display.Set(null, position);
         Appear();
     }
 

@@ -183,7 +183,7 @@ public class Tutorial
             force.Show(Training.MainTraining.UI.ButtonBack.transform.position, force.Back, 0.2f);
         });
         StepTrainingBack.Add(Count);
-        steps.Add(() => { popupSkill.Check(MainStats.Melee); });
+        steps.Add(() => { popupSkill.Check(MainStats.Melee, 0); });
         steps.Add(() => { write(0.2f, 6); });
 
         // UPGRADE CAMP
@@ -622,7 +622,7 @@ public class Tutorial
         }
         else
         {
-            dialog.Begin(NpcId.Trainer.Str(), "TutorialHeroDeath", 1.5f, loop: true, complete: true);
+            dialog.Begin(NpcId.Trainer.Str(), "TutorialHeroDeath", 1.5f, useNpcInId: true, npcAvatarConnected: true);
         }
     }
 
@@ -651,6 +651,6 @@ public class Tutorial
     void write(float delay, string id)
     {
         // Dialog id is "Tutorial" plus the number, e.g. 7 gives "Tutorial7".
-        dialog.Begin(NpcId.Trainer.Str(), "Tutorial" + id, delay, loop: true, complete: true);
+        dialog.Begin(NpcId.Trainer.Str(), "Tutorial" + id, delay, useNpcInId: true, npcAvatarConnected: true);
     }
 }

@@ -52,7 +52,7 @@ public class TutorialExtra
         if(GameStats.TryFlag(id))
         {
             // No delay when another dialog is already running.
-            dialog.Begin(npc.Str(), id.Str(), Dialog.Running ? 0 : delay, complete: true);
+            dialog.Begin(npc.Str(), id.Str(), Dialog.Running ? 0 : delay, npcAvatarConnected: true);
             return true;
         }
 

@@ -9,7 +9,10 @@ public enum LeaderboardFilter {
 public enum MedalId {
 	Combo,
 	ComboStar,
-	Mission
+	Mission,
+	Star,
+	NoMistake,
+	Gold
 }
 /// <summary>
 /// None is first so a default NpcId means no NPC; appending keeps existing values stable, while
@@ -115,7 +118,16 @@ public enum NpcTownId {
 	Merchant1,
 	Merchant2,
 	Sailor,
-	Trainer
+	Trainer,
+	Village,
+	Showcase,
+	Recruit,
+	SoulMerc2,
+	Aki,
+	Hops,
+	Pannini,
+	Sophilia,
+	Potion,
 }
 /// <summary>
 /// None stays at zero so an unset ParticleId spawns nothing; add new effects at the end, since
@@ -221,6 +233,10 @@ public enum ParticleId {
 	WaterSplashDrops,
 	WaterSplashHuge,
 	WaterSplashSmall,
+	RibbonHorizontal,
+	ShineVertical,
+	UnlockSkill,
+	UnlockAbility,
 }
 /// <summary>
 /// PC distribution targets; Standalone covers builds not tied to a storefront.
@@ -259,7 +275,8 @@ public enum Race {
 	Other,
 	GreenSkin,
 	Beast,
-	Rock
+	Rock,
+	Hero,
 }
 /// <summary>
 /// Values are explicit and out of order, so each id keeps its number when entries are added or
@@ -293,6 +310,7 @@ public enum ScenesId {
 	LogoOnly = 22,
 	Credits = 23,
 	Leaderboard = 24,
+	Boat = 25,
 }
 /// <summary>
 /// Armor set tiers; RingBAntic in Hero.ItemId is named after the matching set.
@@ -320,6 +338,7 @@ public enum SfxAtk {
 	Dagger,
 	Great,
 	Slap,
+	ChainSickle,
 }
 public enum ShellType
 {

@@ -81,14 +81,14 @@ namespace Combat
             anim.PulseManySlots(Color.white, 1f, 0.5f, Ease.InQuad, null, slotNameToShine);
         }
 
-        public void DecisiveDeath(bool victory)
+        public void DecisiveDeath(bool decisiveOnEnemy = true)
         {
             // Random signs on both axes pick one of four shake directions per death.
             Background.Shake(Maths.RandSign, 0.4f * Maths.RandSign, 0.4f, 60, 1f, true);
             // Time scale drops to zero, fully frozen; the frozen span lasts 1 on a victory and
             // 0.58 otherwise.
-            SGTime.SlowMotion(0f, victory ? 1f : 0.58f, 0.1f, 0.35f, Ease.OutCubic, Ease.InCubic);
-            this.flashScreen.Flash(Color.white, victory ? 0.5f : 0.28f, false);
+            SGTime.SlowMotion(0f, decisiveOnEnemy ? 1f : 0.58f, 0.1f, 0.35f, Ease.OutCubic, Ease.InCubic);
+            this.flashScreen.Flash(Color.white, decisiveOnEnemy ? 0.5f : 0.28f, false);
         }
 
         void displayHitFx(HitPower hitPower, Fighter target = null, bool hitSuccess = true)

@@ -2,7 +2,6 @@ namespace Combat {
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Enums;
 using resources;
 using Map;
 using Merc;
@@ -241,7 +240,7 @@ public class CombatManager : SGBehaviour {
 				if (hasIntroOutro) {
 					if (bossId == NpcId.Soph) {
 						dialog.Begin(bossId.Str(), "End", 0.5f);
-						Music.Play("BattleFinal1", loop: true);
+						Music.Play("BattleFinal1", restart: true);
 					} else {
 						dialog.Begin(bossId.Str(), "End", 0.5f, null, 0f, true, false);
 					}
@@ -270,7 +269,7 @@ public class CombatManager : SGBehaviour {
 					dialog.Completed += loot.Chest.FallAndPop;
 				}
 			} else {
-				ui.DisplayButtonResult();
+				ui.DisplayButtonResult(true);
 			}
 		} else {
 			GameStats.Increase(GameStatsId.TotalDefeat);
@@ -361,7 +360,7 @@ public class CombatManager : SGBehaviour {
 		Enemies.Remove(enemy);
 		// Beating this boss with the hero's basic full skin records a dedicated stat.
 		if (enemy.Id == NpcId.Soph && hero.Hero.Skin.FullBasic) {
-			GameStats.Set(GameStatsId.BeatSophNaked);
+			GameStats.Set(GameStatsId.BeatSophNaked, 1);
 			SteamAPI.SubmitMisc();
 		}
 		targetControler.SwitchTargetDead(enemy);
@@ -562,7 +561,7 @@ public class CombatManager : SGBehaviour {
 			} else {
 				var firstEnemyName = CurrStageData.GetEnemies(0)[0].Str();
 
-				if (!npcIntroSaid && dialog.GetLines(firstEnemyName, CurrStageData.DialogId).Count > 0) {
+				if (!npcIntroSaid && dialog.GetLines(firstEnemyName, CurrStageData.DialogId, false).Count > 0) {
 					dialog.Begin(firstEnemyName, CurrStageData.DialogId, 0.5f, null, 0.5f, false);
 					npcIntroSaid = true;
 				}

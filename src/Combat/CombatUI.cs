@@ -241,9 +241,9 @@ namespace Combat
 			var result = victory ? victoryScreen : defeatScreen;
 			var bNav = victory ? buttonsVictory : buttonsDefeat;
 
-			ButtonGoTraining.TargetScene = DialogState.Instance.HasGivenQuest(1) ? ScenesId.LearningMuddyorn : ScenesId.GoBrigham;
-			ButtonContinue.TargetScene = CombatManager.IsEndless ? ScenesId.GoBrigham : ScenesId.Cliff;
-			ButtonGoMap.TargetScene = CombatManager.IsEndless ? ScenesId.GoBrigham : ScenesId.Cliff;
+			ButtonGoTraining.TargetScene = DialogState.Instance.HasGivenQuest(1) ? ScenesId.Training : ScenesId.Town;
+			ButtonContinue.TargetScene = CombatManager.IsEndless ? ScenesId.Town : ScenesId.Map;
+			ButtonGoMap.TargetScene = CombatManager.IsEndless ? ScenesId.Town : ScenesId.Map;
 
 			// The map button label follows its target scene, using the term "Combat/Result/To"
 			// plus the scene id.
@@ -283,7 +283,7 @@ namespace Combat
 		{
 			// Reassigned every physics step so the back button follows changes to the endless
 			// mode.
-			ButtonBack.TargetScene = CombatManager.IsEndless ? ScenesId.GoBrigham : ScenesId.Cliff;
+			ButtonBack.TargetScene = CombatManager.IsEndless ? ScenesId.Town : ScenesId.Map;
 		}
 	}
 }

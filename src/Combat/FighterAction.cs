@@ -264,7 +264,7 @@ namespace Combat
 			SkillEvolution currEvolution = ActionHelper.GetEvolution(CurrId);
 			float evolutionMod = 1;
 
-			if (ActionHelper.IsType(CurrId, SkillId.None))
+			if (ActionHelper.IsType(CurrId, SkillId.WeaponSpecial))
 			{
 				if (isHero)
 				{
@@ -713,7 +713,7 @@ namespace Combat
 					if (block.success)
 					{
 						//Melee
-						if (CurrData.Reach == Dictionary.Reach.Melee)
+						if (CurrData.Reach == Reach.Melee)
 						{
 							// A block against melee stuns or counters the attacker instead.
 							fighter.GetBlocked(block.counter);
@@ -764,7 +764,7 @@ namespace Combat
 
 				// Melee ring effects and pickpocket are applied only to a main target that is
 				// still alive.
-				if (CurrData.Reach == Dictionary.Reach.Melee && !currMainTarget.State.Dead)
+				if (CurrData.Reach == Reach.Melee && !currMainTarget.State.Dead)
 				{
 					// Ring burn
 					if (hero.TryRing(RingEffect.BurnMeleeChance, RingStats.Instance.BurnMeleeChance))

@@ -86,7 +86,7 @@ namespace Combat
     {
       Hero.Skin.ShowMainWeapons(Anim);
       Hero.Skin.ShowShieldFront(Anim);
-      Anim.Play(GetAnim("blockIdle"), isLoop: true);
+      Anim.Play(GetAnim("blockIdle"), loop: true);
     }
     public void BlockIn()
     {
@@ -807,10 +807,10 @@ namespace Combat
         enemy.Die();
         enemy.Anim.Play(
           enemy.GetAnim("idleFight"),
-          isLoop: false,
-          callback: enemy.Disappear,
-          speed: 0.4f,
-          useSpeedStat: true
+          loop: false,
+          onEnd: enemy.Disappear,
+          timeScale: 0.4f,
+          forceRepeat: true
         );
       }
     }
@@ -859,7 +859,7 @@ namespace Combat
       hero.Hero.Skin.Hide("ShieldFront");
       hero.Hero.Skin.Show("Instrument");
       hero.Hero.Skin.HideMeleeWeapon(hero.Anim);
-      hero.Anim.Play("playFlute", false, () => stop(), 1.0f, useSpeedStat: true);
+      hero.Anim.Play("playFlute", false, () => stop(), 1.0f, forceRepeat: true);
     }
     public void stop()
     {

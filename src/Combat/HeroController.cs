@@ -217,7 +217,7 @@ namespace Combat
             }
             else
             {
-                tryCritic(Maths.FlipCoin ? ActionId.AtkMeleeAdvance1 : ActionId.AtkMeleeAdvance2, ActionId.AtkMeleeCritic);
+                tryCritic(Maths.FlipCoin ? ActionId.AtkMelee : ActionId.AtkMeleeAlt, ActionId.AtkMeleeCritic);
             }
 
             return turnInfo;

@@ -117,7 +117,7 @@ namespace Combat
 				.SetText(StatsHelper.FormatDmg(value), pos, d.Color, d.FontSize)
 				.SetOutline1(outline1Color, outline1Dist)
 				.SetOutline2(d.OutlineColor, d.OutlineDist)
-				.PopGravity(move);
+				.PopGravity(move, 0.8f);
 		}
 
 		/// <summary>

@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 
 using TorsaRen;
-using tweening;
 using system;
-using src;
 using DG.Tweening;
 using Zenject;
 

@@ -7,8 +7,6 @@ using DG.Tweening;
 using AnimationSpine;
 using Zenject;
 using resources;
-using SkillUI;
-
 namespace Hero
 {
 	/// <summary>

@@ -1,16 +1,12 @@
 using System;
-using Animation;
 using Cinemachine;
 using DG.Tweening;
 using TorsaRen;
-using SpawningData;
 using TMPro;
 using Training;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using Other;
-using World;
 using Zenject;
 
 // ReSharper disable once CheckNamespace

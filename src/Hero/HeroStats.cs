@@ -1,5 +1,4 @@
 using Training;
-using MissionMap;
 using UnityEngine;
 using UnityEngine.Events;
 using System;

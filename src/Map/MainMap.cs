@@ -142,7 +142,7 @@ namespace Map
 					stagesState.CompleteStage(data.Id);
 					graphManager.UpdateGraph();
 					// enable cloud detection
-					var clouds = this.gameObject.GetComponentsInChildren<CloudManager>(true);
+					var clouds = this.gameObject.GetComponentsInChildren<Cloud>(true);
 					foreach (var c in clouds)
 						c.EnableDetection();
 				}

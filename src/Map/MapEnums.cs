@@ -22,7 +22,8 @@ namespace Map {
 		MountainTop,
 		PlainMeteor,
 		// inside
-		Tower
+		Tower,
+		Volcano,
 	}
 	/// <summary>
 	/// Stage type keys compared as strings.

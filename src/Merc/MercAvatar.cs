@@ -37,7 +37,7 @@ namespace Merc
 
 			// Position follows the pet at start with no tween; later pet switches animate it.
 			this.gameObject.SetActive(mercState.Hired != NpcId.None);
-			Rect.SetAnchoredPosX(petState.Equipped == Pet.PetId.None ? PosX1 : PosX2);
+			Rect.SetAnchoredPosX(petState.Equipped == NpcId.None ? PosX1 : PosX2);
 
 			updateSkin();
 		}
@@ -54,7 +54,7 @@ namespace Merc
 
 		private void onPetSwitch()
 		{
-			if (petState.Equipped != Pet.PetId.None)
+			if (petState.Equipped != NpcId.None)
 			{
 				expand();
 			}

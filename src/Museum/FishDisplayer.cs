@@ -78,7 +78,7 @@ namespace Museum
 
 		private void idle()
 		{
-			anim.Play("idle", looping: true);
+			anim.Play("idle", loop: true);
 		}
 
 		private void move()
@@ -86,7 +86,7 @@ namespace Museum
 			// Stops any scale flip or tilt still running from the previous move so the new tweens
 			// start from a settled transform.
 			DOTween.Kill(transform);
-			anim.Play("swim", onComplete: idle, whenFree: true);
+			anim.Play("swim", onEnd: idle);
 			float x = data.speedX.Rand;
 			float y = data.speedY.Rand;
 			// Velocity is zeroed first so each move replaces the old motion instead of adding to

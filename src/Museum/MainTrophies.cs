@@ -19,7 +19,7 @@ namespace Museum
 		[SerializeField] private MedalView medalPrefab = null;
 		[SerializeField] private Transform medalContainer = null, bestContainer = null;
 		[SerializeField] private GameObject bestPrefab = null;
-		[SerializeField] private Couple crownSpawnX = null, crownSpawnY = null;
+		[SerializeField] private Couple crownSpawnX, crownSpawnY;
 		[SerializeField] private GameObject crownPrefab = null, crownContainer = null;
 
 		[SerializeField] private Bar[] statsBar = null;

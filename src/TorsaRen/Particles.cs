@@ -31,7 +31,7 @@ namespace TorsaRen
 			// prefab leaves an empty list.
 			foreach (ParticleId id in SGUtils.EnumToArray<ParticleId>())
 			{
-				if (id == ParticleId.NONE)
+				if (id == ParticleId.None)
 					continue;
 				
 				particlesPool.Add(id, new List<ParticleSelfManager>());
@@ -126,7 +126,7 @@ namespace TorsaRen
 		/// </summary>
 		public static ParticleSystem Play(ParticleId id, Vector3 pos, float delay = 0f, string layer = "", bool overrideLayer = false)
 		{
-			if (id == ParticleId.NONE)
+			if (id == ParticleId.None)
 				return null;
 			
 			GameObject instance = getAvailableParticle(id).gameObject;

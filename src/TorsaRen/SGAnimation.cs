@@ -575,7 +575,7 @@ namespace TorsaRen {
 			SetTimeScale(0);
 		}
 
-		public SGAnimation Play(string id, bool loop = false, Action completeCallback = null, float timeScale = 1, bool forceRepeat = false, float startAtProgress = 0) {
+		public SGAnimation Play(string id, bool loop = false, Action onEnd = null, float timeScale = 1, bool forceRepeat = false, float startAtProgress = 0) {
 			if(AnimationState != null) {
 				// Asking for the animation that is already playing does nothing unless forceRepeat
 				// is set. The old entry's handlers and its callback are dropped first, so
@@ -599,8 +599,8 @@ namespace TorsaRen {
 					
 					trackEntry.Event += handleUserEvents;
 
-					if(completeCallback != null) {
-						CompleteCallback = completeCallback;
+					if(onEnd != null) {
+						CompleteCallback = onEnd;
 						trackEntry.Complete += handleComplete;
 					}
 					

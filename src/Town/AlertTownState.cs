@@ -1,5 +1,3 @@
-using RPG;
-using RPG.Gameplay;
 using TorsaRen;
 using System;
 using UnityEngine;

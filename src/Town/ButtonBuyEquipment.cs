@@ -81,7 +81,7 @@ namespace Town
                     gameObject.GetComponentNamed<Transform>("Locked").gameObject.SetActive(!Prerequisit);
                 }
             }
-            else if (category == EquipmentCategory.Sets)
+            else if (category == EquipmentCategory.Armor)
             {
                 animArmor = gameObject.GetComponentNamed<SGAnimation>("Anim");
                 animArmorShadow = gameObject.GetComponentNamed<SGAnimation>("AnimShadow");
@@ -179,7 +179,7 @@ namespace Town
                         pair.Value.SetNativeSize();
                     }
                 }
-                else if (category == EquipmentCategory.Sets)
+                else if (category == EquipmentCategory.Armor)
                 {
                     foreach (string part in SetPart.ArmorParts)
                         soulSkin.SetAttachment(part, setId.Str());

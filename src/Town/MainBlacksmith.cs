@@ -89,7 +89,7 @@ namespace Town
         private void onForge()
         {
             Particles.Play(ParticleId.Forge, npc.Anim.BonePointPos);
-            npc.Anim.PulseSlot<string>("Anvil", Color.white, 0.8f);
+            npc.Anim.PulseSlot<string>("Anvil", Color.white, 0.8f, 0.4f);
             Sfx.Play("ImpactForge");
             // This relies on onBuySuccess having set IsBuying before the forge animation reaches
             // this event.

@@ -62,7 +62,7 @@ namespace Town
 					var currNpc = list[incr];
 					var currState = mercState.Get(currNpc);
 
-					trigger.Set(currNpc, NpcSkinData.Get(currNpc), currState, moneySettings.GetHireMerc(currNpc, mercState));
+					trigger.Set(currNpc, (AnimationSpine.SoulSkin)NpcSkinData.Get(currNpc), currState, moneySettings.GetHireMerc(currNpc, mercState));
 					trigger.Display.Set(ui.transform);
 					trigger.Bought += onMercHire;
 					trigger.Help.Clicked += onClickHelp;
@@ -75,7 +75,7 @@ namespace Town
 			}
 
 			// The fan layout uses every card, disabled ones included.
-			buttonsMerc.DistributeInArc(intervalCard, UISettings.CardFanLayoutY, useLayer: false);
+			UIHelper.DistributeInArc(buttonsMerc, intervalCard, UISettings.CardFanLayoutY, 3, includeInactive: true);
 
 			onMercChange();
 

@@ -146,7 +146,7 @@ namespace Town
             {
                 // SayLine consumes the line before the alert refresh, so the alert reflects what
                 // is left.
-                dialog.Begin(id.Str(), DialogState.Instance.SayLine(id), 0f, Anim, autoStart: true, forgeBtn: !isHopsPassedOut);
+                dialog.Begin(id.Str(), DialogState.Instance.SayLine(id), 0f, Anim, useNpcInId: true, npcAvatarConnected: !isHopsPassedOut);
 
                 UpdateAlert();
                 Sfx.Play("DialogNpcStart");

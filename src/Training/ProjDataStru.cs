@@ -1,5 +1,5 @@
 using TorsaRen;
-using TorsaRen.Projectile;
+using static TorsaRen.Projectile;
 
 namespace Training
 {

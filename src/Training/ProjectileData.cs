@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TorsaRen;
-using TorsaRen.Projectile;
+using static TorsaRen.Projectile;
 using UnityEngine;
 using Animation = TorsaRen.Projectile.Animation;
 

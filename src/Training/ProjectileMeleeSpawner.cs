@@ -64,7 +64,7 @@ namespace Training
 
 		public Projectile Spawn(TrainingMelee.WaveType waveType, ProjDataStru projData, float speed, Vector2 target, float angle, bool inSequence = false)
 		{
-			bool special = projData.Type == Training.ProjId.AppleMagic;
+			bool special = projData.Type == ProjId.AppleMagic;
 
 			// An angle of 90 maps to 270 or 271 by coin flip; any other angle not in the table
 			// throws KeyNotFoundException, even for non-special projectiles.
@@ -83,7 +83,7 @@ namespace Training
 				.SetAnimation(projData.Anim)
 				.SetImpact(projData.Impact)
 				.SetCollision(Projectile.Collision.Coordinate)
-				.SetOutOfScreen();
+				.SetOutOfScreen(true);
 			
 			if (special)
 			{

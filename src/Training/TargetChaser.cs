@@ -1,6 +1,5 @@
 using DG.Tweening;
 using TorsaRen;
-using SpawningData;
 using UnityEngine;
 using Zenject;
 

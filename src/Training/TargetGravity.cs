@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Malee;
 using TorsaRen;
-using SpawningData;
 using UnityEngine;
 using Zenject;
 

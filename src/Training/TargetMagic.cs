@@ -1,7 +1,5 @@
 using DG.Tweening;
-using Other;
 using TorsaRen;
-using SpawningData;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using SpawningData;
 using UnityEngine;
 using Zenject;
 using TorsaRen;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SpawningData;
 using UnityEngine;
 using Zenject;
 using TorsaRen;

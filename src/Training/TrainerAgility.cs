@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GalaxyEngine;
 using TorsaRen;
 using UnityEngine;
 

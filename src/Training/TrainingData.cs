@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GalaxyEngine;
-using GalaxyEngine.Init;
 using Hero;
 using TorsaRen;
 using UnityEngine;

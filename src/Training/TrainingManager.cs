@@ -3,19 +3,11 @@ using UnityEngine.UI;
 using TorsaRen;
 using Zenject;
 using resources;
-using Quest;
 using DG.Tweening;
-using MainTraining.UI;
 using Town;
 using Hero;
-using Sg.Utils;
-
 namespace Training
 {
-	using EventLog = SgLibUnity.EventLog;
-	using QuestEvents = Quest.QuestService.EventId;
-	using QuestType = Quest.QuestService.QuestType;
-
 	/// <summary>
 	/// Override this class to set specific behaviour
 	/// </summary>
@@ -49,6 +41,9 @@ namespace Training
 		public Vector3 StarPosition { get; protected set; }
 		public int StatsGained { get; set; }
 		public int RankUponStart { get; private set; }
+		protected ComboUI ComboUI { get { return MainTraining.UI.ComboUI; } }
+		protected StatsGainPopUp StatsGainPopUpMission { get { return MainTraining.UI.StatsGainPopUpMission; } }
+		protected StatsGainPopUp StatsGainPopUpProgress { get { return MainTraining.UI.StatsGainPopUpProgress; } }
 
 		// Pitch variation for sfx
 		const float PITCH_SFX_MAX = 3f;
@@ -267,7 +262,7 @@ namespace Training
 
 			// A default (zero) starPos means "not given", so the star falls back to StarPosition;
 			// a star placed exactly at the world origin also takes the fallback.
-			ComboUI.Score(star, (starPos != new Vector3()) ? starPos : StarPosition, starScale);
+			MainTraining.UI.Score(star, (starPos != new Vector3()) ? starPos : StarPosition, starScale);
 
 			mission.Send(MissionType.ComboStar, value: progress.ComboStar);
 			mission.Send(MissionType.Combo, value: progress.Combo);
@@ -307,7 +302,7 @@ namespace Training
 
 			// Missions are not started during the tutorial, but completion is still subscribed.
 			if (!Tutorial.Running) {
-				mission.Start();
+				mission.Start(true);
 			}
 			mission.OnComplete += onMissionComplete;
 

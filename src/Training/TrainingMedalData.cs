@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GalaxyEngine;
 using TorsaRen;
 using Hero;
 
@@ -8,7 +7,7 @@ namespace Training
   /// <summary>
   /// Medal thresholds per skill; array index is the medal grade, 0 to 6.
   /// </summary>
-  public static class TrainingMedalData
+  public static partial class TrainingMedalData
   {
     /// <summary>
     /// Keys join the stat name and stat id text, e.g. Melee plus the Combo text; lookups must build

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MainTraining.UI;
 using Zenject;
 using TorsaRen;
 using resources;
@@ -8,8 +7,6 @@ using Hero;
 
 namespace Training
 {
-	using EventLog = SgLibUnity.EventLog;
-
 	public class TrainingMelee : TrainingManager
 	{
 		public enum WaveType

@@ -1,6 +1,4 @@
 using System;
-using GalaxyEngine;
-using GalaxyEngine.Init;
 using TorsaRen;
 using UnityEngine;
 

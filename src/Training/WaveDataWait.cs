@@ -1,5 +1,4 @@
 using System;
-using GalaxyEngine;
 using TorsaRen;
 using UnityEngine;
 

@@ -111,7 +111,7 @@ public class MedalStateView : TorsaRen.UI.SGUIElement {
 		// Pitch and volume rise with the rank, e.g. rank 3 plays at 1.05 and 1.0.
 		Sfx.Play("MedalWon", 0.9f+rankCurr*0.05f, 0.85f+rankCurr*0.05f);	
 
-		Particles.Play(ParticleId.Completion, medalChecked.transform.position, component:"particles4");
+		Particles.Play(ParticleId.Completion, medalChecked.transform.position, layer:"particles4");
 
 		medalChecked.Medal.material.Flash (Color.white, 1f, 0f, 0.25f, Ease.OutSine);
 
@@ -668,7 +668,7 @@ namespace Training
 
 		public void Score(bool star, Vector3 starPos = default(Vector3), float starScale = 1f)
 		{
-			progressBar.Set(progress.Progress);
+			progressBar.Set(progress.Progress, ProgressManager.ProgressMax);
 
 			ComboUI.UpdateCombo(star);
 
@@ -684,7 +684,7 @@ namespace Training
 
 		public void StartTraining()
 		{
-            progressBar.Set(progress.Progress);
+            progressBar.Set(progress.Progress, ProgressManager.ProgressMax);
 
             ObjectiveUI.Init();
 

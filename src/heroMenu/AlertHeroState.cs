@@ -1,4 +1,3 @@
-using RPG.Gameplay;
 using TorsaRen;
 using UnityEngine;
 using TorsaRen.UI;

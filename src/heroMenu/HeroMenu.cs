@@ -4,7 +4,6 @@ using I2.Loc;
 using TorsaRen;
 using TorsaRen.UI;
 using UnityEngine;
-using deviceManager;
 using heroMenu;
 using Hero;
 using Zenject;

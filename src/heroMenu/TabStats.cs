@@ -7,7 +7,6 @@ using Hero;
 using resources;
 using System.Collections.Generic;
 using Zenject;
-using Tooltip;
 using Training;
 using UnityEngine;
 using UnityEngine.UI;
@@ -104,7 +103,7 @@ namespace heroMenu {
           // Rank is left out here and updated separately just below for the clicked button only.
           updateView(false);
           btnStats.StatsMainView.UpdateValue();
-          btnStats.StatsMainView.UpdateRank();
+          btnStats.StatsMainView.UpdateRank(true);
           btnStats.StatsMainView.ParticleIncrease.Play();
 
           highlightDerivedStats(btnStats.name);

@@ -5,8 +5,6 @@ using DG.Tweening;
 using TorsaRen;
 using TorsaRen.UI;
 using Hero;
-using Menu;
-
 namespace heroMenu {
 	/// <summary>
 	/// Values are fixed because they are used as tab indices.

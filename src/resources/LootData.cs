@@ -30,7 +30,7 @@ namespace resources
     {
         private Dictionary<LootType, LootCollectionDataStru> collect;
         /// <summary>
-        /// Per source, the Couple gives the pair of numbers for each loot type; a Mushroom drops 1
+        /// Per source, the Couple gives the pair of numbers for each loot type; a Mushy drops 1
         /// to 4 money and 3 to 6 xp.
         /// </summary>
         private Dictionary<LootSource, Dictionary<LootType, Couple>> resourceNbLoot;
@@ -49,7 +49,7 @@ namespace resources
                     { LootType.Money, new Couple(12f, 40f) },
                 }
             },
-            { LootSource.Mushroom, new Dictionary<LootType, Couple>
+            { LootSource.Mushy, new Dictionary<LootType, Couple>
                 {
                     { LootType.Money, new Couple(1f, 4f) },
                     { LootType.Xp, new Couple(3f, 6f) },

@@ -27,7 +27,7 @@ namespace resources {
 
         public void SetForCard(RectTransform parent) {
             // Places the box half the card's height plus 38 units below the card's centre.
-            Display.Set(parent, new Vector3(0, -parent.sizeDelta.y * 0.5f - 38), duration: -999.9f, parent: true);
+            Display.Set(parent, new Vector3(0, -parent.sizeDelta.y * 0.5f - 38), rotationZ: -999.9f, asOrigin: true);
         }
 
         public void SetValue(float value) {

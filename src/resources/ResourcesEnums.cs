@@ -20,7 +20,10 @@ namespace resources {
 		Enemy,
 		Dialog,
 		Mushy,
-		Purse
+		Purse,
+		SlimeGreen,
+		Frog,
+		NpcFireEmp,
 	}
 	public enum LootType {
 		Money,

@@ -56,7 +56,7 @@ namespace system {
       }
 
       // Release Steam builds remove the local app id file at startup; debug builds keep it.
-      if (!SGDebug.DebugOn && BuildSettings.PlatformPC == PCPlatform.Steam) {
+      if (!SGDebug.DebugOn && BuildSettings.PlatformPC == PlatformPC.Steam) {
         string filepath = "steam_appid.txt";
         if (File.Exists(filepath)) {
           File.Delete(filepath);

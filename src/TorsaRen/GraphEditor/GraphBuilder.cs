@@ -100,7 +100,7 @@ namespace TorsaRen.GraphEditor {
 
                     // NONE is left out, so every loot count a stage adds must use a real type.
                     foreach (EquipmentLoot lootType in SGUtils.EnumToArray<EquipmentLoot>())
-                        if (lootType != EquipmentLoot.NONE)
+                        if (lootType != EquipmentLoot.None)
                             per_set_loot[set].Add(lootType, 0);
                 }
 
@@ -110,7 +110,7 @@ namespace TorsaRen.GraphEditor {
                     StageDataBehaviour stage = vertex.GetComponent<StageDataBehaviour>();
                     StageButton editor = vertex.GetComponent<StageButton>();
 
-                    if (stage.LootType != EquipmentLoot.NONE)
+                    if (stage.LootType != EquipmentLoot.None)
                         per_set_loot[stage.LootId][stage.LootType] += stage.LootNb;
 
                     if (stage.Combat) {
@@ -137,7 +137,7 @@ namespace TorsaRen.GraphEditor {
 
                     // The stage index advances only for combat stages that are not test combats,
                     // so the curve keys and names share one index.
-                    if (stage.CombatTest != ScenesId.NONE) vertex.name = "CombatTest";
+                    if (stage.CombatTest != 0) vertex.name = "CombatTest";
                     else if (stage.Combat) {vertex.name = defaultName + stages; stages++;}
                     else if (stage.TargetScene == ScenesId.Fishing) {vertex.name = ScenesId.Fishing.Str() + dungeons; dungeons++;}
                     else if (vertex.name.StartsWith(defaultName)) vertex.name = stage.TargetScene.Str();
@@ -149,7 +149,7 @@ namespace TorsaRen.GraphEditor {
 
                 // Sorting by count puts the rarest entries first in the log.
                 environmentCount = environmentCount.OrderBy(pair => pair.Value).ToDictionary(pair => pair.Key, pair => pair.Value);
-                foreach (var pair in environmentCount) if (pair.Key != EnvironmentId.NONE) logEnv.text += pair.Value + " x " + pair.Key + "\n";
+                foreach (var pair in environmentCount) if (pair.Key != EnvironmentId.None) logEnv.text += pair.Value + " x " + pair.Key + "\n";
 
                 enemyCount = enemyCount.OrderBy(pair => pair.Value).ToDictionary(pair => pair.Key, pair => pair.Value);
                 foreach (var pair in enemyCount) {
@@ -185,7 +185,7 @@ namespace TorsaRen.GraphEditor {
         string getError(KeyValuePair<SetId, Dictionary<EquipmentLoot, int>> pair, EquipmentLoot lootType) {
             int curr = pair.Value[lootType];
 
-            if (pair.Key == SetId.NONE && lootType == EquipmentLoot.Armor) {
+            if (pair.Key == SetId.Basic && lootType == EquipmentLoot.Armor) {
                 return (curr < 1 ? "+" : (curr > 1 ? "-" : string.Empty));
             }
 

@@ -93,7 +93,7 @@ namespace TorsaRen.UI
             Sprites = GetComponentsInChildren<SpriteRenderer>(true);
 
             Display = new SGDisplay(transform);
-            Display.Set(parent: null, position: Vector3.zero, localScale: Vector3.zero, rotation: -999.9f, isLocal: true);
+            Display.Set(parent: null, pos: Vector3.zero, scale: Vector3.zero, rotationZ: -999.9f, asOrigin: true);
         }
 
 
