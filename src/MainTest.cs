@@ -1,12 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene component with no behaviour.
+/// The BootAudio scene's component: once the audio object is up, it continues the boot chain.
 /// </summary>
-public class MainTest : MonoBehaviour
+public class MainTest : MainBase
 {
-	private void Start()
+	protected override void Start()
 	{
+		base.Start();
+		checkBoot();
 	}
 
 	private void Update()

@@ -27,7 +27,7 @@ namespace UnityEngine
         /// <summary>Sets the active scene without loading anything (for the start's first scene).</summary>
         public static void SetActiveScene(string name, int buildIndex) => SceneManager.active = new Scene(name, buildIndex);
 
-        /// <summary>One frame: Time, Start, Update, coroutines and invokes, LateUpdate, deferred destroys, pending scene load.</summary>
+        /// <summary>One frame: Time, Start, FixedUpdate (once a frame), Update, coroutines and invokes, LateUpdate, deferred destroys, pending scene load.</summary>
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -39,6 +39,7 @@ namespace UnityEngine
                     if (!b.started && b.isActiveAndEnabled) { b.started = true; any = true; b.Send("Start"); }
             }
             var list = behaviours.ToArray();
+            foreach (var b in list) if (b.started && b.isActiveAndEnabled) b.Send("FixedUpdate");
             foreach (var b in list) if (b.started && b.isActiveAndEnabled) b.Send("Update");
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.Ready()) c.Advance();

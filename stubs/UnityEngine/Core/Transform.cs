@@ -94,6 +94,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentField) return;
+            if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot set the parent of " + name + " to itself or to one of its children."); return; }
             Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy, ddol = root.gameObject.dontDestroyOnLoad;
             SetParentRaw(p);
