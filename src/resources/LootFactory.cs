@@ -198,9 +198,9 @@ namespace resources {
                     int nbCoins = (int)lootData.Get(LootSource.Mushy, LootType.Money).ByRatio((rarity - 1) / 2.0f);
                     return createResourceBundle(LootType.Money, referenceValue * ratio, LootSource.Mushy, -1, nbCoins);
                 case Museum.MushyReward.Xp:
-                    // The XP needed for the next level is divided by the global coefficient, so
+                    // The XP needed for the next level is divided by the xp multiplier (1 + GlobalCoef), so
                     // the hero gains that fraction of a level after the coefficient is applied.
-                    var xpneeded = xpHero.GetNeededForLevel() * XPSettings.MushyLevelUpRatio[rarity] / xpCoef.GlobalCoef;
+                    var xpneeded = xpHero.GetNeededForLevel() * XPSettings.MushyLevelUpRatio[rarity] / (1f + xpCoef.GlobalCoef);
                     int nbPurse = (int)lootData.Get(LootSource.Mushy, LootType.Xp).ByRatio((rarity - 1) / 2.0f);
                     return createResourceBundle(LootType.Xp, xpneeded, LootSource.Mushy, -1, nbPurse);
                 default:
