@@ -6,9 +6,13 @@ using UnityEngine;
 /// </summary>
 public static class SGExtGameObject
 {
+	/// <summary>Null in the game, whose scene and prefab files hold every named child. Where those files are not here,
+	/// the start sets it to answer a blank child of that name carrying the component (object searched, name, type).</summary>
+	public static System.Func<GameObject, string, System.Type, Component> MissingNamed;
+
 	/// <summary>
 	/// The T on the first object named name among go and its children at any depth (depth-first
-	/// order), or null; inactive objects are searched only with includeInactive.
+	/// order), or null (see MissingNamed); inactive objects are searched only with includeInactive.
 	/// </summary>
 	public static T GetComponentNamed<T>(this GameObject go, string name, bool includeInactive = false)
 	{
@@ -18,7 +22,7 @@ public static class SGExtGameObject
 			T c = t.GetComponent<T>();
 			if (c != null) return c;
 		}
-		return default(T);
+		return MissingNamed == null ? default(T) : (T)(object)MissingNamed(go, name, typeof(T));
 	}
 
 	/// <summary>Destroys every child of go.</summary>

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, true) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, true) { tag = src.tag, layer = src.layer, IsPlaceholder = src.IsPlaceholder };
             go.activeSelfField = src.activeSelf;
             map[src] = go;
             foreach (var c in src.components)

@@ -11,6 +11,9 @@ namespace UnityEngine
         internal bool activeSelfField = true;
         internal bool asset;               // kept out of the scene: a Resources placeholder, or a clone being built
         internal bool dontDestroyOnLoad;
+        /// <summary>The stand-in's own: a blank stand-in for content that a scene or prefab file would hold (Resources
+        /// placeholders, and what the start makes for a scene). Asked for a component it lacks, it answers a new blank one.</summary>
+        public bool IsPlaceholder { get; set; }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -92,8 +95,10 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault(c => !((Object)(object)c).destroyed);
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed) ?? Blank(type);
+        // A placeholder answers a blank component of a concrete type it lacks.
+        Component Blank(Type type) => IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null;
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -114,7 +119,7 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) { var all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : (T)(object)Blank(typeof(T)); }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Down(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();

@@ -21,6 +21,7 @@ namespace UnityEngine
             else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
             else o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
+            if (o is GameObject g) g.IsPlaceholder = true; else if (o is Component c) c.gameObject.IsPlaceholder = true;
             return loaded[(path, type)] = o;
         }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];

@@ -122,7 +122,9 @@ namespace UnityEngine
             foreach (var part in path.Split('/'))
             {
                 if (part.Length == 0) continue;
+                var parent = t;
                 t = t.children.Find(c => c.name == part);
+                if (t == null && parent.gameObject.IsPlaceholder) { t = new GameObject(part) { IsPlaceholder = true }.transform; t.SetParent(parent, false); }
                 if (t == null) return null;
             }
             return t;

@@ -1,0 +1,17 @@
+// The start's program: `dotnet run --project host [-- SCENE]`, then one command a line on standard input (see GameHost.Command).
+using System;
+
+namespace Host
+{
+	static class Program
+	{
+		static int Main(string[] args)
+		{
+			if (!GameHost.Boot(args.Length > 0 ? args[0] : GameHost.FirstScene)) return 1;
+			if (!Console.IsInputRedirected) { GameHost.Seconds(60f); return 0; }
+			string line;
+			while ((line = Console.ReadLine()) != null && GameHost.Command(line)) { }
+			return 0;
+		}
+	}
+}

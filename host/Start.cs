@@ -1,0 +1,254 @@
+// The start: does the engine's part (project context, each scene from its installer and main behaviours, frames, input, clicks); tests call it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	public static class GameHost
+	{
+		public const string FirstScene = "LogoOnly";
+		public const float FrameTime = 1f / 60f;
+		/// <summary>Placeholder levels: the main behaviours' empty references get placeholders (level 1), and theirs get placeholders
+		/// (level 2); level-2 placeholders get empty arrays, lists and [Serializable] values but no further objects.</summary>
+		public const int PlaceholderDepth = 2;
+
+		/// <summary>Each scene (a ScenesId name): its installers and the behaviours its root GameObjects carry, by type name.</summary>
+		public static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
+		{
+			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle" },
+			{ "BootAudio", "DarkTonic.MasterAudio.MasterAudio MainTest" },
+			{ "HeroMenu", "heroMenu.HeroMenu" }, { "Leaderboard", "Leaderboard" }, { "Map", "MapInstaller Map.MainMap" },
+			{ "HeroCreation", "MainHeroCreation" }, { "Town", "Town.MainTown" }, { "Blacksmith", "Town.MainBlacksmith" },
+			{ "Market", "Town.MainMarket" }, { "Tavern", "Town.MainTavern" }, { "PetsGarden", "TownInstaller Town.MainPetGarden" },
+			{ "Home", "Home.MainHome" },
+			{ "Museum", "TownInstaller Museum.MainMuseum Museum.Library Museum.MuseumTopMenu Museum.MuseumIncome Museum.MushyManager LostChild" },
+			{ "MuseumGallery", "Museum.MainGallery" }, { "MuseumArmory", "Museum.MainArmory" },
+			{ "MuseumAquarium", "Museum.MainAquarium Museum.AquariumUI" }, { "MuseumTrophies", "Museum.MainTrophies" },
+			{ "Combat", "CombatInstaller Combat.MainCombat" }, { "Fishing", "Fishing.MainFishing" },
+			{ "Training", "TrainingInstaller Training.MainTraining" }, { "Credits", "MainCredits" },
+		};
+
+		public static readonly Assembly Game = Assembly.Load("Game");
+		static readonly Type scenesId = TypeNamed("ScenesId");
+		static bool hooked;
+
+		/// <summary>The loaded scene's context and its main behaviours (the root GameObjects the start made).</summary>
+		public static SceneContext Scene { get; private set; }
+		public static List<MonoBehaviour> Main { get; } = new List<MonoBehaviour>();
+		/// <summary>Called with the scene name after Main is made and filled, before injection and Awake: a test may add what a
+		/// scene file would hold (e.g. SaveSlots under MainTitle's ui); children added under Main's GameObjects are injected too.</summary>
+		public static Action<string> BeforeAwake;
+
+		/// <summary>A fresh engine, the project context from the global installers, then the given scene. False if no such scene.</summary>
+		public static bool Boot(string first = FirstScene)
+		{
+			if (!Scenes.ContainsKey(first)) { Console.Error.WriteLine("[host] unknown scene " + first + "; one of: " + string.Join(" ", Scenes.Keys)); return false; }
+			ProjectContext.Reset();
+			EngineLoop.Reset();
+			EngineLoop.SceneLoader = Build;
+			EngineLoop.SceneNameOfIndex = i => Enum.GetName(scenesId, i);
+			EngineLoop.SceneIndexOfName = n => Enum.TryParse(scenesId, n, out object v) ? Convert.ToInt32(v) : -1;
+			// Scene and prefab files are not here: a blank scene object answers the named children the game looks up.
+			SGExtGameObject.MissingNamed = (go, child, type) =>
+			{
+				if (!go.IsPlaceholder) return null;
+				var c = new GameObject(child) { IsPlaceholder = true };
+				c.transform.SetParent(go.transform, false);
+				return type == typeof(GameObject) ? c.transform : c.GetComponent(type);
+			};
+			if (!hooked) Application.logMessageReceived += PrintWhere;
+			hooked = true;
+			DiContainer.FillPrefab = c => { c.gameObject.IsPlaceholder = true; Fill(c, c.transform, 0, 0, new MonoBehaviour[0]); }; // the prefab's serialized references, as for a scene
+			Guard("project context", () => ProjectContext.Create(Types("GlobalInstaller TorsaRen.SGGlobalInstaller")));
+			EngineLoop.SetActiveScene(first, EngineLoop.SceneIndexOfName(first));
+			Build(first);
+			return true;
+		}
+
+		/// <summary>Builds a scene as its file would: a scene context from its installers, then each main behaviour on a new
+		/// inactive root GameObject, its empty serialized references filled, injected, and only then activated (Awake).</summary>
+		public static void Build(string name)
+		{
+			Console.WriteLine("[scene] " + name);
+			Main.Clear();
+			Scene = null;
+			string list;
+			if (!Scenes.TryGetValue(name, out list)) { Debug.LogError("[host] no scene named " + name); return; }
+			var types = Types(list);
+			var cam = new GameObject("Main Camera") { tag = "MainCamera" }; // every scene file holds one
+			cam.transform.position = new Vector3(0f, 0f, -10f);
+			cam.AddComponent<Camera>();
+			Guard("scene context " + name, () => Scene = SceneContext.Create(types.Where(t => typeof(MonoInstaller).IsAssignableFrom(t)).ToArray()));
+			foreach (var t in types.Where(t => !typeof(MonoInstaller).IsAssignableFrom(t)))
+			{
+				var go = new GameObject(t.Name) { IsPlaceholder = true };
+				go.SetActive(false);
+				Main.Add((MonoBehaviour)go.AddComponent(t));
+			}
+			foreach (var b in Main) Guard("filling " + b.GetType().Name, () => Fill(b, b.transform, 0, 0, Main));
+			Guard("BeforeAwake " + name, () => BeforeAwake?.Invoke(name));
+			foreach (var b in Main) Guard("injecting " + b.GetType().Name, () => (Scene ?? (Context)ProjectContext.Instance).InjectGameObject(b.gameObject));
+			foreach (var b in Main.ToArray()) b.gameObject.SetActive(true);
+		}
+
+		/// <summary>The loaded types of a space-separated list of names (game or stand-ins); a missing one is reported.</summary>
+		static Type[] Types(string names)
+		{
+			var l = names.Split(' ').Select(n => (n, t: TypeNamed(n))).ToList();
+			foreach (var x in l.Where(x => x.t == null)) Debug.LogWarning("[host] " + x.n + " is not in the build");
+			return l.Where(x => x.t != null).Select(x => x.t).ToArray();
+		}
+
+		static Type TypeNamed(string name) => Game.GetType(name) ?? typeof(GameObject).Assembly.GetType(name);
+
+		// ---- what a scene file would set: empty serialized references get blank placeholders ----
+		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		/// <summary>Fills the serialized fields (public or [SerializeField]) the game's classes declare on o: empty references,
+		/// strings (""), arrays, lists and [Serializable] class values; nested [Serializable] values are entered up to 5 deep.</summary>
+		static void Fill(object o, Transform owner, int depth, int nest, IList<MonoBehaviour> scene)
+		{
+			for (var t = o.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+				foreach (var f in t.GetFields(Declared))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					var v = f.GetValue(o);
+					if (v == null || v is Object u && u == null) f.SetValue(o, v = Blank(f.FieldType, f.Name, owner, depth, scene));
+					if (v != null && !(v is Object) && f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType.Assembly == Game && nest < 5)
+						Fill(v, owner, depth, nest + 1, scene);
+				}
+		}
+
+		static object Blank(Type t, string name, Transform owner, int depth, IList<MonoBehaviour> scene)
+		{
+			if (t == typeof(string)) return "";
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+			{
+				var same = scene.FirstOrDefault(t.IsInstanceOfType); // another of the scene's own behaviours
+				if (same != null) return same;
+				if (t.IsAbstract || depth >= PlaceholderDepth) return null;
+				var go = new GameObject(name) { IsPlaceholder = true };
+				go.transform.SetParent(owner, false);
+				if (t == typeof(GameObject)) return go;
+				var c = go.AddComponent(t);
+				Fill(c, go.transform, depth + 1, 0, scene);
+				return c;
+			}
+			if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return null;
+			if (typeof(ScriptableObject).IsAssignableFrom(t)) { var so = ScriptableObject.CreateInstance(t); Fill(so, owner, depth + 1, 0, scene); return so; }
+			bool blank = t.GetConstructor(Declared & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null;
+			if (typeof(Object).IsAssignableFrom(t) || t.IsSerializable && (t.Assembly == Game || t.Assembly == typeof(Object).Assembly)) return blank ? Activator.CreateInstance(t, true) : null; // assets, serializable classes
+			return null;
+		}
+
+		// ---- frames and input ----
+		/// <summary>Runs n frames of FrameTime; an exception escaping the engine loop is logged and the run goes on.</summary>
+		public static void Frames(int n = 1)
+		{
+			for (int i = 0; i < n; i++) Guard("frame", () => EngineLoop.Step(FrameTime));
+		}
+
+		public static void Seconds(float s) => Frames((int)Math.Ceiling(s / FrameTime - 1e-4));
+
+		/// <summary>Presses the key for one frame and releases it in the next.</summary>
+		public static void Key(KeyCode k)
+		{
+			Input.SimulateKeyDown(k); Frames();
+			Input.SimulateKeyUp(k); Frames();
+		}
+
+		/// <summary>Clicks the active GameObject named name as the event system would (pointer down, up, click, to its enabled
+		/// handlers: UI.Button invokes onClick, SGButton fires Clicked); with no handler there, calls its onClick/OnClick/OnPointerClick
+		/// method (MouseListener, SGButtonLite). Then runs one frame. False if nothing was clicked.</summary>
+		public static bool Click(string name)
+		{
+			var go = GameObject.Find(name);
+			bool done = false;
+			if (go != null)
+			{
+				var e = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go, pointerEnter = go };
+				Func<Component, bool> on = c => !(c is Behaviour b) || b.isActiveAndEnabled;
+				foreach (var h in go.GetComponents<IPointerDownHandler>().Where(h => on((Component)h))) { done = true; h.OnPointerDown(e); }
+				foreach (var h in go.GetComponents<IPointerUpHandler>().Where(h => on((Component)h))) { done = true; h.OnPointerUp(e); }
+				foreach (var h in go.GetComponents<IPointerClickHandler>().Where(h => on((Component)h))) { done = true; h.OnPointerClick(e); }
+				if (!done)
+					foreach (var b in go.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled))
+					{
+						var m = new[] { "onClick", "OnClick", "OnPointerClick" }.Select(n => Method(b.GetType(), n)).FirstOrDefault(x => x != null);
+						if (m != null) { done = true; m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new object[] { e }, null); }
+					}
+			}
+			if (!done) Debug.LogWarning("[host] nothing to click named " + name);
+			Frames();
+			return done;
+		}
+
+		static MethodInfo Method(Type t, string name)
+		{
+			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				var m = t.GetMethods(Declared).FirstOrDefault(x => x.Name == name && (x.GetParameters().Length == 0
+					|| x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(PointerEventData)));
+				if (m != null) return m;
+			}
+			return null;
+		}
+
+		/// <summary>One command line: frames N, seconds S, key K (down, a frame, up, a frame), click NAME (then a frame),
+		/// down K, up K, mouse X Y (input for the frames that follow; K a KeyCode name, Mouse0 = left button), scene, quit.
+		/// Blank lines and # comments are skipped. False on quit.</summary>
+		public static bool Command(string line)
+		{
+			var w = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#")) return true;
+			string arg = w.Length > 1 ? w[1].Trim() : "";
+			float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+			KeyCode K() => (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);
+			Guard("command " + line, () =>
+			{
+				switch (w[0])
+				{
+					case "frames": Frames(int.Parse(arg)); break;
+					case "seconds": Seconds(F(arg)); break;
+					case "key": Key(K()); break;
+					case "down": Input.SimulateKeyDown(K()); break;
+					case "up": Input.SimulateKeyUp(K()); break;
+					case "click": Click(arg); break;
+					case "mouse": var xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries); Input.SimulateMousePosition(new Vector3(F(xy[0]), F(xy[1]), 0f)); break;
+					case "scene": Console.WriteLine("[active] " + SceneManager.GetActiveScene().name); break;
+					case "quit": break;
+					default: Console.Error.WriteLine("[host] unknown command: " + line); break;
+				}
+			});
+			return w[0] != "quit";
+		}
+
+		// ---- errors ----
+		static void Guard(string what, Action a)
+		{
+			try { a(); }
+			catch (Exception e) { Console.Error.WriteLine("[host] while " + what + ":"); Debug.LogException(e); }
+		}
+
+		/// <summary>Prints where a logged exception was thrown: its first frame, and the first frame in the game's code
+		/// (the whole stack if the environment variable HOST_STACK is set).</summary>
+		static void PrintWhere(string text, string stack, LogType type)
+		{
+			if (type != LogType.Exception || string.IsNullOrEmpty(stack)) return;
+			if (Environment.GetEnvironmentVariable("HOST_STACK") != null) { Console.Error.WriteLine(stack); return; }
+			var lines = stack.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+			var game = lines.FirstOrDefault(l => l.Contains("/src/"));
+			Console.Error.WriteLine("  " + lines[0] + (game != null && game != lines[0] ? "\n  " + game : ""));
+		}
+	}
+}
