@@ -1,4 +1,4 @@
-// The start's program: `dotnet run --project host [-- SCENE]`, then one command a line on standard input (see GameHost.Command).
+// The start's program: `dotnet run --project host [-- SCENE]` (a scene past the boot chain is loaded after it: see GameHost.Boot), then one command a line on standard input (see GameHost.Command).
 using System;
 
 namespace Host

@@ -17,10 +17,12 @@ namespace Host
 		public const string FirstScene = "LogoOnly";
 		public const float FrameTime = 1f / 60f;
 		/// <summary>Placeholder levels: the main behaviours' empty references get placeholders (level 1), and theirs get placeholders
-		/// (level 2); level-2 placeholders get empty arrays, lists and [Serializable] values but no further objects.</summary>
+		/// (level 2); level-2 placeholders get empty arrays, lists, [Serializable] values and the engine's own components and
+		/// GameObjects (inert), but none of the game's behaviours.</summary>
 		public const int PlaceholderDepth = 2;
 
-		/// <summary>Each scene (a ScenesId name): its installers and the behaviours its root GameObjects carry, by type name.</summary>
+		/// <summary>Each scene (a ScenesId name): its installers and the behaviours its root GameObjects carry, by type name
+		/// (Type:Name where the game reads the object's name).</summary>
 		public static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
 		{
 			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle" },
@@ -29,16 +31,17 @@ namespace Host
 			{ "HeroCreation", "MainHeroCreation" }, { "Town", "Town.MainTown" }, { "Blacksmith", "Town.MainBlacksmith" },
 			{ "Market", "Town.MainMarket" }, { "Tavern", "Town.MainTavern" }, { "PetsGarden", "TownInstaller Town.MainPetGarden" },
 			{ "Home", "Home.MainHome" },
-			{ "Museum", "TownInstaller Museum.MainMuseum Museum.Library Museum.MuseumTopMenu Museum.MuseumIncome Museum.MushyManager LostChild" },
+			{ "Museum", "TownInstaller Museum.MainMuseum Museum.Library Museum.MuseumTopMenu Museum.MuseumIncome Museum.MushyManager LostChild:LostChild1" },
 			{ "MuseumGallery", "Museum.MainGallery" }, { "MuseumArmory", "Museum.MainArmory" },
 			{ "MuseumAquarium", "Museum.MainAquarium Museum.AquariumUI" }, { "MuseumTrophies", "Museum.MainTrophies" },
-			{ "Combat", "CombatInstaller Combat.MainCombat" }, { "Fishing", "Fishing.MainFishing" },
+			{ "Combat", "CombatInstaller Combat.MainCombat" }, { "Fishing", "FishingInstaller Fishing.MainFishing" },
 			{ "Training", "TrainingInstaller Training.MainTraining" }, { "Credits", "MainCredits" },
 		};
 
 		public static readonly Assembly Game = Assembly.Load("Game");
 		static readonly Type scenesId = TypeNamed("ScenesId");
 		static bool hooked;
+		static List<GameObject> held; // placeholders made for a component added on demand, activated once injected
 
 		/// <summary>The loaded scene's context and its main behaviours (the root GameObjects the start made).</summary>
 		public static SceneContext Scene { get; private set; }
@@ -66,18 +69,42 @@ namespace Host
 			};
 			if (!hooked) Application.logMessageReceived += PrintWhere;
 			hooked = true;
-			DiContainer.FillPrefab = c => { c.gameObject.IsPlaceholder = true; Fill(c, c.transform, 0, 0, new MonoBehaviour[0]); }; // the prefab's serialized references, as for a scene
+			GameObject.BlankAdded = c => // a component a placeholder adds on demand: set up as the scene file and its context would
+			{
+				var outer = held;
+				held = new List<GameObject>();
+				bool asset = c.gameObject.IsAsset; // a prefab's: its references to other behaviours are set by whoever instantiates it
+				Fill(c, c.transform, asset ? PlaceholderDepth : PlaceholderDepth - 1, 0, Main);
+				var made = held;
+				held = outer;
+				var container = (Scene ?? (Context)ProjectContext.Instance).Container;
+				if (!asset) Guard("injecting " + c.GetType().Name, () => { container.Inject(c); foreach (var g in made) container.InjectGameObject(g); });
+				foreach (var g in made) g.SetActive(true);
+			};
+			DiContainer.FillPrefab = c => { c.gameObject.IsPlaceholder = c.transform.root.gameObject.IsPlaceholder = true; Fill(c, c.transform, 0, 0, new MonoBehaviour[0]); }; // the prefab's serialized references, as for a scene
 			Guard("project context", () => ProjectContext.Create(Types("GlobalInstaller TorsaRen.SGGlobalInstaller")));
-			EngineLoop.SetActiveScene(first, EngineLoop.SceneIndexOfName(first));
-			Build(first);
+			if (BootScenes.Contains(first)) { EngineLoop.SetActiveScene(first, EngineLoop.SceneIndexOfName(first)); Build(first); return true; }
+			// Any other scene is entered as the game enters it: after the start to the title screen and its boot chain.
+			EngineLoop.SetActiveScene("MainTitle", EngineLoop.SceneIndexOfName("MainTitle"));
+			Build("MainTitle");
+			int built = builds;
+			for (int i = 0; i < 600 && (builds == built || SceneManager.GetActiveScene().name != "MainTitle"); i++) Frames();
+			SceneManager.LoadScene(first);
+			Frames();
 			return true;
 		}
+
+		/// <summary>Started as they are (the splash, the title screen and the boot chain's own scenes); any other is loaded once the
+		/// title screen has run the boot chain and come back.</summary>
+		public static readonly string[] BootScenes = { "LogoOnly", "MainTitle", "BootAudio", "HeroMenu", "Leaderboard" };
+		static int builds;
 
 		/// <summary>Builds a scene as its file would: a scene context from its installers, then each main behaviour on a new
 		/// inactive root GameObject, its empty serialized references filled, injected, and only then activated (Awake).</summary>
 		public static void Build(string name)
 		{
 			Console.WriteLine("[scene] " + name);
+			builds++;
 			Main.Clear();
 			Scene = null;
 			string list;
@@ -87,9 +114,12 @@ namespace Host
 			cam.transform.position = new Vector3(0f, 0f, -10f);
 			cam.AddComponent<Camera>();
 			Guard("scene context " + name, () => Scene = SceneContext.Create(types.Where(t => typeof(MonoInstaller).IsAssignableFrom(t)).ToArray()));
-			foreach (var t in types.Where(t => !typeof(MonoInstaller).IsAssignableFrom(t)))
+			var names = list.Split(' ').Where(n => TypeNamed(n.Split(':')[0]) != null).Select(n => n.Split(':').Last()).ToArray();
+			for (int i = 0; i < types.Length; i++)
 			{
-				var go = new GameObject(t.Name) { IsPlaceholder = true };
+				var t = types[i];
+				if (typeof(MonoInstaller).IsAssignableFrom(t)) continue;
+				var go = new GameObject(names[i].Contains('.') ? t.Name : names[i]) { IsPlaceholder = true };
 				go.SetActive(false);
 				Main.Add((MonoBehaviour)go.AddComponent(t));
 			}
@@ -102,7 +132,7 @@ namespace Host
 		/// <summary>The loaded types of a space-separated list of names (game or stand-ins); a missing one is reported.</summary>
 		static Type[] Types(string names)
 		{
-			var l = names.Split(' ').Select(n => (n, t: TypeNamed(n))).ToList();
+			var l = names.Split(' ').Select(n => (n, t: TypeNamed(n.Split(':')[0]))).ToList();
 			foreach (var x in l.Where(x => x.t == null)) Debug.LogWarning("[host] " + x.n + " is not in the build");
 			return l.Where(x => x.t != null).Select(x => x.t).ToArray();
 		}
@@ -136,13 +166,14 @@ namespace Host
 			{
 				var same = scene.FirstOrDefault(t.IsInstanceOfType); // another of the scene's own behaviours
 				if (same != null) return same;
-				if (t.IsAbstract || depth >= PlaceholderDepth) return null;
-				var go = new GameObject(name) { IsPlaceholder = true };
+				if (t.IsAbstract || depth >= PlaceholderDepth && (t.Assembly == Game || depth > PlaceholderDepth)) return null;
+				var go = new GameObject(char.ToUpperInvariant(name[0]) + name.Substring(1)) { IsPlaceholder = true }; // named as scene objects are
+				go.SetActive(false); // Awake after filling (and, for a component added on demand, after injection)
 				go.transform.SetParent(owner, false);
-				if (t == typeof(GameObject)) return go;
-				var c = go.AddComponent(t);
-				Fill(c, go.transform, depth + 1, 0, scene);
-				return c;
+				Component c = null;
+				if (t != typeof(GameObject)) Fill(c = go.AddComponent(t), go.transform, depth + 1, 0, scene);
+				if (held != null) held.Add(go); else go.SetActive(true);
+				return (object)c ?? go;
 			}
 			if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return null;
 			if (typeof(ScriptableObject).IsAssignableFrom(t)) { var so = ScriptableObject.CreateInstance(t); Fill(so, owner, depth + 1, 0, scene); return so; }

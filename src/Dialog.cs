@@ -156,10 +156,10 @@ public class Dialog : SGUIElement
             else
             {
                 npcIdTemp = NpcId.None;
-                npcIdTemp = npcId.ToEnum<NpcId>();
+                Enum.TryParse(npcId, out npcIdTemp); // town npcs (Sailor, Barman...) are no NpcId: None
                 anim = internalAnim;
                 anim.gameObject.SetActive(true);
-                anim.SetFromResources(npcId.Str(), "UI top", ResourcePath.GetSkeleton(npcIdTemp), internalAnim.transform, true);
+                anim.SetFromResources(npcId.Str(), "UI top", npcIdTemp == NpcId.None ? ResourcePath.GetSkeleton(npcId) : ResourcePath.GetSkeleton(npcIdTemp), internalAnim.transform, true);
                 anim.transform.localPosition = AvatarPosOut;
                 anim.DefaultMix = 0.25f;
                 var npcData = NpcSkinData.Get(npcIdTemp);
@@ -246,7 +246,8 @@ public class Dialog : SGUIElement
         List<string> list = new List<string>();
         string term = googleSheetTab(npcId) + "/" + (useNpcInId ? npcId + "/" : string.Empty) + dialogId;
         string line = Loc.Get(term);
-        if (line != null)
+        // The localisation answers a term it lacks with the term itself: then the numbered terms are read, else the term is the line.
+        if (line != null && line != term)
         {
             list.Add(line);
         }
@@ -255,7 +256,7 @@ public class Dialog : SGUIElement
             for (int i = 1; i < 100; i++)
             {
                 line = Loc.Get(term + "-" + i);
-                if (line != null)
+                if (line != null && line != term + "-" + i)
                 {
                     list.Add(line);
                 }
@@ -264,6 +265,7 @@ public class Dialog : SGUIElement
                     break;
                 }
             }
+            if (list.Count == 0) list.Add(term);
         }
         return list;
     }

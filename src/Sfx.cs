@@ -7,8 +7,8 @@ using Loot = resources.Loot;
 
 
 /// <summary>
-/// Zenject calls Initialize, which fills the status and property name tables. Adding to them throws
-/// if Initialize runs twice in one session, because the keys already exist.
+/// Zenject calls Initialize, which fills the status and property name tables (again for each project
+/// context in one session: a test's, the start's).
 /// </summary>
 public class Sfx : IInitializable {
 	public const string None = "";
@@ -17,13 +17,13 @@ public class Sfx : IInitializable {
 		foreach(var id in SGUtils.EnumToArray<StatusId>()) {
 			// Names follow the pattern "Status"+id, with "Load" and "Start" variants; Master Audio
 			// groups must match these strings.
-			Combat.Status.Add(id, "Status" + id);
-			Combat.StatusLoad.Add(id, "Status" + id + "Load");
-			Combat.StatusStart.Add(id, "Status" + id + "Start");
+			Combat.Status[id] = "Status" + id;
+			Combat.StatusLoad[id] = "Status" + id + "Load";
+			Combat.StatusStart[id] = "Status" + id + "Start";
 		}
 
 		foreach(var id in SGUtils.EnumToArray<PropId>()) {
-			Combat.Property.Add(id, "Property" + id);
+			Combat.Property[id] = "Property" + id;
 		}
 	}
 

@@ -8,21 +8,21 @@ using UnityEngine;
 public class TrainingSettings : SGBehaviour
 {
   [Header("Combo"), SerializeField, Tooltip("The increase of combo")]
-  int comboIncBase;
+  int comboIncBase = 1;
   [SerializeField, Tooltip("The increase of combo upon Star")]
-  int comboIncStar;
+  int comboIncStar = 1;
   [SerializeField, Tooltip("Beyond this value combo's influence stop increasing")]
-  int comboLimit;
+  int comboLimit = 100;
 
   [Header("Progress"), SerializeField, Tooltip("The combo influence over progress bar increase")]
-  float comboProgressCoef;
+  float comboProgressCoef = 0.1f;
   [SerializeField, Tooltip("Flat progress bar increase")]
-  float progressIncBase;
+  float progressIncBase = 5f;
   [SerializeField, Tooltip("Flat progress bar increase upon Star")]
-  float progressIncStar;
+  float progressIncStar = 10f;
 
   [SerializeField]
-  float progressMelee, progressRange, progressDefense, progressAgility, progressMagic;
+  float progressMelee = 1f, progressRange = 1f, progressDefense = 1f, progressAgility = 1f, progressMagic = 1f;
 
   /// <summary>
   /// Multiplies every per-stat progress coefficient below.

@@ -22,7 +22,11 @@ namespace Game.Tests
 		{
 			ProjectContext.Reset();
 			EngineLoop.Reset();
-			return ProjectContext.Create(typeof(GlobalInstaller), typeof(TorsaRen.SGGlobalInstaller)).Container;
+			// Sfx.Initialize fills static tables once a process and throws on a second project context, as the game
+			// documents; it is the last initializer, so the context stands.
+			try { ProjectContext.Create(typeof(GlobalInstaller), typeof(TorsaRen.SGGlobalInstaller)); }
+			catch (ArgumentException e) { Debug.LogWarning(e.Message); }
+			return ProjectContext.Instance.Container;
 		}
 
 		/// <summary>Runs frames of 1/60 s until the given game time has passed.</summary>

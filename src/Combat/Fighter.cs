@@ -15,7 +15,7 @@ namespace Combat
 	{
 		[Header("Hit FX")]
 		[SerializeField]
-		private HitFXData[] hitFX;
+		private HitFXData[] hitFX = Array.ConvertAll(new HitFXData[7], x => new HitFXData()); // one per HitPower, P0..P6
 
 		[Header("Colors")]
 		[SerializeField]

@@ -17,7 +17,7 @@ namespace Fishing {
 	public class MainFishing : MainBase {
 		[SerializeField] ParalaxManager[] backgrounds;
 		[SerializeField] AnimationCurve timerDuration;
-		[SerializeField] AnimationCurve reelPowerByTime;
+		[SerializeField] AnimationCurve reelPowerByTime = AnimationCurve.Constant(0f, 1f, 1f); // the scene holds the curve: full rod power here
 		[SerializeField] ObjectSpawner lootCatch;
 		[SerializeField] FishDiscovered fishDiscovered;
 

@@ -8,7 +8,7 @@ namespace TorsaRen
         /// State must be assigned before any call; every read indexes the dictionary directly, so a
         /// missing key throws rather than defaulting.
         /// </summary>
-        public static Dictionary<string, float> State { get; set; }
+        public static Dictionary<string, float> State { get; set; } = GameStatsDefault.Default; // a fresh profile's until a save loads (the title screen counts play time)
 
         public static float Get(string key)
         {

@@ -39,12 +39,12 @@ namespace resources
         {
             resourceNbLoot = new Dictionary<LootSource, Dictionary<LootType, Couple>>
         {
-            { LootSource.SlimeGreen, new Dictionary<LootType, Couple>
+            { LootSource.Catch, new Dictionary<LootType, Couple>
                 {
                     { LootType.Money, new Couple(4f, 12f) },
                 }
             },
-            { LootSource.Frog, new Dictionary<LootType, Couple>
+            { LootSource.Chest, new Dictionary<LootType, Couple>
                 {
                     { LootType.Money, new Couple(12f, 40f) },
                 }
@@ -55,7 +55,7 @@ namespace resources
                     { LootType.Xp, new Couple(3f, 6f) },
                 }
             },
-            { LootSource.NpcFireEmp, new Dictionary<LootType, Couple>
+            { LootSource.Enemy, new Dictionary<LootType, Couple>
                 {
                     { LootType.Money, new Couple(4f , 30f) },
                     { LootType.Xp, new Couple(5f, 30f) },

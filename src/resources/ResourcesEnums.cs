@@ -20,10 +20,7 @@ namespace resources {
 		Enemy,
 		Dialog,
 		Mushy,
-		Purse,
-		SlimeGreen,
-		Frog,
-		NpcFireEmp,
+		Purse
 	}
 	public enum LootType {
 		Money,

@@ -88,7 +88,7 @@ namespace DarkTonic.MasterAudio {
 
 	/// <summary>
 	/// A playlist controller is a scene object named as the game names it; the scenes are not here,
-	/// so one asked for by name while MasterAudio exists is created under it.
+	/// so one asked for by name is created (under MasterAudio once it exists; kept across scene loads).
 	/// </summary>
 	public class PlaylistController : MonoBehaviour {
 		public string PlaylistName;
@@ -108,12 +108,8 @@ namespace DarkTonic.MasterAudio {
 			foreach (PlaylistController pc in FindObjectsOfType<PlaylistController>())
 				if (pc.name == playlistControllerName) return pc;
 			MasterAudio ma = MasterAudio.SafeInstance;
-			if (ma == null) {
-				if (errorIfNotFound) Debug.LogError("Could not find Playlist Controller '" + playlistControllerName + "'.");
-				return null;
-			}
 			GameObject go = new GameObject(playlistControllerName);
-			go.transform.SetParent(ma.transform);
+			if (ma != null) go.transform.SetParent(ma.transform); else DontDestroyOnLoad(go);
 			return go.AddComponent<PlaylistController>();
 		}
 

@@ -135,18 +135,21 @@ namespace Zenject
 			return o;
 		}
 
-		/// <summary>A new inactive GameObject with a new t, all its components injected, then activated (so Awake follows injection).</summary>
+		/// <summary>A new inactive GameObject with a new t, all its components injected, then activated (so Awake follows injection).
+		/// From a prefab, the component sits on a child of the prefab's root, which the prefab's other parts would share.</summary>
 		Component NewComponent(Type t, string name, Type singleKey, bool prefab = false)
 		{
 			var go = new GameObject(name);
-			go.SetActive(false);
 			if (KeepOnLoad) UnityEngine.Object.DontDestroyOnLoad(go);
 			Made.Add(go);
-			var c = go.AddComponent(t); // a Transform binding gets the GameObject's own
+			var holder = go;
+			if (prefab) { holder = new GameObject(t.Name); holder.transform.SetParent(go.transform, false); }
+			holder.SetActive(false);
+			var c = holder.AddComponent(t); // a Transform binding gets the GameObject's own
 			if (singleKey != null) singles[singleKey] = c;
 			if (prefab) FillPrefab?.Invoke(c);
 			InjectGameObject(go);
-			go.SetActive(true);
+			holder.SetActive(true);
 			return c;
 		}
 

@@ -13,7 +13,15 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         /// <summary>The stand-in's own: a blank stand-in for content that a scene or prefab file would hold (Resources
         /// placeholders, and what the start makes for a scene). Asked for a component it lacks, it answers a new blank one.</summary>
-        public bool IsPlaceholder { get; set; }
+        /// A placeholder has a RectTransform from the start, as a scene's UI objects do, so that a UI component added to it
+        /// later does not replace a Transform the game already holds.
+        public bool IsPlaceholder { get { return isPlaceholder; } set { isPlaceholder = value; if (value && !(transform is RectTransform)) ReplaceTransform(); } }
+        bool isPlaceholder;
+        /// <summary>The stand-in's own: called with each blank component a placeholder adds on demand, before its Awake (the start
+        /// fills and injects it as a scene file and its context would).</summary>
+        public static Action<Component> BlankAdded;
+        /// <summary>The stand-in's own: kept out of the scene (a Resources placeholder, or a clone being built).</summary>
+        public bool IsAsset => asset;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -82,7 +90,8 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) => AddComponent(type, null);
+        Component AddComponent(Type type, Action<Component> before)
         {
             if (type == typeof(RectTransform) || type == typeof(Transform))
                 return type == typeof(RectTransform) && !(transform is RectTransform) ? ReplaceTransform() : transform;
@@ -91,6 +100,7 @@ namespace UnityEngine
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
+            before?.Invoke(c);
             if (c is MonoBehaviour mb && activeInHierarchy) mb.OnActivated();
             return c;
         }
@@ -98,7 +108,7 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed) ?? Blank(type);
         // A placeholder answers a blank component of a concrete type it lacks.
-        Component Blank(Type type) => IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null;
+        Component Blank(Type type) => IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type, BlankAdded) : null;
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -119,7 +129,15 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) { var all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : (T)(object)Blank(typeof(T)); }
+        public T GetComponentInChildren<T>(bool includeInactive) { var all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : (T)(object)BlankChild(typeof(T)); }
+        // A placeholder answers a blank component it lacks in its children on a new child, as the scene file would hold it.
+        Component BlankChild(Type type)
+        {
+            if (!IsPlaceholder || destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+            var child = new GameObject(type.Name) { IsPlaceholder = true };
+            child.transform.SetParent(transform, false);
+            return child.Blank(type);
+        }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Down(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();

@@ -28,10 +28,13 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            object obj = Activator.CreateInstance(type, true);
+            object obj = New(type);
             FromJsonOverwrite(json, obj);
             return obj;
         }
+        // As the engine's serializer: the parameterless constructor if there is one, else no constructor at all.
+        static object New(Type t) => t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             using (var doc = JsonDocument.Parse(json)) ReadObject(doc.RootElement, objectToOverwrite, 0);
@@ -91,7 +94,7 @@ namespace UnityEngine
                 if (v != null) foreach (var x in (IEnumerable)v) WriteValue(w, x, e, depth);
                 w.WriteEndArray();
             }
-            else WriteObject(w, v ?? (depth < 10 ? Activator.CreateInstance(t, true) : null), depth + 1);
+            else WriteObject(w, v ?? (depth < 10 ? New(t) : null), depth + 1);
         }
 
         static void ReadObject(JsonElement el, object obj, int depth)
@@ -129,7 +132,7 @@ namespace UnityEngine
                 foreach (var x in items) l.Add(x);
                 return l;
             }
-            object o = current ?? Activator.CreateInstance(t, true);
+            object o = current ?? New(t);
             if (depth < 10) ReadObject(v, o, depth + 1);
             return o;
         }

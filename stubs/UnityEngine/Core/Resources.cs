@@ -17,7 +17,7 @@ namespace UnityEngine
             if (loaded.TryGetValue((path, type), out var o) && o) return o;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(Object) || type == typeof(GameObject)) o = new GameObject(name, true);
-            else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name, true).AddComponent(type);
+            else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name, true) { IsPlaceholder = true }.GetComponent(type); // a blank one (see GameObject.BlankAdded)
             else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
             else o = (Object)Activator.CreateInstance(type, true);
             o.name = name;

@@ -1,0 +1,365 @@
+// Training (J19-J24): the camp's hub (unlock, train, a full bar, the result saved, the camp upgraded), the five disciplines driven by keys and mouse, and the combo, bar and mission rules.
+using System;
+using System.Linq;
+using System.Reflection;
+using Hero;
+using TorsaRen;
+using Host;
+using Training;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+	public class TrainingTests : GameTest
+	{
+		static readonly MainStats[] Disciplines = { MainStats.Melee, MainStats.Range, MainStats.Defense, MainStats.Agility, MainStats.Magic };
+
+		/// <summary>What the Training scene file and its prefabs hold: one hub UI (the lobby's five cards with their unlock buttons,
+		/// the back button, the top menu with the camp's parts, the combo steps' icons), shared by the result screen and the top
+		/// menu; the trainer NPC's id; the backdrop; the projectile prefab's parts.</summary>
+		static void Scene()
+		{
+			GameHost.BeforeAwake = scene =>
+			{
+				if (scene != "Training") return;
+				var main = GameHost.Main[0];
+				var fill = DiContainer.FillPrefab;
+				DiContainer.FillPrefab = c => // the projectile prefab: a collider, a body, and one sprite child per projectile look
+				{
+					if (c is Projectile)
+					{
+						c.gameObject.AddComponent<CircleCollider2D>();
+						c.gameObject.AddComponent<Rigidbody2D>();
+						foreach (ProjId id in Enum.GetValues(typeof(ProjId))) Put<SpriteRenderer>(c.transform, id.ToString());
+					}
+					fill(c);
+					if (c is Projectile) c.gameObject.IsPlaceholder = false;
+				};
+				new GameObject("Background").AddComponent<ParalaxManager>(); // the camp's backdrop, found by the disciplines as they are made
+				var result = Field(main, "result");
+				UnityEngine.Object.DestroyImmediate(((Component)Field(result, "ui")).gameObject);
+				var ui = Put<TrainingUI>(main.transform, "UI");
+				Field(result, "ui", ui);
+				Field(Field(ui, "trainer"), "id", NpcTownId.Trainer);
+				foreach (var f in new[] { "comboUI", "objectiveUI", "missionUI", "statsGainPopUpProgress", "statsGainPopUpMission", "progressBar" })
+					GameObject.BlankAdded((Component)Field(ui, f)); // the scene file sets their own references too
+				foreach (var f in new[] { "StepComboIcon", "StepComboStarIcon" }) Field(ui.ComboUI, f, new Sprite[5]); // one per combo step
+				Field(ui.ComboUI, "StepFontColor", new Color[5]);
+				var lobby = Put<TorsaRen.UI.SGUIElement>(ui.transform, "Lobby").transform;
+				foreach (var s in Disciplines) Put<ButtonBuy>(Put<ButtonTraining>(lobby, s.ToString()).transform, "ButtonUnlock");
+				var common = Put<TorsaRen.UI.SGUIElement>(ui.transform, "Common").transform;
+				var top = new GameObject("TopMenu") { IsPlaceholder = true };
+				top.transform.SetParent(common, false);
+				Field(top.AddComponent<TrainingTopMenu>(), "ui", ui);
+				GameObject.BlankAdded(top.GetComponent<TrainingTopMenu>());
+				var camp = ((Component)Field(top.GetComponent<TrainingTopMenu>(), "camp")).transform;
+				foreach (PartsId part in Enum.GetValues(typeof(PartsId))) Put<TrainingPart>(camp, part.ToString()); // the camp's parts, built one per level
+			};
+		}
+
+		static T Put<T>(Transform parent, string name) where T : Component
+		{
+			var go = new GameObject(name) { IsPlaceholder = true };
+			go.transform.SetParent(parent, false);
+			return go.GetComponent<T>();
+		}
+
+		static object Field(object o, string name, object value = null)
+		{
+			var t = o.GetType();
+			FieldInfo f;
+			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
+			if (value != null) f.SetValue(o, value);
+			return f.GetValue(o);
+		}
+
+		static void Mouse(int frames)
+		{
+			Input.SimulateMouseButton(0, true); GameHost.Frames(frames);
+			Input.SimulateMouseButton(0, false); GameHost.Frames();
+		}
+
+		/// <summary>What the skeleton data holds for an animation playing now: its events, at their times (the stand-in's
+		/// animations come blank).</summary>
+		static void Events(SGAnimation anim, float start, params string[] names)
+		{
+			var a = anim.Skeleton.Data.FindAnimation(anim.CurrAnimID);
+			if (a == null || a.Timelines.Count > 0) return;
+			var tl = new Spine.EventTimeline(names.Length);
+			for (int i = 0; i < names.Length; i++) tl.SetFrame(i, new Spine.Event(start + 0.2f * i, new Spine.EventData(names[i])));
+			a.Timelines.Add(tl);
+		}
+
+		/// <summary>Boots the Training scene (through the title screen and its boot chain) with money in hand.</summary>
+		static DiContainer Camp(float money = 100000f)
+		{
+			Scene();
+			GameHost.Boot("Training");
+			GameHost.Seconds(2);
+			var project = ProjectContext.Instance.Container;
+			project.Resolve<resources.Money>().Increase(money);
+			return project;
+		}
+
+		/// <summary>Starts a discipline from its card and clicks the first-time instructions away.</summary>
+		static void Begin(MainStats s)
+		{
+			GameHost.Click("MainTraining/UI/Lobby/" + s);
+			GameHost.Seconds(2.5f);
+			Mouse(2);
+			GameHost.Seconds(0.5f);
+		}
+
+		/// <summary>Agility as a player plays it: on each attack of the trainer, the dodge key away from it (Down for high,
+		/// Up for low, towards him for a front attack), until the frames run out or until is true.</summary>
+		static void Dodge(int frames, Func<bool> until)
+		{
+			var trainer = GameHost.Scene.Container.Resolve<TrainerAgility>();
+			var hero = (HeroBase)Field(GameHost.Scene.Container.Resolve<HeroAgility>(), "hero");
+			string last = "";
+			for (int i = 0; i < frames && !until(); i++)
+			{
+				var id = trainer.Anim.CurrAnimID ?? "";
+				if (id.StartsWith("attackAgility")) Events(trainer.Anim, 0.2f, "actionHit", "back");
+				if ((hero.Anim.CurrAnimID ?? "").StartsWith("dodge")) Events(hero.Anim, 0.6f, "dodgeEnd");
+				if (id.StartsWith("attackAgility") && id != last)
+					GameHost.Key(id.EndsWith("Up") ? KeyCode.DownArrow : id.EndsWith("Down") ? KeyCode.UpArrow : trainer.Switched ? KeyCode.RightArrow : KeyCode.LeftArrow);
+				else GameHost.Frames();
+				last = id;
+			}
+		}
+
+		[Fact]
+		public void Camp_UnlockTrainFillTheBarGetTheResultSavedThenUpgrade()
+		{
+			var project = Camp();
+			var state = project.Resolve<TrainingState>();
+			var money = project.Resolve<resources.Money>();
+			var heroState = project.Resolve<HeroState>();
+			var xp = project.Resolve<resources.XpHero>();
+
+			// unlock a discipline from its card, at the price of the first unlock
+			float before = money.Value;
+			Assert.True(GameHost.Click("MainTraining/UI/Lobby/Agility/ButtonUnlock"));
+			Assert.True(state.IsUnlocked(MainStats.Agility));
+			Assert.Equal(before - project.Resolve<resources.MoneySettings>().TrainingUnlock[0], money.Value);
+
+			// train: dodges score, a full bar gives stats, temporary xp and a tenth of a day
+			float days = GameStats.Get(GameStatsId.Days);
+			int agility = heroState.GetStats(MainStats.Agility);
+			Begin(MainStats.Agility);
+			Assert.True(MainTraining.Running);
+			var agi = GameHost.Scene.Container.Resolve<TrainingAgility>();
+			Dodge(60 * 60, () => agi.StatsGained > 0);
+			int gained = agi.StatsGained;
+			Assert.True(gained > 0);
+			Assert.Equal(project.Resolve<resources.XPSettings>().Training.Get(state.CampBuiltCompletion), xp.XpTemp); // the camp's xp per bar (blank settings: 0)
+			Assert.Equal(days + 0.1f, GameStats.Get(GameStatsId.Days), 3);
+			Assert.True(GameStats.Get(MainStats.Agility + GameStatsId.Combo.Str()) > 0); // best combo kept
+
+			// back: the result counts the stats in, then the xp, and saves
+			SaveSystem.CleanSlot(1);
+			SaveSystem.SetCurrentSlot(1);
+			Assert.True(GameHost.Click("MainTraining/UI/Common/ButtonBack"));
+			Assert.False(MainTraining.Running);
+			Assert.True(TrainingResult.Running);
+			for (int i = 0; i < 60 * 30 && TrainingResult.Running; i++) GameHost.Frames();
+			Assert.False(TrainingResult.Running);
+			Assert.Equal(agility + gained, heroState.GetStats(MainStats.Agility));
+			Assert.True(SaveSystem.SlotExists(1));
+			Assert.Equal(money.Value, SaveSystem.LoadFromSlot<float>("moneyValue", 1)); // as the title screen reads a slot
+
+			// upgrade the camp from the top menu
+			GameHost.Click("MainTraining/UI/Common/TopMenu/ButtonOpen");
+			GameHost.Seconds(1);
+			GameHost.Click("MainTraining/UI/Common/TopMenu/ButtonUpgrade");
+			Assert.Equal(1, state.CampLevel);
+		}
+
+		/// <summary>Melee, the parry waves (from rank 3): when the trainer's blow can be parried, the attack key of its side
+		/// (Left for a blow from the back, Right from the front, Up from above) parries it for a star. (The apple waves are
+		/// not reachable: src/TorsaRen/SGExtCameraOrtho.cs:31 Include counts only points inside the view, and the apples,
+		/// fired from 16 u off the hero, outside it, are slept in their first frame by Projectile.Update:496.)</summary>
+		[Fact]
+		public void Melee_AttackKeysParryTheTrainersBlows()
+		{
+			var project = Camp();
+			var hero = project.Resolve<HeroState>();
+			hero.IncreaseStats(MainStats.Melee, HeroStats.StatsRankSteps[3] - hero.GetStats(MainStats.Melee)); // trained up to rank 3
+			GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
+			Begin(MainStats.Melee);
+			var m = GameHost.Scene.Container.Resolve<TrainingMelee>();
+			var trainers = (TrainerMelee[])Field(m, "trainers");
+			int stars = 0;
+			for (int i = 0; i < 60 * 120 && m.Combo < 3; i++)
+			{
+				var t = trainers.FirstOrDefault(x => x.gameObject.activeInHierarchy && (x.Anim.CurrAnimID ?? "").StartsWith("attackMelee"));
+				if (t != null) Events(t.Anim, 0.8f, "actionHit"); // the blow lands late in its 1 s animation
+				if (t != null && t.CanGetBlocked)
+				{
+					int before = m.Combo;
+					GameHost.Key(t.AttackDirection == TrainerMelee.AtkDirection.Back ? KeyCode.LeftArrow : t.AttackDirection == TrainerMelee.AtkDirection.Front ? KeyCode.RightArrow : KeyCode.UpArrow);
+					if (m.Combo > before) stars++;
+				}
+				else GameHost.Frames();
+			}
+			Assert.Equal(3, m.Combo);
+			Assert.Equal(3, stars);
+			Assert.Equal(3, (int)GameStats.Get(GameStatsId.TrainerParryChain));
+		}
+
+		[Fact(Skip = "gap: stubs/UnityEngine 2D physics: no trigger callbacks between Collider2Ds, so an arrow (Arrow.OnTriggerStay2D, src/Training/Arrow.cs:100) never touches a target")]
+		public void Range_HoldAndReleaseTheMouseOnATargetScores()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Range/ButtonUnlock");
+			Begin(MainStats.Range);
+			var m = GameHost.Scene.Container.Resolve<TrainingRange>();
+			for (int i = 0; i < 20 && m.Combo == 0; i++)
+			{
+				var target = UnityEngine.Object.FindObjectsOfType<TargetBase>().FirstOrDefault();
+				if (target == null) { GameHost.Seconds(0.5f); continue; }
+				Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(target.transform.position)); // aim, draw, release
+				Mouse(50);
+				GameHost.Seconds(0.5f);
+			}
+			Assert.True(m.Combo > 0);
+		}
+
+		[Fact]
+		public void Defense_StarsReachingTheHeroScore_ApplesHittingHimAreMisses()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Defense/ButtonUnlock");
+			Begin(MainStats.Defense);
+			var m = GameHost.Scene.Container.Resolve<TrainingDefense>();
+			int best = 0;
+			bool missed = false;
+			for (int i = 0; i < 60 * 30 && !(best > 0 && missed); i++)
+			{
+				int before = m.Combo;
+				GameHost.Frames(); // the shield left alone: a block needs 2D trigger physics (ShieldDefense.OnTriggerEnter2D), not in the stand-in
+				best = Math.Max(best, m.Combo);
+				missed |= before > 0 && m.Combo == 0;
+			}
+			Assert.True(best > 0);
+			Assert.True(missed);
+			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
+		}
+
+		[Fact]
+		public void Agility_DodgesAwayFromTheTrainerScore_StandingStillIsHit()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Agility/ButtonUnlock");
+			Begin(MainStats.Agility);
+			var m = GameHost.Scene.Container.Resolve<TrainingAgility>();
+			Dodge(60 * 30, () => m.Combo >= 2);
+			Assert.True(m.Combo >= 2);
+			var trainer = GameHost.Scene.Container.Resolve<TrainerAgility>();
+			for (int i = 0; i < 60 * 10 && m.Combo > 0; i++)
+			{
+				if ((trainer.Anim.CurrAnimID ?? "").StartsWith("attackAgility")) Events(trainer.Anim, 0.2f, "actionHit", "back");
+				GameHost.Frames();
+			}
+			Assert.Equal(0, m.Combo);
+		}
+
+		[Fact(Skip = "gap: stubs/UnityEngine 2D physics: no trigger callbacks, so the SoulceryBall (src/Training/SoulceryBall.cs:125,161) never touches a target")]
+		public void Magic_AClickCastsTheBallAndAFlickSendsItIntoATarget()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Magic/ButtonUnlock");
+			Begin(MainStats.Magic);
+			var m = GameHost.Scene.Container.Resolve<TrainingMagic>();
+			var hero = GameHost.Scene.Container.Resolve<HeroMagic>();
+			for (int i = 0; i < 20 && m.Combo == 0; i++)
+			{
+				var target = UnityEngine.Object.FindObjectsOfType<TargetBase>().FirstOrDefault();
+				if (target == null) { GameHost.Seconds(0.5f); continue; }
+				Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+				Mouse(1);
+				Assert.True(hero.Ball.Alive);
+				Input.SimulateAxis("Mouse Y", 1f); GameHost.Frames(); Input.SimulateAxis("Mouse Y", 0f); // a flick up
+				GameHost.Seconds(1);
+			}
+			Assert.True(m.Combo > 0);
+		}
+
+		// ---- the rules the jobs rest on ----
+
+		[Fact]
+		public void Unlocking_IsRefusedWithoutTheMoney()
+		{
+			var project = Camp(0f);
+			var money = project.Resolve<resources.Money>();
+			float before = money.Value;
+			Assert.True(before < project.Resolve<resources.MoneySettings>().TrainingUnlock[0]);
+			GameHost.Click("MainTraining/UI/Lobby/Range/ButtonUnlock");
+			Assert.False(project.Resolve<TrainingState>().IsUnlocked(MainStats.Range));
+			Assert.Equal(before, money.Value);
+		}
+
+		[Fact]
+		public void Progress_ComboGrowsTheBar_AFullBarCarriesOverAndAddsATenthOfADay_BestCombosAreKept()
+		{
+			var project = Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Agility/ButtonUnlock");
+			Begin(MainStats.Agility);
+			var pm = GameHost.Scene.Container.Resolve<ProgressManager>();
+			var settings = project.Resolve<TrainingSettings>();
+			int completed = 0;
+			pm.OnComplete += () => completed++;
+			pm.Reset();
+
+			pm.Increase(false);
+			pm.Increase(true);
+			Assert.Equal(settings.ComboIncBase + settings.ComboIncStar, pm.Combo);
+			Assert.Equal(1, pm.ComboStar);
+			float coef = settings.getSpecificProgressCoef(MainStats.Agility) * Tutorial.TrainingCoef;
+			float expected = (settings.ProgressIncBase + settings.ComboIncBase * settings.ComboProgressCoef) * coef
+				+ (settings.ProgressIncStar + pm.Combo * settings.ComboProgressCoef) * coef;
+			Assert.Equal(expected, pm.Progress, 3);
+			Assert.Equal(pm.ComboLimited, (int)GameStats.Get(MainStats.Agility + GameStatsId.Combo.Str()));
+			Assert.Equal(pm.ComboStarLimited, (int)GameStats.Get(MainStats.Agility + GameStatsId.ComboStar.Str()));
+
+			float days = GameStats.Get(GameStatsId.Days);
+			while (completed == 0) pm.Increase(false);
+			Assert.True(pm.Progress < ProgressManager.ProgressMax);
+			Assert.Equal(days + TrainingData.DayPerStatsUp, GameStats.Get(GameStatsId.Days), 3);
+
+			int best = pm.ComboLimited;
+			pm.ResetCombo(); // a miss
+			pm.Increase(false);
+			Assert.Equal(settings.ComboIncBase, pm.Combo);
+			Assert.Equal(best, (int)GameStats.Get(MainStats.Agility + GameStatsId.Combo.Str())); // the best stays
+		}
+
+		[Fact]
+		public void Missions_AComboMissionIsResetByAMissAndCompletesAtItsGoal()
+		{
+			var project = Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Agility/ButtonUnlock");
+			Begin(MainStats.Agility);
+			var mission = GameHost.Scene.Container.Resolve<MissionManager>();
+			var m = GameHost.Scene.Container.Resolve<TrainingAgility>();
+			var data = project.Resolve<MissionData>();
+			Assert.Equal(MissionType.Combo, data.GetType(MainStats.Agility, 0));
+			int goal = data.GetGoal(MainStats.Agility, 0), done = -1;
+			mission.OnComplete += n => done = n;
+
+			mission.Send(MissionType.Combo, goal - 1);
+			mission.Fail(MissionType.Combo); // the combo broken
+			mission.Send(MissionType.Star, goal); // another mission's progress counts nothing here
+			Assert.Equal(-1, done);
+			Assert.Equal(0, mission.State.GetNum(MainStats.Agility));
+
+			mission.Send(MissionType.Combo, goal);
+			Assert.Equal(0, done);
+			Assert.Equal(1, mission.State.GetNum(MainStats.Agility));
+			Assert.True(m.StatsGained > 0); // the session's stats, from the mission
+		}
+	}
+}
