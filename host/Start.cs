@@ -164,7 +164,8 @@ namespace Host
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				var same = scene.FirstOrDefault(t.IsInstanceOfType); // another of the scene's own behaviours
+				var same = scene.FirstOrDefault(t.IsInstanceOfType); // another of the scene's own behaviours, or one above the owner
+				for (var a = owner; same == null && a != null && t.Assembly == Game; a = a.parent) same = a.gameObject.GetComponents(t).FirstOrDefault() as MonoBehaviour;
 				if (same != null) return same;
 				if (t.IsAbstract || depth >= PlaceholderDepth && (t.Assembly == Game || depth > PlaceholderDepth)) return null;
 				var go = new GameObject(char.ToUpperInvariant(name[0]) + name.Substring(1)) { IsPlaceholder = true }; // named as scene objects are

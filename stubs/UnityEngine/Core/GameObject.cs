@@ -134,6 +134,8 @@ namespace UnityEngine
         Component BlankChild(Type type)
         {
             if (!IsPlaceholder || destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+            for (var t = transform; t != null; t = t.parent) // asked again from within such a child: answered here, not one level deeper
+                if (t.gameObject.IsPlaceholder && t.name == type.Name) return Blank(type);
             var child = new GameObject(type.Name) { IsPlaceholder = true };
             child.transform.SetParent(transform, false);
             return child.Blank(type);

@@ -37,6 +37,8 @@ namespace UnityEngine
                 case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
                 case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
                 case "Mouse ScrollWheel": return mouseScrollDelta.y * 0.1f;
+                case "Mouse X": return mouseDelta.x * 0.1f; // the engine's default mouse sensitivity
+                case "Mouse Y": return mouseDelta.y * 0.1f;
                 default: return 0f;
             }
         }
@@ -73,13 +75,14 @@ namespace UnityEngine
         {
             if (isDown) SimulateKeyDown(KeyCode.Mouse0 + button); else SimulateKeyUp(KeyCode.Mouse0 + button);
         }
-        public static void SimulateMousePosition(Vector3 position) => mousePosition = position;
+        public static void SimulateMousePosition(Vector3 position) { mouseDelta += position - mousePosition; mousePosition = position; }
+        static Vector3 mouseDelta; // the mouse's move during the coming frame (the Mouse X and Y axes)
         public static void SimulateScroll(Vector2 delta) => mouseScrollDelta = delta;
         public static void SimulateInputString(string text) => inputString = text;
         /// <summary>Overrides GetAxis(name) until cleared by Reset.</summary>
         public static void SimulateAxis(string name, float value) => axes[name] = value;
 
-        internal static void EndFrame() { down.Clear(); up.Clear(); mouseScrollDelta = Vector2.zero; inputString = ""; }
+        internal static void EndFrame() { mouseDelta = Vector3.zero; down.Clear(); up.Clear(); mouseScrollDelta = Vector2.zero; inputString = ""; }
         internal static void Clear() { EndFrame(); held.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
     }
 }
