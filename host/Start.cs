@@ -90,7 +90,7 @@ namespace Host
 			int built = builds;
 			for (int i = 0; i < 600 && (builds == built || SceneManager.GetActiveScene().name != "MainTitle"); i++) Frames();
 			SceneManager.LoadScene(first);
-			Frames();
+			Frames(2); // the load, then the scene's Start
 			return true;
 		}
 

@@ -16,6 +16,19 @@ namespace Game.Tests
 	{
 		public static T Get<T>() => ProjectContext.Instance.Container.Resolve<T>();
 
+		/// <summary>A child of the scene's main object holding a T, its serialized fields set, as the scene file holds it.</summary>
+		public static T Child<T>(string name, System.Type with = null, params (string field, object value)[] set) where T : Component
+		{
+			var go = new GameObject(name) { IsPlaceholder = true };
+			go.SetActive(false);
+			go.transform.SetParent(GameHost.Main[0].transform, false);
+			if (with != null) go.AddComponent(with);
+			var c = go.AddComponent<T>();
+			foreach (var (f, v) in set) typeof(T).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, v);
+			go.SetActive(true);
+			return c;
+		}
+
 		/// <summary>Tutorial.Running and Dialog.Running are static: a tutorial left running would hold back every later test's saves.</summary>
 		public static void StopTutorial() => Get<Tutorial>().Stop();
 
@@ -46,9 +59,17 @@ namespace Game.Tests
 
 		static void Create()
 		{
-			GameHost.Seconds(0.5f);
+			GameHost.Seconds(0.5f); // the screen's Start hooks its buttons
 			Assert.True(GameHost.Click("ButtonProceed")); // an empty name refuses
 			Assert.False(Tutorial.Running);
+
+			var creation = GameHost.Main.OfType<MainHeroCreation>().Single();
+			var skin = ((HeroDisplay)typeof(MainHeroCreation).GetField("hero", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(creation)).Skin;
+			var hair = GameObject.Find("ColorPaletteHair").GetComponent<ColorPicker>();
+			GameHost.Click("RandomizeSkin");
+			GameHost.Seconds(0.5f);
+			Assert.Equal(hair.Color, skin.GetColor("Hair")); // the picked hair colour dresses the hero
+			Assert.Equal(hair.Color, skin.GetColor("HairTop"));
 
 			GameHost.Click("RandomizeName");
 			var input = GameObject.Find("NameInput").GetComponent<InputField>();
@@ -69,30 +90,59 @@ namespace Game.Tests
 
 	public class TutorialTests : GameTest
 	{
+		/// <summary>A new hero named, the tutorial started as the player does.</summary>
+		static void NewHero()
+		{
+			Assert.True(GameHost.Boot("HeroCreation"));
+			TorsaRen.SaveSystem.CleanSlot(TorsaRen.SaveSystem.CurrentSlot); // a new game's empty slot
+			GameHost.Seconds(0.5f); // the screen's Start hooks its buttons
+			GameHost.Click("RandomizeName");
+			GameHost.Click("ButtonProceed");
+		}
+
 		[Fact]
-		public void IntroLeadsToTheWreckedTownWithoutSaving()
+		public void IntroWrecksTheShipThenTheTrainerOpensTheMapWithoutSaving()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
-			// the HeroCreation scene holds the impact particles the wreck plays
-			GameHost.BeforeAwake = s => { if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>(); };
+			Play.Terms("DialogEnemy/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
+			GameHost.BeforeAwake = s => // what the two scene files hold: the impact particles, the town's scenery
+			{
+				if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>();
+				if (s == "Town") Play.Child<TorsaRen.ParalaxManager>("Paralax");
+			};
 			try
 			{
-				Assert.True(GameHost.Boot("HeroCreation"));
-				TorsaRen.SaveSystem.CleanSlot(TorsaRen.SaveSystem.CurrentSlot); // a new game's empty slot
-				GameHost.Seconds(0.5f);
-				GameHost.Click("RandomizeName");
-				GameHost.Click("ButtonProceed");
+				NewHero();
 				GameHost.Seconds(3f);
 				Play.ClickThroughDialog(); // the 4th line wrecks the ship, the white fill loads the town
 				GameHost.Seconds(5f);
-			}
-			finally { GameHost.BeforeAwake = null; }
-			try
-			{
 				Assert.Equal("Town", SceneManager.GetActiveScene().name);
 				Assert.Equal(2, Tutorial.Step); // the town's load advanced the step
-				Assert.True(Tutorial.Running);
 				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot)); // the town's autosave is held back
+				GameHost.Seconds(8f); // the camera pans over the wreck, then the trainer speaks
+				Assert.Equal("Tutorial1", Play.Get<Dialog>().DialogId);
+				Play.ClickThroughDialog();
+				Assert.Equal(3, Tutorial.Step); // his dialog's end moved the tutorial on: the map opens
+				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Map));
+			}
+			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
+		}
+
+		[Fact]
+		public void SkippingCompletesTheTutorialAndOpensTheTown()
+		{
+			NewHero();
+			try
+			{
+				Assert.True(Tutorial.Running);
+				Play.Get<Tutorial>().Skip(); // the debug keys' way to its end (completeTutorial)
+				GameHost.Seconds(2f);
+				Assert.False(Tutorial.Running);
+				Assert.Equal(1f, TorsaRen.GameStats.Get(GameStatsId.TutorialDone));
+				var town = Play.Get<Town.TownState>();
+				Assert.True(town.Get(ScenesId.Map) && town.Get(ScenesId.Training) && town.Get(ScenesId.Blacksmith));
+				Assert.Equal("Town", SceneManager.GetActiveScene().name);
+				Assert.True(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot)); // saving resumes
 			}
 			finally { Play.StopTutorial(); }
 		}
@@ -100,25 +150,27 @@ namespace Game.Tests
 
 	public class NpcDialogTests : GameTest
 	{
-		[Fact]
-		public void BarmanGivesTheFirstQuest()
+		/// <summary>The town, its barman having the first chapter to tell.</summary>
+		static Town.NpcTown TownWithBarman()
 		{
 			Play.Terms("DialogHops/Barman/Chapter1", "[tease]Welcome, [playerName].", "Clear the forest.");
 			Town.NpcTown barman = null;
 			GameHost.BeforeAwake = s =>
 			{
 				if (s != "Town") return;
-				HeroState.Name = "Aria";
-				DialogState.Instance.CheckNewInTown(1, 0f); // one combat won: the barman has the first chapter to tell
-				var go = new GameObject("Barman") { IsPlaceholder = true }; // as the scene file holds it
-				go.SetActive(false);
-				go.transform.SetParent(GameHost.Main[0].transform, false);
-				barman = go.AddComponent<Town.NpcTown>();
-				typeof(Town.NpcTown).GetField("id", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(barman, NpcTownId.Barman);
-				go.SetActive(true);
+				// one combat won (the stage table comes from the Map scene's data, not here): the barman has the first chapter to tell
+				DialogState.Instance.CheckNewInTown(1, 0f);
+				barman = Play.Child<Town.NpcTown>("Barman", null, ("id", NpcTownId.Barman)); // as the town's scene file holds him
 			};
 			try { Assert.True(GameHost.Boot("Town")); } finally { GameHost.BeforeAwake = null; }
 			GameHost.Seconds(1f);
+			return barman;
+		}
+
+		[Fact]
+		public void BarmanGivesTheFirstQuest()
+		{
+			var barman = TownWithBarman();
 			var state = Play.Get<DialogState>();
 			Assert.True(state.HasAnyLineToSay(NpcTownId.Barman));
 			Assert.True(barman.Alert.gameObject.activeSelf);
@@ -135,6 +187,25 @@ namespace Game.Tests
 			Assert.True(state.HasGivenQuest(1));
 			Assert.False(state.HasAnyLineToSay(NpcTownId.Barman));
 			Assert.False(barman.Alert.gameObject.activeSelf);
+			Assert.True(GameHost.Click("Barman")); // nothing left to say
+			Assert.False(Dialog.Running);
+		}
+
+		[Fact]
+		public void HoldingTheButtonSkipsTheDialog()
+		{
+			TownWithBarman();
+			var lines = new List<int>(); int completed = 0;
+			Play.Get<Dialog>().Write += lines.Add; Play.Get<Dialog>().Completed += () => completed++;
+			GameHost.Click("Barman");
+			GameHost.Seconds(0.6f);
+			Input.SimulateMouseButton(0, true);
+			GameHost.Seconds(2f);
+			Input.SimulateMouseButton(0, false);
+			GameHost.Seconds(1f);
+			Assert.False(Dialog.Running);
+			Assert.Equal(1, completed);
+			Assert.DoesNotContain(1, lines); // the second line was never written
 		}
 	}
 
@@ -144,9 +215,10 @@ namespace Game.Tests
 		public void ParserReplacesEmotionAndNameTags()
 		{
 			HeroState.Name = "ARIANE";
-			var p = DialogParser.ParseLine("[shake]You, [playerName]... [playerNameCut]- [playerName]!");
+			InputIds.SetBindings(TorsaRen.UserSettings.KeyboardLayoutType.QWERTY); // as the user settings set them
+			var p = DialogParser.ParseLine("[shake]You, [playerName]... [playerNameCut]- [playerName]! Press [input][" + InputIds.Skill1 + "].");
 			Assert.Equal(EmotionId.Shake, p.Emotion);
-			Assert.Equal("You, ARIANE... ARIA- ARIANE!", p.Line);
+			Assert.Equal("You, ARIANE... ARIA- ARIANE! Press Q.", p.Line);
 			p = DialogParser.ParseLine("Plain [playerNameStretched]");
 			Assert.Equal(EmotionId.Neutral, p.Emotion);
 			Assert.Matches("^Plain A+RI+A+NE+$", p.Line); // vowels stretched
@@ -156,7 +228,7 @@ namespace Game.Tests
 		public void LineQueueKeepsOrderAndSaysEachOnce()
 		{
 			var state = Project().Resolve<DialogState>();
-			state.Queued = state.DefaultQueued; state.Said = state.DefaultSaid;
+			state.Queued = state.DefaultQueued; state.Said = state.DefaultSaid; // a new game's, as SaveManager.Load gives them
 			state.AddLine(NpcTownId.Barman, "Chapter1");
 			state.AddLine(NpcTownId.Barman, "Chat1");
 			state.AddLine(NpcTownId.Barman, "Chapter1"); // already queued once: never again
