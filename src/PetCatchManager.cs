@@ -126,7 +126,8 @@ public class PetCatchManager : SGBehaviour
 
         if (targetControler.CurrTarget == null) return;
 
-        FighterTaming taming = targetControler.CurrTarget.Taming;
+        FighterEnemy target = targetControler.CurrTarget; // a catch kills it, which switches or clears the current target
+        FighterTaming taming = target.Taming;
 
         if (CheckTammable())
         {
@@ -146,18 +147,18 @@ public class PetCatchManager : SGBehaviour
                     }
                     hero.FluteController.CompleteMelody();
                     Sfx.Play("Rewards" + 1, 2f);
-                    targetControler.CurrTarget.Taming.Progress();
+                    taming.Progress();
 
                     // After Progress, Step is at least 2 here, so Step - 2 indexes the heart slots
                     // from 0.
-                    UI.HeartSlots[targetControler.CurrTarget.Taming.Step - 2].PopIn();
+                    UI.HeartSlots[taming.Step - 2].PopIn();
 
-                    if (targetControler.CurrTarget.Taming.Captured)
+                    if (taming.Captured)
                     {
                         Sfx.Play("Rewards" + 3, 2f);
                         UI.HeartsFade();
                         // The pet is granted the total xp for the target's level.
-                        petState.Catch(targetControler.CurrTarget.Taming.NpcId, petXp.GetTotalXpFromLevel(targetControler.CurrTarget.Level));
+                        petState.Catch(taming.NpcId, petXp.GetTotalXpFromLevel(target.Level));
                     }
                 }
                 

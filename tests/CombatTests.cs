@@ -1,5 +1,6 @@
-// Combat (J16, issue 9): the Combat scene through the start, the hero against an enemy from NpcFighterData: turns, damage, block, dodge, a status, the end.
+// Combat (J16, J17, J18): the Combat scene through the start: turns, damage, block, dodge, a status, victory and defeat; taming a pet with the flute; endless mode from the town's boat.
 using System;
+using System.Linq;
 using System.Reflection;
 using Combat;
 using Hero;
@@ -20,10 +21,10 @@ namespace Game.Tests
 		public void Dispose() => GameHost.BeforeAwake = null;
 
 		/// <summary>What the scene files hold and what the player has: the Map scene's stage Chapter1/Combat0 (one wave of the
-		/// enemy), chosen on the map; Defense (with its shield) and Agility trained (block, dodge); the Combat scene's camera reverb, Plain
-		/// backdrop with its Ground layer, one battle screen shared with the loot, its hearts, wave bar and the hero panel's
-		/// action buttons (Skill1..Skill8).</summary>
-		static void Scenes(NpcId enemy)
+		/// enemy), chosen on the map; Defense (with its shield) and Agility trained (block, dodge); the Combat scene's camera reverb, a
+		/// backdrop per environment with its Ground layer, one battle screen shared with the loot, its three enemy loot spawners (a drop per burst), its hearts, wave bar and the hero panel's
+		/// action buttons (Skill1..Skill8), its flute button and notes (Note1..3).</summary>
+		static void Scenes(NpcId enemy, bool endless = false)
 		{
 			GameHost.BeforeAwake = scene =>
 			{
@@ -41,31 +42,47 @@ namespace Game.Tests
 					stage.Environment = EnvironmentId.Plain;
 					stage.waves = new[] { new CombatWave { EnemiesString = new[] { enemy.ToString() } } };
 				}
-				if (scene != "Combat" || stages.State == null || stages.Location == "Combat0") return;
-				stages.SetState("Combat0", StageState.Unlocked);
-				stages.Location = "Combat0";
+				// the dialog prefab's avatar is a UI object (a RectTransform) for its SkeletonGraphic
+				var avatar = (SGAnimation)Field(project.Resolve<Dialog>(), "internalAnim");
+				if (avatar.GetComponent<RectTransform>() == null && (scene == "Town" || scene == "Combat"))
+				{
+					avatar.gameObject.AddComponent<RectTransform>();
+					Field(avatar, "display", new SGDisplay(avatar.transform));
+				}
+				if (scene == "Town" && endless) // the Town scene's repaired boat is a building leading to the endless popup
+				{
+					var boat = (GameObject)Field(main, "boat");
+					Field(boat.GetComponent<Town.ButtonBuilding>(), "targetScene", ScenesId.Boat);
+				}
+				if (scene != "Combat" || stages.State == null || !endless && stages.Location == "Combat0") return;
+				if (!endless) stages.SetState("Combat0", StageState.Unlocked);
+				if (!endless) stages.Location = "Combat0";
 				var training = project.Resolve<TrainingState>();
 				training.Unlocked[MainStats.Defense.ToString()] = training.Unlocked[MainStats.Agility.ToString()] = true;
 				var shield = new EquipmentIds("Shield", SetId.Basic); // Defense's training comes with the basic shield, equipped
 				project.Resolve<EquipmentState>().Unlock(shield.Full, false);
 				project.ResolveId<AnimationSpine.SoulSkin>(InjectId.HeroSkin).SetAttachment("Shield", shield.Attachment);
 
-				// the dialog prefab's avatar is a UI object (a RectTransform) for its SkeletonGraphic
-				var avatar = (SGAnimation)Field(project.Resolve<Dialog>(), "internalAnim");
-				avatar.gameObject.AddComponent<RectTransform>();
-				Field(avatar, "display", new SGDisplay(avatar.transform));
 
 				Camera.main.gameObject.AddComponent<AudioReverbFilter>();
-				var back = new GameObject("Plain").AddComponent<ParalaxManager>();
-				var ground = new GameObject("Ground").AddComponent<SGBehaviour>();
-				ground.transform.SetParent(back.transform);
-				Field(back, "layers", new[] { new ParalaxManager.LayerData(1f, ground) });
-				Field(main, "backgrounds", new[] { back });
+				var backs = new System.Collections.Generic.List<ParalaxManager>();
+				foreach (var env in Enum.GetNames(typeof(EnvironmentId)))
+				{
+					var back = new GameObject(env).AddComponent<ParalaxManager>();
+					var ground = new GameObject("Ground").AddComponent<SGBehaviour>();
+					ground.transform.SetParent(back.transform);
+					Field(back, "layers", new[] { new ParalaxManager.LayerData(1f, ground) });
+					backs.Add(back);
+				}
+				Field(main, "backgrounds", backs.ToArray());
+				if (endless) foreach (MainStats s in Enum.GetValues(typeof(MainStats))) if (s != MainStats.None) project.Resolve<HeroState>().IncreaseStats(s, 400); // who killed Soph is strong
 
 				var ui = (CombatUI)Field(main, "ui");
 				var loot = Field(main, "loot");
 				UnityEngine.Object.DestroyImmediate(((Component)Field(loot, "ui")).gameObject);
 				Field(loot, "ui", ui);
+				Field(loot, "lootEnemySpawners", new[] { 0, 1, 2 }.Select(i => Put<ObjectSpawner>(((Component)loot).transform, "LootEnemy" + i)).ToArray());
+				foreach (var sp in (ObjectSpawner[])Field(loot, "lootEnemySpawners")) Field(sp, "nbObjectPerBurst", 1); // one drop per burst
 				var fight = Put<SGUIElement>(ui.transform, "Fight").transform;
 				for (int i = 0; i < 3; i++) Put<HeartSlot>(fight, "Heart" + i);
 				var slot = (WaveSlot)Field(Put<WaveView>(fight, "WaveView"), "slotPrefab");
@@ -77,6 +94,8 @@ namespace Game.Tests
 					Field(b, "buttonSprites", new Sprite[i]);
 					Field(b, "buttonsSpriteLocked", new Sprite[i]);
 				}
+				Put<ButtonItem>(heroUI.transform, "Flute"); // the flute's button (key 4) and the flute panel's three notes
+				for (int i = 1; i <= 3; i++) Put<ButtonNote>(heroUI.transform, "Note" + i);
 			};
 		}
 
@@ -96,6 +115,19 @@ namespace Game.Tests
 			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
 			if (value != null) f.SetValue(o, value);
 			return f.GetValue(o);
+		}
+
+		/// <summary>What the skeleton data holds for the action animation playing now (the stand-in's come blank): a melee blow
+		/// steps in ("go"), lands ("actionHit") and steps back; a shot or throw leaves at "actionShoot".</summary>
+		static void ActionEvents(SGAnimation anim)
+		{
+			string id = anim.CurrAnimID ?? "";
+			var a = anim.Skeleton.Data.FindAnimation(id);
+			if (!id.StartsWith("attack") || a == null || a.Timelines.Count > 0) return;
+			var names = id.StartsWith("attackBow") || id.StartsWith("attackThrow") ? new[] { "actionInit", "actionShoot", "back" } : new[] { "go", "actionInit", "actionHit", "back" };
+			var tl = new Spine.EventTimeline(names.Length);
+			for (int i = 0; i < names.Length; i++) tl.SetFrame(i, new Spine.Event(0.1f + 0.2f * i, new Spine.EventData(names[i]) { String = "" }));
+			a.Timelines.Add(tl);
 		}
 
 		/// <summary>Boots the Combat scene on Combat0 against the enemy (through the boot scenes), clicking through any dialog,
@@ -181,19 +213,101 @@ namespace Game.Tests
 			Assert.NotEqual(StageState.Complete, ProjectContext.Instance.Container.Resolve<StagesState>().GetState("Combat0"));
 		}
 
-		[Fact(Skip = "gap: the fighters' animations raise no events (the Spine skeleton data is not here): FighterAction waits for "
-			+ "\"go\"/\"actionInit\"/\"actionHit\"/\"back\" (FighterAction.AddAnimEvent), so the hero's first action never hits nor ends; "
-			+ "and a kill throws in LootData.Get(LootSource.Enemy, ...) (src/resources/LootData.cs:101, no Enemy/Chest/Catch rows)")]
+		[Fact]
+		public void FlutePlaysTheTargetsMelodyThreeTimes_ThePetIsCaught()
+		{
+			var cm = Fight(NpcId.MoskitoRed);
+			var hero = GameHost.Scene.Container.Resolve<FighterHero>();
+			var enemy = cm.Enemies[0];
+			var pets = ProjectContext.Instance.Container.Resolve<Pet.PetState>();
+			ProjectContext.Instance.Container.Resolve<ItemState>().Acquire(ItemId.Flute); // bought at the market
+			Assert.False(pets.Get(NpcId.MoskitoRed).Owned);
+			var melody = enemy.Taming.Melody;
+			var keys = new[] { KeyCode.None, KeyCode.Q, KeyCode.W, KeyCode.E }; // Skill1-3 on the default keyboard
+			int melodies = 0;
+			for (int i = 0; i < 60 * 60 && !pets.Get(NpcId.MoskitoRed).Owned; i++)
+			{
+				if (FighterAction.FighterActing != hero && !hero.State.PlayingFlute) GameHost.Key(KeyCode.Alpha4); // queue the flute
+				foreach (var f in new Fighter[] { hero, enemy }) ActionEvents(f.Anim);
+				Input.SimulateMouseButton(0, FighterAction.FighterActing == enemy);
+				if (hero.State.PlayingFlute)
+				{
+					if (melodies++ == 0) // a wrong note starts the melody over
+					{
+						GameHost.Key(keys[melody[0]]); GameHost.Key(keys[melody[0] % 3 + 1]);
+						for (int n = 1; n < melody.Length; n++) GameHost.Key(keys[melody[n]]);
+						Assert.Equal(0, enemy.Taming.Step);
+					}
+					foreach (int note in melody) GameHost.Key(keys[note]);
+				}
+				GameHost.Frames();
+			}
+			Assert.True(pets.Get(NpcId.MoskitoRed).Owned);
+			Assert.True(enemy.Taming.Captured);
+			Assert.Equal(4, enemy.Taming.Step);
+		}
+
+		[Fact]
+		public void EndlessFromTheBoat_AWinRaisesTheStage_TheScoreIsUploaded()
+		{
+			Scenes(NpcId.None, true);
+			GameHost.Boot("Town");
+			var project = ProjectContext.Instance.Container;
+			GameStats.Set(NpcId.Soph + GameStatsId.Killed.ToString(), 1); // Soph killed: the next visit to town repairs the boat
+			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
+			var popup = project.Resolve<PopupEndless>();
+			Put<EndlessView>(popup.transform, "EndlessView"); // the popup prefab's endless view
+			var endless = project.Resolve<EndlessState>();
+			int stage = endless.StageIndex;
+			GameHost.Seconds(3);
+			for (int i = 0; i < 900 && Dialog.Running; i++)
+				if (i % 30 == 0) Mouse(0, 1); else GameHost.Frames(); // Soph's endless intro
+			Assert.False(Dialog.Running);
+			Assert.True(GameHost.Click("Boat"));
+			GameHost.Seconds(1);
+			Assert.True(GameHost.Click("ButtonPlay"));
+			for (int i = 0; i < 600 && FighterAction.FighterActing == null; i++)
+				if (Dialog.Running && i % 30 == 0) Mouse(0, 1); else GameHost.Frames();
+			var cm = GameHost.Scene.Container.Resolve<CombatManager>();
+			Assert.True(CombatManager.IsEndless);
+			for (int i = 0; i < 60 * 150 && !Field(cm, "combatEnded").Equals(true); i++)
+			{
+				Input.SimulateMouseButton(0, FighterAction.FighterActing is FighterEnemy);
+				foreach (var f in cm.Allies) ActionEvents(f.Anim);
+				foreach (var f in cm.Enemies) ActionEvents(f.Anim);
+				GameHost.Frames();
+			}
+			Assert.Empty(cm.Enemies);
+			Assert.Equal(stage + 1, endless.StageIndex);
+
+			// back in town (as the result screen's button leads), the popup closed and opened again from the boat: its view
+			// uploads the reached stage to the leaderboard
+			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
+			for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Town"; i++) GameHost.Frames();
+			GameHost.Seconds(3);
+			Assert.True(GameHost.Click("ButtonBack"));
+			GameHost.Seconds(1);
+			Assert.True(GameHost.Click("Boat"));
+			GameHost.Seconds(1);
+			int best = -1;
+			LapinerTools.Steam.SteamMainBase<LapinerTools.Steam.SteamLeaderboardsMain>.Instance.DownloadScores(SteamAPI.EndlessBoard, e => best = e.Scores[0].Score);
+			GameHost.Frames(2);
+			Assert.Equal(stage + 1, best);
+		}
+
+		[Fact]
 		public void FightPlaysTurnsUntilTheEnemyFalls()
 		{
 			var cm = Fight(NpcId.MoskitoRed);
 			var enemy = cm.Enemies[0];
+			var hero = GameHost.Scene.Container.Resolve<FighterHero>();
 			float days = GameStats.Get(GameStatsId.Days);
 			bool hit = false;
 			for (int i = 0; i < 60 * 120 && cm.Allies.Count > 0 && cm.Enemies.Count > 0; i++)
 			{
 				// the left button held through the enemy's turns: blocks
 				Input.SimulateMouseButton(0, FighterAction.FighterActing == enemy);
+				foreach (var f in new Fighter[] { hero, enemy }) ActionEvents(f.Anim);
 				hit |= enemy.HealthPool.Curr < enemy.HealthPool.Max;
 				GameHost.Frames();
 			}
@@ -202,6 +316,12 @@ namespace Game.Tests
 			GameHost.Seconds(2);
 			Assert.Equal(StageState.Complete, ProjectContext.Instance.Container.Resolve<StagesState>().GetState("Combat0"));
 			Assert.Equal(days + 1, GameStats.Get(GameStatsId.Days));
+			// the chest falls; a click opens it and its loot spills out
+			var loot = CombatLoot.Instance;
+			GameHost.Seconds(3);
+			Assert.True(GameHost.Click(loot.Chest.name));
+			GameHost.Seconds(1);
+			Assert.False(((ObjectSpawner)Field(loot, "lootChestSpawner")).IsEmpty);
 		}
 	}
 }

@@ -104,7 +104,7 @@ namespace Museum
 
 		protected override void OnDestroy()
 		{
-			mushy.Button.Click -= onHeld;
+			mushy.Button.Held -= onHeld;
 			mushy.Button.Enter -= onEnter;
 			mushy.Button.Exit -= onExit;
 			mushy.PopReward -= onPopReward;
