@@ -151,21 +151,21 @@ namespace Host
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					var v = f.GetValue(o);
-					if (v == null || v is Object u && u == null) f.SetValue(o, v = Blank(f.FieldType, f.Name, owner, depth, scene));
+					if (v == null || v is Object u && u == null) f.SetValue(o, v = Blank(f.FieldType, f.Name, owner, depth, scene, o));
 					if (v != null && !(v is Object) && f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType.Assembly == Game && nest < 5)
 						Fill(v, owner, depth, nest + 1, scene);
 				}
 		}
 
-		static object Blank(Type t, string name, Transform owner, int depth, IList<MonoBehaviour> scene)
+		static object Blank(Type t, string name, Transform owner, int depth, IList<MonoBehaviour> scene, object self)
 		{
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				var same = scene.FirstOrDefault(t.IsInstanceOfType); // another of the scene's own behaviours, or one above the owner
-				for (var a = owner; same == null && a != null && t.Assembly == Game; a = a.parent) same = a.gameObject.GetComponents(t).FirstOrDefault() as MonoBehaviour;
+				var same = scene.FirstOrDefault(b => b != self && t.IsInstanceOfType(b)); // another of the scene's own behaviours, or one above the owner
+				for (var a = owner; same == null && a != null && t.Assembly == Game; a = a.parent) same = a.gameObject.GetComponents(t).FirstOrDefault(x => x != self) as MonoBehaviour;
 				if (same != null) return same;
 				if (t.IsAbstract || depth >= PlaceholderDepth && (t.Assembly == Game || depth > PlaceholderDepth)) return null;
 				var go = new GameObject(char.ToUpperInvariant(name[0]) + name.Substring(1)) { IsPlaceholder = true }; // named as scene objects are

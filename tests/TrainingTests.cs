@@ -16,7 +16,7 @@ namespace Game.Tests
 	{
 		static readonly MainStats[] Disciplines = { MainStats.Melee, MainStats.Range, MainStats.Defense, MainStats.Agility, MainStats.Magic };
 
-		/// <summary>What the Training scene file and its prefabs hold: one hub UI (the lobby's five cards with their unlock buttons,
+		/// <summary>What the Training scene file and its prefabs hold: one hub UI (its game panel, the lobby's five cards with their unlock buttons,
 		/// the back button, the top menu with the camp's parts, the combo steps' icons), shared by the result screen and the top
 		/// menu; the trainer NPC's id; the backdrop; the projectile prefab's parts.</summary>
 		static void Scene()
@@ -40,7 +40,11 @@ namespace Game.Tests
 				new GameObject("Background").AddComponent<ParalaxManager>(); // the camp's backdrop, found by the disciplines as they are made
 				var result = Field(main, "result");
 				UnityEngine.Object.DestroyImmediate(((Component)Field(result, "ui")).gameObject);
-				var ui = Put<TrainingUI>(main.transform, "UI");
+				var uiGo = new GameObject("UI") { IsPlaceholder = true };
+				uiGo.transform.SetParent(main.transform, false);
+				var ui = uiGo.AddComponent<TrainingUI>(); // its game panel set before the rest is filled
+				Field(ui, "game", Put<TorsaRen.UI.SGUIElement>(ui.transform, "Game"));
+				GameObject.BlankAdded(ui);
 				Field(result, "ui", ui);
 				Field(Field(ui, "trainer"), "id", NpcTownId.Trainer);
 				foreach (var f in new[] { "comboUI", "objectiveUI", "missionUI", "statsGainPopUpProgress", "statsGainPopUpMission", "progressBar" })
