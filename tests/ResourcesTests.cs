@@ -69,7 +69,7 @@ namespace Game.Tests
 			Assert.Equal(c.Resolve<XpHero>().Value, SaveSystem.LoadFromSlot<float>("xpValue", 2));
 		}
 
-		[Fact(Skip = "gap: stubs/UnityEngine/Core/JsonUtility.cs:31 FromJson needs a parameterless constructor; EquipmentPieceState, SkillStateStru, StageStateStru have none (the engine creates them uninitialised)")]
+		[Fact]
 		public void SaveManagerLoadsMoneyXpAndStatsBackInANewSession()
 		{
 			var c = Enter("Home");

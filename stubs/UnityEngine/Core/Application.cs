@@ -45,7 +45,7 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Set when the game called Quit; the start may stop then.</summary>
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static event Action quitting;
 
         public static void Quit() => Quit(0);

@@ -89,7 +89,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.gameObject.activeInHierarchy) b.Send(message, args);
         }
 
-        /// <summary>A fresh engine for a test: every object destroyed, Time, Input, PlayerPrefs (memory) and scene cleared.</summary>
+        /// <summary>A fresh engine for a test: every object destroyed, Time, Input, PlayerPrefs (memory), a quit request and scene cleared.</summary>
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) Object.DestroyImmediate(go);
@@ -97,6 +97,7 @@ namespace UnityEngine
             pendingLoad = null;
             SceneManager.active = default;
             Time.Clear();
+            Application.quitRequested = false;
             Input.Clear();
             PlayerPrefs.ClearMemory();
             Resources.Clear();
