@@ -22,10 +22,10 @@ namespace Host
 		public const int PlaceholderDepth = 2;
 
 		/// <summary>Each scene (a ScenesId name): its installers and the behaviours its root GameObjects carry, by type name
-		/// (Type:Name where the game reads the object's name).</summary>
+		/// (Type:Name where the game reads the object's name; Type:Name@field for one under a main behaviour's reference).</summary>
 		public static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
 		{
-			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle" },
+			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle TorsaRen.SaveSlot:SaveSlot0@ui" },
 			{ "BootAudio", "DarkTonic.MasterAudio.MasterAudio MainTest" },
 			{ "HeroMenu", "heroMenu.HeroMenu" }, { "Leaderboard", "Leaderboard" }, { "Map", "MapInstaller Map.MainMap" },
 			{ "HeroCreation", "MainHeroCreation" }, { "Town", "Town.MainTown" }, { "Blacksmith", "Town.MainBlacksmith" },
@@ -109,6 +109,8 @@ namespace Host
 			Scene = null;
 			string list;
 			if (!Scenes.TryGetValue(name, out list)) { Debug.LogError("[host] no scene named " + name); return; }
+			var under = list.Split(' ').Where(n => n.Contains('@')).ToArray();
+			list = string.Join(" ", list.Split(' ').Where(n => !n.Contains('@')));
 			var types = Types(list);
 			var cam = new GameObject("Main Camera") { tag = "MainCamera" }; // every scene file holds one
 			cam.transform.position = new Vector3(0f, 0f, -10f);
@@ -124,6 +126,14 @@ namespace Host
 				Main.Add((MonoBehaviour)go.AddComponent(t));
 			}
 			foreach (var b in Main) Guard("filling " + b.GetType().Name, () => Fill(b, b.transform, 0, 0, Main));
+			foreach (var p in under.Select(e => e.Split(':', '@'))) // e.g. the title's save slot, under its ui
+				Guard("placing " + p[1], () =>
+				{
+					var at = Main.Select(b => b.GetType().GetField(p[2], Declared & ~BindingFlags.DeclaredOnly)?.GetValue(b)).OfType<Object>().First();
+					var go = new GameObject(p[1]) { IsPlaceholder = true };
+					go.transform.SetParent(at is GameObject g ? g.transform : ((Component)at).transform, false);
+					Fill(go.AddComponent(TypeNamed(p[0])), go.transform, 1, 0, Main);
+				});
 			Guard("BeforeAwake " + name, () => BeforeAwake?.Invoke(name));
 			foreach (var b in Main) Guard("injecting " + b.GetType().Name, () => (Scene ?? (Context)ProjectContext.Instance).InjectGameObject(b.gameObject));
 			foreach (var b in Main.ToArray()) b.gameObject.SetActive(true);

@@ -326,8 +326,7 @@ namespace Game.Tests
 			var ui = (GameObject)Field(GameHost.Main[0], "ui");
 			for (int i = 0; i < 4; i++)
 			{
-				var go = new GameObject("SaveSlot" + i) { IsPlaceholder = true };
-				go.transform.SetParent(ui.transform, false);
+				var go = ui.transform.Find("SaveSlot" + i).gameObject; // the start places SaveSlot0; the ui placeholder makes the others
 				var slot = go.GetComponent<SaveSlot>();
 				Field(slot, "slotIndex", i);
 				var delete = new GameObject("BtnDelete" + i) { IsPlaceholder = true };
