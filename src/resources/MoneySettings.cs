@@ -6,23 +6,23 @@ using UnityEngine;
 namespace resources {
     public class MoneySettings : SGBehaviour {
         [Header("GAIN")]
-        [SerializeField] private PriceDataStru battleWon;
+        [SerializeField] private PriceDataStru battleWon = new PriceDataStru(10, CurrencyId.Copper, 10, CurrencyId.Silver);
         [SerializeField] private PriceDataStru enemyKill;
         [SerializeField] private PriceDataStru museumIncome;
 
         [Header("PRICES")]
-        [SerializeField] public PriceDataStru hireMerc;
+        [SerializeField] public PriceDataStru hireMerc = new PriceDataStru(50, CurrencyId.Copper, 50, CurrencyId.Silver);
         /// <summary>
         /// The merc price multiplier ranges from 1 to 20 with relation level.
         /// </summary>
         public readonly Couple mercCoef = new Couple(1, 20);
-        [SerializeField] private PriceDataStru homeUpgrade;
+        [SerializeField] private PriceDataStru homeUpgrade = new PriceDataStru(100, CurrencyId.Copper, 100, CurrencyId.Silver);
         [SerializeField] private PriceDataStru museumUpgradeShare;
         [SerializeField] private PriceDataStru trainingUpgrade;
         [SerializeField] private PriceDataStru equipmentUpgrade;
-        [SerializeField] private PriceDataStru equipmentMelee;
-        [SerializeField] private PriceDataStru equipmentRange;
-        [SerializeField] private PriceDataStru marketItem;
+        [SerializeField] private PriceDataStru equipmentMelee = new PriceDataStru(50, CurrencyId.Copper, 50, CurrencyId.Silver);
+        [SerializeField] private PriceDataStru equipmentRange = new PriceDataStru(50, CurrencyId.Copper, 50, CurrencyId.Silver);
+        [SerializeField] private PriceDataStru marketItem = new PriceDataStru(100, CurrencyId.Copper, 20, CurrencyId.Silver);
 
         public const float StoryBossGainCoef = 2;
         /// <summary>

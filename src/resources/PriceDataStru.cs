@@ -15,6 +15,13 @@ namespace resources
 		[SerializeField] private CurrencyId priceMaxCurrency;
 		#endregion
 
+		public PriceDataStru() { }
+
+		public PriceDataStru(float min, CurrencyId minCurrency, float max, CurrencyId maxCurrency)
+		{
+			priceMin = min; priceMinCurrency = minCurrency; priceMax = max; priceMaxCurrency = maxCurrency;
+		}
+
 		/// <summary>
 		/// Price curve from min to max over stepTotal steps, scaled by coef.
 		/// </summary>

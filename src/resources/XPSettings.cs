@@ -21,8 +21,8 @@ namespace resources {
         /// Level ratio (0 to 1 of the level max) to the share of the xp range needed for it.
         /// </summary>
         [SerializeField] private AnimationCurve xpNeededCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        [SerializeField] private PriceDataStru training = new PriceDataStru();
-        [SerializeField] private PriceDataStru enemyKilled = new PriceDataStru();
+        [SerializeField] private PriceDataStru training = new PriceDataStru(10, CurrencyId.Copper, 1, CurrencyId.Silver);
+        [SerializeField] private PriceDataStru enemyKilled = new PriceDataStru(5, CurrencyId.Copper, 500, CurrencyId.Copper);
 
         public AnimationCurve XpNeededCurve { get { return xpNeededCurve; } }
         /// <summary>
