@@ -310,7 +310,6 @@ public enum ScenesId {
 	LogoOnly = 22,
 	Credits = 23,
 	Leaderboard = 24,
-	Boat = 25,
 }
 /// <summary>
 /// Armor set tiers; RingBAntic in Hero.ItemId is named after the matching set.

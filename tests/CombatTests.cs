@@ -52,7 +52,7 @@ namespace Game.Tests
 				if (scene == "Town" && endless) // the Town scene's repaired boat is a building leading to the endless popup
 				{
 					var boat = (GameObject)Field(main, "boat");
-					Field(boat.GetComponent<Town.ButtonBuilding>(), "targetScene", ScenesId.Boat);
+					Field(boat.GetComponent<Town.ButtonBuilding>(), "targetScene", ScenesId.None);
 				}
 				if (scene != "Combat" || stages.State == null || !endless && stages.Location == "Combat0") return;
 				if (!endless) stages.SetState("Combat0", StageState.Unlocked);

@@ -1,6 +1,10 @@
-// Shared by the tests: one test at a time (the engine stand-in is one static world), saves in a folder of this run.
+// Shared by the tests: one test at a time (the engine stand-in is one static world), each on a fresh session: the game's
+// static values as they start, a fresh profile and no saves (in a folder of this run).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -15,6 +19,26 @@ namespace Game.Tests
 		{
 			var dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+			// A new session of the game starts with its static fields as their type initializers leave them (the engine
+			// reloads the scripts for each play): kept here for values, strings and empty references, restored before each test.
+			foreach (var t in typeof(GlobalInstaller).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters) continue;
+				try { RuntimeHelpers.RunClassConstructor(t.TypeHandle); } catch (TypeInitializationException) { continue; }
+				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string) || f.GetValue(null) == null))
+						sessionStatics.Add((f, f.GetValue(null)));
+			}
+		}
+
+		static readonly List<(FieldInfo field, object value)> sessionStatics = new List<(FieldInfo, object)>();
+
+		protected GameTest()
+		{
+			foreach (var (field, value) in sessionStatics) field.SetValue(null, value);
+			TorsaRen.GameStats.State = GameStatsDefault.Default; // a fresh profile, as at a session's start
+			foreach (var d in Directory.GetDirectories(Application.persistentDataPath)) Directory.Delete(d, true); // no saves
+			foreach (var file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
 		}
 
 		/// <summary>A fresh engine and the project context built from the game's global installers.</summary>

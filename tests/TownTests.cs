@@ -319,7 +319,7 @@ namespace Game.Tests
 				town.Unlock(ScenesId.None); // endless mode, after Soph
 				DialogState.Instance.AddLine(NpcTownId.Barman, "Chapter1");
 				Field(Put<ButtonBuilding>(main.transform, "Training"), "targetScene", ScenesId.Training);
-				Field(((GameObject)Field(main, "boat")).GetComponent<ButtonBuilding>(), "targetScene", ScenesId.Boat); // the repaired boat
+				Field(((GameObject)Field(main, "boat")).GetComponent<ButtonBuilding>(), "targetScene", ScenesId.None); // the repaired boat
 			});
 			GameHost.Boot("Town");
 			GameHost.Seconds(3);

@@ -90,7 +90,7 @@ namespace Town
             // The title's depth is set to -999.9, which puts it in front of the buildings.
             title.Display.Set(transform, titleSpot.transform.localPosition, default(Vector3), -999.9f, true);
             // The Boat title uses the literal "Boat" term, not targetScene.Str().
-            title.SetTerm("Town/" + (targetScene != ScenesId.Boat ? targetScene.Str() : "Boat"));
+            title.SetTerm("Town/" + (targetScene != ScenesId.None ? targetScene.Str() : "Boat"));
 
             //creates duplicate material to controle color without interferating with the other buildings
 			building.material = new Material(building.material);
@@ -118,7 +118,7 @@ namespace Town
             // Training is blocked with a dialog while the barman still has lines to say.
             if (targetScene == ScenesId.Training && DialogState.Instance.HasAnyLineToSay(NpcTownId.Barman))
                 dialog.Begin(NpcId.Trainer.Str(), "TrainingLock");
-            else if (targetScene == ScenesId.Boat)
+            else if (targetScene == ScenesId.None)
                 popupEndless.Pop();
             else
                 sceneManager.NavigateTo(targetScene);
