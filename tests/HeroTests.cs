@@ -68,7 +68,7 @@ namespace Game.Tests
 			Assert.False(StatsMainView.RankingUp);
 		}
 
-		[Fact(Skip = "gap: host/Start.cs BlankAdded restarts the placeholder depth for each on-demand component: TrainingUI.Awake asks a blank TrainingTopMenu, whose ui field gets a new TrainingUI, whose Awake asks again... (stack overflow booting Training)")]
+		[Fact]
 		public void AStarTargetHitIsScoredOnceAsAStarThenSleeps()
 		{
 			var star = Enter("Training").Resolve<TargetStar.FactoryStar>().Create(); // as the magic training's star pool draws it

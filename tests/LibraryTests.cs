@@ -20,7 +20,7 @@ namespace Game.Tests
 	public class LibraryTests : GameTest
 	{
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		static readonly Type[] SceneInstallers = { typeof(CombatInstaller), typeof(TownInstaller), typeof(TrainingInstaller), typeof(MapInstaller) };
+		static readonly Type[] SceneInstallers = { typeof(CombatInstaller), typeof(TownInstaller), typeof(TrainingInstaller), typeof(MapInstaller), typeof(FishingInstaller) };
 
 		static string Active => SceneManager.GetActiveScene().name;
 
@@ -77,7 +77,7 @@ namespace Game.Tests
 			Assert.False(ended);
 		}
 
-		[Fact(Skip = "gap: TrainingManager.Init (src/Training/TrainingManager.cs:116) reads transform.parent, null on the component each Training* prefab binding makes, so TrainingMelee/Range/Defense/Agility/Magic fail to resolve; MainFishing.Init asks HeroFishing and Catch, which no installer binds")]
+		[Fact]
 		public void InstallersResolveEverythingTheyBindAndEveryInjectedType()
 		{
 			var project = Title();
