@@ -99,24 +99,6 @@ namespace Game.Tests
 			};
 		}
 
-		/// <summary>A blank child object of the scene carrying T (filled and injected by the start as a scene file's would be).</summary>
-		static T Put<T>(Transform parent, string name) where T : Component
-		{
-			var go = new GameObject(name) { IsPlaceholder = true };
-			go.transform.SetParent(parent, false);
-			return go.GetComponent<T>();
-		}
-
-		/// <summary>Sets (with a value) or reads a serialized field, as a scene file holds it.</summary>
-		static object Field(object o, string name, object value = null)
-		{
-			var t = o.GetType();
-			FieldInfo f;
-			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
-			if (value != null) f.SetValue(o, value);
-			return f.GetValue(o);
-		}
-
 		/// <summary>What the skeleton data holds for the action animation playing now (the stand-in's come blank): a melee blow
 		/// steps in ("go"), lands ("actionHit") and steps back; a shot or throw leaves at "actionShoot".</summary>
 		static void ActionEvents(SGAnimation anim)

@@ -335,23 +335,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A part a scene file or prefab would hold: a T on a new child, its own references filled and injected.</summary>
-		static T Put<T>(Transform parent, string name) where T : Component
-		{
-			var go = new GameObject(name) { IsPlaceholder = true };
-			go.transform.SetParent(parent, false);
-			return go.GetComponent<T>();
-		}
-
 		static SaveSlot Slot(int i) => GameObject.Find("SaveSlot" + i).GetComponent<SaveSlot>();
 
-		static object Field(object o, string name, object value = null)
-		{
-			var t = o.GetType();
-			FieldInfo f;
-			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
-			if (value != null) f.SetValue(o, value);
-			return f.GetValue(o);
-		}
 	}
 }

@@ -27,15 +27,6 @@ namespace Game.Tests
 			GameHost.BeforeAwake = null;
 		}
 
-		static object Field(object o, string name, object value = null)
-		{
-			var t = o.GetType();
-			FieldInfo f;
-			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
-			if (value != null) f.SetValue(o, value);
-			return f.GetValue(o);
-		}
-
 		/// <summary>A price curve as the MoneySettings prefab holds it (blank here): min and max in copper.</summary>
 		static void Price(string name, float min, float max)
 		{
@@ -250,11 +241,5 @@ namespace Game.Tests
 			Assert.Contains(medal.Stats.ToString(), ((UnityEngine.UI.Text)Field(MuseumInfo.Instance, "title")).text);
 		}
 
-		static T Put<T>(Transform parent, string name) where T : Component
-		{
-			var go = new GameObject(name) { IsPlaceholder = true };
-			go.transform.SetParent(parent, false);
-			return go.GetComponent<T>();
-		}
 	}
 }

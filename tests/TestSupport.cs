@@ -53,6 +53,24 @@ namespace Game.Tests
 			return ProjectContext.Instance.Container;
 		}
 
+		/// <summary>A part a scene file or prefab would hold: a T on a new blank child (filled and injected by the start).</summary>
+		protected static T Put<T>(Transform parent, string name) where T : Component
+		{
+			var go = new GameObject(name) { IsPlaceholder = true };
+			go.transform.SetParent(parent, false);
+			return go.GetComponent<T>();
+		}
+
+		/// <summary>Sets (with a value) or reads a serialized field, as a scene file holds it.</summary>
+		protected static object Field(object o, string name, object value = null)
+		{
+			var t = o.GetType();
+			FieldInfo f;
+			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
+			if (value != null) f.SetValue(o, value);
+			return f.GetValue(o);
+		}
+
 		/// <summary>Runs frames of 1/60 s until the given game time has passed.</summary>
 		protected static void Run(float seconds) => Host.GameHost.Seconds(seconds);
 	}

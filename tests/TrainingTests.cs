@@ -63,22 +63,6 @@ namespace Game.Tests
 			};
 		}
 
-		static T Put<T>(Transform parent, string name) where T : Component
-		{
-			var go = new GameObject(name) { IsPlaceholder = true };
-			go.transform.SetParent(parent, false);
-			return go.GetComponent<T>();
-		}
-
-		static object Field(object o, string name, object value = null)
-		{
-			var t = o.GetType();
-			FieldInfo f;
-			while ((f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null) t = t.BaseType;
-			if (value != null) f.SetValue(o, value);
-			return f.GetValue(o);
-		}
-
 		static void Mouse(int frames)
 		{
 			Input.SimulateMouseButton(0, true); GameHost.Frames(frames);
