@@ -33,14 +33,7 @@ namespace Game.Tests
 				var stages = project.Resolve<StagesState>();
 				if (scene == "Map")
 				{
-					var chapter = new GameObject("Chapter1");
-					chapter.transform.SetParent(new GameObject("Graph").AddComponent<GraphBuilder>().transform);
-					chapter.transform.parent.SetParent(main.transform);
-					var stage = new GameObject("Combat0").AddComponent<StageDataBehaviour>();
-					stage.transform.SetParent(chapter.transform);
-					stage.Combat = true;
-					stage.Environment = EnvironmentId.Plain;
-					stage.waves = new[] { new CombatWave { EnemiesString = new[] { enemy.ToString() } } };
+					FirstFight(main, enemy);
 				}
 				// the dialog prefab's avatar is a UI object (a RectTransform) for its SkeletonGraphic
 				var avatar = (SGAnimation)Field(project.Resolve<Dialog>(), "internalAnim");

@@ -61,6 +61,19 @@ namespace Game.Tests
 			return go.GetComponent<T>();
 		}
 
+		/// <summary>What the Map scene file holds at the least: its graph with Chapter1's first stage, a fight with one enemy.</summary>
+		protected static void FirstFight(MonoBehaviour map, NpcId enemy)
+		{
+			var chapter = new GameObject("Chapter1");
+			chapter.transform.SetParent(new GameObject("Graph").AddComponent<TorsaRen.GraphEditor.GraphBuilder>().transform);
+			chapter.transform.parent.SetParent(map.transform);
+			var stage = new GameObject("Combat0").AddComponent<Map.StageDataBehaviour>();
+			stage.transform.SetParent(chapter.transform);
+			stage.Combat = true;
+			stage.Environment = Map.EnvironmentId.Plain;
+			stage.waves = new[] { new Map.CombatWave { EnemiesString = new[] { enemy.ToString() } } };
+		}
+
 		/// <summary>Sets (with a value) or reads a serialized field, as a scene file holds it.</summary>
 		protected static object Field(object o, string name, object value = null)
 		{

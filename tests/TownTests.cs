@@ -38,14 +38,7 @@ namespace Game.Tests
 				var main = GameHost.Main[0];
 				if (name == "Map")
 				{
-					var chapter = new GameObject("Chapter1");
-					chapter.transform.SetParent(new GameObject("Graph").AddComponent<GraphBuilder>().transform);
-					chapter.transform.parent.SetParent(main.transform);
-					var stage = new GameObject("Combat0").AddComponent<StageDataBehaviour>();
-					stage.transform.SetParent(chapter.transform);
-					stage.Combat = true;
-					stage.Environment = EnvironmentId.Plain;
-					stage.waves = new[] { new CombatWave { EnemiesString = new[] { NpcId.MoleBrown.ToString() } } };
+					FirstFight(main, NpcId.MoleBrown);
 				}
 				scene(name, main);
 			};
