@@ -34,8 +34,22 @@ namespace Game.Tests
 						c.gameObject.AddComponent<Rigidbody2D>();
 						foreach (ProjId id in Enum.GetValues(typeof(ProjId))) Put<SpriteRenderer>(c.transform, id.ToString());
 					}
+					if (c is Arrow || c is TargetBase) // an arrow's tip and a target's body and bullseye touch as triggers; a target stands still unless thrown
+					{
+						c.gameObject.AddComponent<Rigidbody2D>().bodyType = c is TargetGravity || c is TargetCoin ? RigidbodyType2D.Dynamic : RigidbodyType2D.Kinematic;
+						if (c is TargetBase) c.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
+						c.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+					}
+					if (c is Arrow) Field(c, "scaleByDepth", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+					if (c is TargetBase) c.tag = c is TargetChaser ? "TargetChaser" : c is TargetMagicFill ? "TargetFill" : "Target"; // what the magic ball tells them by
+					if (c is SoulceryBall) // a weightless body steered toward the cursor, with its life and top speed
+					{
+						c.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+						c.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+						Field(c, "updateForceCoef", 1f); Field(c, "lifeSpanMax", 5f); Field(c, "velocityMax", 10f);
+					}
 					fill(c);
-					if (c is Projectile) c.gameObject.IsPlaceholder = false;
+					if (c is Projectile || c is TargetBase) c.gameObject.IsPlaceholder = false; // no parts beyond these (a target without a skeleton shows sprites)
 				};
 				new GameObject("Background").AddComponent<ParalaxManager>(); // the camp's backdrop, found by the disciplines as they are made
 				var result = Field(main, "result");
@@ -198,13 +212,14 @@ namespace Game.Tests
 			Assert.Equal(3, (int)GameStats.Get(GameStatsId.TrainerParryChain));
 		}
 
-		[Fact(Skip = "gap: stubs/UnityEngine 2D physics: no trigger callbacks between Collider2Ds, so an arrow (Arrow.OnTriggerStay2D, src/Training/Arrow.cs:100) never touches a target")]
+		[Fact]
 		public void Range_HoldAndReleaseTheMouseOnATargetScores()
 		{
 			Camp();
 			GameHost.Click("MainTraining/UI/Lobby/Range/ButtonUnlock");
 			Begin(MainStats.Range);
 			var m = GameHost.Scene.Container.Resolve<TrainingRange>();
+			TargetBase.ScaleByDepth = AnimationCurve.Linear(0f, 0f, 1f, 1f); // the range's depth curve
 			for (int i = 0; i < 20 && m.Combo == 0; i++)
 			{
 				var target = UnityEngine.Object.FindObjectsOfType<TargetBase>().FirstOrDefault();
@@ -228,13 +243,41 @@ namespace Game.Tests
 			for (int i = 0; i < 60 * 30 && !(best > 0 && missed); i++)
 			{
 				int before = m.Combo;
-				GameHost.Frames(); // the shield left alone: a block needs 2D trigger physics (ShieldDefense.OnTriggerEnter2D), not in the stand-in
+				GameHost.Frames(); // the shield left alone
 				best = Math.Max(best, m.Combo);
 				missed |= before > 0 && m.Combo == 0;
 			}
 			Assert.True(best > 0);
 			Assert.True(missed);
 			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
+		}
+
+		[Fact]
+		public void Defense_TheShieldTurnedToEachAppleBlocksIt_BlocksScore()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Defense/ButtonUnlock");
+			Begin(MainStats.Defense);
+			var m = GameHost.Scene.Container.Resolve<TrainingDefense>();
+			var hero = GameHost.Scene.Container.Resolve<HeroDefense>();
+			var shield = new GameObject("Shield"); // the shield's bounding box on the hero's skeleton, turned where the player points
+			shield.transform.SetParent(hero.transform, false);
+			shield.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+			shield.AddComponent<CircleCollider2D>().isTrigger = true;
+			shield.AddComponent<ShieldDefense>();
+			int best = 0;
+			for (int i = 0; i < 60 * 20; i++)
+			{
+				var apple = UnityEngine.Object.FindObjectsOfType<Projectile>().Where(p => p.enabled && p.Id != ProjId.Star)
+					.OrderBy(p => Vector2.Distance(p.transform.position, hero.Center)).FirstOrDefault();
+				if (apple != null) shield.transform.position = hero.Center + ((Vector2)apple.transform.position - hero.Center).normalized * 1.5f;
+				int before = m.Combo;
+				GameHost.Frames();
+				Assert.False(before > 0 && m.Combo == 0); // nothing gets through
+				best = Math.Max(best, m.Combo);
+			}
+			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
+			Assert.True(best > 0);
 		}
 
 		[Fact]
@@ -255,7 +298,7 @@ namespace Game.Tests
 			Assert.Equal(0, m.Combo);
 		}
 
-		[Fact(Skip = "gap: stubs/UnityEngine 2D physics: no trigger callbacks, so the SoulceryBall (src/Training/SoulceryBall.cs:125,161) never touches a target")]
+		[Fact]
 		public void Magic_AClickCastsTheBallAndAFlickSendsItIntoATarget()
 		{
 			Camp();

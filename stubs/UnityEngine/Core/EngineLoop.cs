@@ -27,7 +27,7 @@ namespace UnityEngine
         /// <summary>Sets the active scene without loading anything (for the start's first scene).</summary>
         public static void SetActiveScene(string name, int buildIndex) => SceneManager.active = new Scene(name, buildIndex);
 
-        /// <summary>One frame: Time, Start, FixedUpdate (once a frame), Update, coroutines and invokes, LateUpdate, deferred destroys, pending scene load.</summary>
+        /// <summary>One frame: Time, Start, FixedUpdate (once a frame), the 2D physics step, Update, coroutines and invokes, LateUpdate, deferred destroys, pending scene load.</summary>
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -40,6 +40,7 @@ namespace UnityEngine
             }
             var list = behaviours.ToArray();
             foreach (var b in list) if (b.started && b.isActiveAndEnabled) b.Send("FixedUpdate");
+            Physics2D.Step(deltaTime);
             foreach (var b in list) if (b.started && b.isActiveAndEnabled) b.Send("Update");
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.Ready()) c.Advance();
@@ -93,7 +94,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) Object.DestroyImmediate(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); Physics2D.touching.Clear(); Physics2D.bodies.Clear(); Physics2D.colliders.Clear();
             pendingLoad = null;
             SceneManager.active = default;
             Time.Clear();
