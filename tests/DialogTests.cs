@@ -101,14 +101,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IntroWrecksTheShipThenTheTrainerOpensTheMapWithoutSaving()
+		public void IntroWrecksTheShipThenTheTrainerOpensTheMapAndItsBuildingLeadsThereWithoutSaving()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
 			Play.Terms("DialogEnemy/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
-			GameHost.BeforeAwake = s => // what the two scene files hold: the impact particles, the town's scenery
+			MapTests.Graph();
+			var map = GameHost.BeforeAwake;
+			GameHost.BeforeAwake = s => // what the scene files hold: the impact particles, the town's scenery and map building, the stage graph
 			{
 				if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>();
 				if (s == "Town") Play.Child<TorsaRen.ParalaxManager>("Paralax");
+				if (s == "Town") Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, "Map"), "targetScene", ScenesId.Map);
+				if (s == "Map") map(s);
 			};
 			try
 			{
@@ -124,6 +128,10 @@ namespace Game.Tests
 				Play.ClickThroughDialog();
 				Assert.Equal(3, Tutorial.Step); // his dialog's end moved the tutorial on: the map opens
 				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Map));
+				GameHost.Click("Map"); // the building the pointer shows
+				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Map"; i++) GameHost.Frames();
+				Assert.Equal("Map", SceneManager.GetActiveScene().name);
+				Assert.Equal(4, Tutorial.Step); // the click moved it on: the pointer goes to the first fight
 			}
 			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
 		}

@@ -19,7 +19,7 @@ namespace Game.Tests
 		/// <summary>What the Map scene file holds: under its GraphBuilder, Chapter1 with the path Combat0 → Fishing1 (no fight, leads
 		/// to the Fishing scene) → Combat2, each stage its data, vertex and button (with its prefab's three skulls). What the player has: the barman's Chapter1
 		/// quest, said.</summary>
-		static void Graph()
+		internal static void Graph()
 		{
 			GameHost.BeforeAwake = scene =>
 			{
