@@ -246,7 +246,7 @@ public class Dialog : SGUIElement
         List<string> list = new List<string>();
         string term = googleSheetTab(npcId) + "/" + (useNpcInId ? npcId + "/" : string.Empty) + dialogId;
         string line = Loc.Get(term);
-        // The localisation answers a term it lacks with the term itself: then the numbered terms are read, else the term is the line.
+        // The localisation answers a term it lacks with the term itself: then the numbered terms are read (none: no lines).
         if (line != null && line != term)
         {
             list.Add(line);
@@ -265,7 +265,6 @@ public class Dialog : SGUIElement
                     break;
                 }
             }
-            if (list.Count == 0) list.Add(term);
         }
         return list;
     }

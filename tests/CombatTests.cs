@@ -55,41 +55,45 @@ namespace Game.Tests
 				var shield = new EquipmentIds("Shield", SetId.Basic); // Defense's training comes with the basic shield, equipped
 				project.Resolve<EquipmentState>().Unlock(shield.Full, false);
 				project.ResolveId<AnimationSpine.SoulSkin>(InjectId.HeroSkin).SetAttachment("Shield", shield.Attachment);
-
-
-				Camera.main.gameObject.AddComponent<AudioReverbFilter>();
-				var backs = new System.Collections.Generic.List<ParalaxManager>();
-				foreach (var env in Enum.GetNames(typeof(EnvironmentId)))
-				{
-					var back = new GameObject(env).AddComponent<ParalaxManager>();
-					var ground = new GameObject("Ground").AddComponent<SGBehaviour>();
-					ground.transform.SetParent(back.transform);
-					Field(back, "layers", new[] { new ParalaxManager.LayerData(1f, ground) });
-					backs.Add(back);
-				}
-				Field(main, "backgrounds", backs.ToArray());
 				if (endless) foreach (MainStats s in Enum.GetValues(typeof(MainStats))) if (s != MainStats.None) project.Resolve<HeroState>().IncreaseStats(s, 400); // who killed Soph is strong
-
-				var ui = (CombatUI)Field(main, "ui");
-				var loot = Field(main, "loot");
-				UnityEngine.Object.DestroyImmediate(((Component)Field(loot, "ui")).gameObject);
-				Field(loot, "ui", ui);
-				Field(loot, "lootEnemySpawners", new[] { 0, 1, 2 }.Select(i => Put<ObjectSpawner>(((Component)loot).transform, "LootEnemy" + i)).ToArray());
-				foreach (var sp in (ObjectSpawner[])Field(loot, "lootEnemySpawners")) Field(sp, "nbObjectPerBurst", 1); // one drop per burst
-				var fight = Put<SGUIElement>(ui.transform, "Fight").transform;
-				for (int i = 0; i < 3; i++) Put<HeartSlot>(fight, "Heart" + i);
-				var slot = (WaveSlot)Field(Put<WaveView>(fight, "WaveView"), "slotPrefab");
-				slot.Full = Put<Transform>(slot.transform, "Full").gameObject;
-				var heroUI = Put<HeroUI>(fight, "HeroUI");
-				for (int i = 1; i <= SkillData.ActiveSkills.Length; i++)
-				{
-					var b = Put<ButtonAction>(heroUI.transform, "Skill" + i);
-					Field(b, "buttonSprites", new Sprite[i]);
-					Field(b, "buttonsSpriteLocked", new Sprite[i]);
-				}
-				Put<ButtonItem>(heroUI.transform, "Flute"); // the flute's button (key 4) and the flute panel's three notes
-				for (int i = 1; i <= 3; i++) Put<ButtonNote>(heroUI.transform, "Note" + i);
+				Battle(main);
 			};
+		}
+
+		/// <summary>The Combat scene file's content (see Scenes).</summary>
+		internal static void Battle(MonoBehaviour main)
+		{
+			Camera.main.gameObject.AddComponent<AudioReverbFilter>();
+			var backs = new System.Collections.Generic.List<ParalaxManager>();
+			foreach (var env in Enum.GetNames(typeof(EnvironmentId)))
+			{
+				var back = new GameObject(env).AddComponent<ParalaxManager>();
+				var ground = new GameObject("Ground").AddComponent<SGBehaviour>();
+				ground.transform.SetParent(back.transform);
+				Field(back, "layers", new[] { new ParalaxManager.LayerData(1f, ground) });
+				backs.Add(back);
+			}
+			Field(main, "backgrounds", backs.ToArray());
+
+			var ui = (CombatUI)Field(main, "ui");
+			var loot = Field(main, "loot");
+			UnityEngine.Object.DestroyImmediate(((Component)Field(loot, "ui")).gameObject);
+			Field(loot, "ui", ui);
+			Field(loot, "lootEnemySpawners", new[] { 0, 1, 2 }.Select(i => Put<ObjectSpawner>(((Component)loot).transform, "LootEnemy" + i)).ToArray());
+			foreach (var sp in (ObjectSpawner[])Field(loot, "lootEnemySpawners")) Field(sp, "nbObjectPerBurst", 1); // one drop per burst
+			var fight = Put<SGUIElement>(ui.transform, "Fight").transform;
+			for (int i = 0; i < 3; i++) Put<HeartSlot>(fight, "Heart" + i);
+			var slot = (WaveSlot)Field(Put<WaveView>(fight, "WaveView"), "slotPrefab");
+			slot.Full = Put<Transform>(slot.transform, "Full").gameObject;
+			var heroUI = Put<HeroUI>(fight, "HeroUI");
+			for (int i = 1; i <= SkillData.ActiveSkills.Length; i++)
+			{
+				var b = Put<ButtonAction>(heroUI.transform, "Skill" + i);
+				Field(b, "buttonSprites", new Sprite[i]);
+				Field(b, "buttonsSpriteLocked", new Sprite[i]);
+			}
+			Put<ButtonItem>(heroUI.transform, "Flute"); // the flute's button (key 4) and the flute panel's three notes
+			for (int i = 1; i <= 3; i++) Put<ButtonNote>(heroUI.transform, "Note" + i);
 		}
 
 		/// <summary>What the skeleton data holds for the action animation playing now (the stand-in's come blank): a melee blow

@@ -53,6 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void RandomNameThenProceedStartsTheTutorial()
 		{
+			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy!");
 			Assert.True(GameHost.Boot("HeroCreation"));
 			try { Create(); } finally { Play.StopTutorial(); }
 		}
@@ -101,18 +102,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IntroWrecksTheShipThenTheTrainerOpensTheMapAndItsBuildingLeadsThereWithoutSaving()
+		public void IntroWrecksTheShip_TheTrainerOpensTheMap_TheFirstFightIsLostByScript_NothingSaved()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
-			Play.Terms("DialogEnemy/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
+			Play.Terms("DialogNpcTown/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
+			Play.Terms("DialogNpcTown/Trainer/Tutorial2", "Fight it.");
+			Play.Terms("DialogNpcTown/Trainer/Tutorial3", "Train first.");
 			MapTests.Graph();
 			var map = GameHost.BeforeAwake;
-			GameHost.BeforeAwake = s => // what the scene files hold: the impact particles, the town's scenery and map building, the stage graph
+			GameHost.BeforeAwake = s => // what the scene files hold: the impact particles, the town's scenery and map building, the map's town and stage graph, the battle screen
 			{
 				if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>();
 				if (s == "Town") Play.Child<TorsaRen.ParalaxManager>("Paralax");
 				if (s == "Town") Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, "Map"), "targetScene", ScenesId.Map);
-				if (s == "Map") map(s);
+				if (s == "Map")
+				{
+					map(s);
+					new GameObject(ScenesId.Town.ToString()).transform.SetParent(GameHost.Main[0].transform); // the town on the map
+					var first = GameHost.Main[0].GetComponentsInChildren<Map.StageDataBehaviour>(true)[0]; // the first fight's ground and wave
+					first.Environment = Map.EnvironmentId.Plain;
+					first.waves = new[] { new Map.CombatWave { EnemiesString = new[] { NpcId.MoskitoRed.ToString() } } };
+				}
+				if (s == "Combat") CombatTests.Battle(GameHost.Main[0]);
 			};
 			try
 			{
@@ -132,6 +143,27 @@ namespace Game.Tests
 				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Map"; i++) GameHost.Frames();
 				Assert.Equal("Map", SceneManager.GetActiveScene().name);
 				Assert.Equal(4, Tutorial.Step); // the click moved it on: the pointer goes to the first fight
+				GameHost.Seconds(3f);
+				GameHost.Click("Combat0"); // the fight the pointer shows
+				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Combat"; i++) GameHost.Frames();
+				GameHost.Seconds(4f);
+				Assert.Equal(5, Tutorial.Step); // the fight's load: the trainer speaks
+				Assert.Equal("Tutorial2", Play.Get<Dialog>().DialogId);
+				Play.ClickThroughDialog();
+				Assert.Equal(Tutorial.StepLoseFight, Tutorial.Step);
+
+				// the scripted fight is lost (the enemy's blows, which its animation's events would land): the trainer speaks, then the map
+				var cm = GameHost.Scene.Container.Resolve<Combat.CombatManager>();
+				var hero = GameHost.Scene.Container.Resolve<Combat.FighterHero>();
+				cm.Enemies[0].ActionManager.Do(Combat.ActionId.AtkMelee);
+				for (int i = 0; i < 100 && !hero.State.Dead; i++) hero.GetHit(cm.Enemies[0]);
+				GameHost.Seconds(6f);
+				Assert.Equal("Tutorial3", Play.Get<Dialog>().DialogId);
+				Play.ClickThroughDialog();
+				GameHost.Seconds(3f);
+				Assert.Equal("Map", SceneManager.GetActiveScene().name);
+				Assert.Equal(Tutorial.StepLoseFight + 3, Tutorial.Step); // back on the map, the pointer goes to the town
+				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
 			}
 			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
 		}

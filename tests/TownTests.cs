@@ -146,6 +146,7 @@ namespace Game.Tests
 				Put<SGAnimation>(card.transform, "Avatar");
 				Put<Spine.Unity.SkeletonGraphic>(card.transform, "Avatar");
 			});
+			Play.Terms("DialogMerc/SoulMerc1/Hire1Begin", "Two fights, then.");
 			GameHost.Boot("Tavern");
 			GameHost.Seconds(2);
 			var money = P.Resolve<resources.Money>();
@@ -298,6 +299,7 @@ namespace Game.Tests
 				Field(Put<ButtonBuilding>(main.transform, "Training"), "targetScene", ScenesId.Training);
 				Field(((GameObject)Field(main, "boat")).GetComponent<ButtonBuilding>(), "targetScene", ScenesId.None); // the repaired boat
 			});
+			Play.Terms("DialogNpcTown/Trainer/TrainingLock", "Hear the barman first.");
 			GameHost.Boot("Town");
 			GameHost.Seconds(3);
 			Assert.True(GameHost.Click("MainTown/Training"));
