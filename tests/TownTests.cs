@@ -164,6 +164,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Tavern_TheBarmansChapterLinePopsTheChapter_HisLastChatSavesAndRollsTheCredits()
+		{
+			Scenes((name, main) =>
+			{
+				if (name != "Tavern") return;
+				Field(Put<NpcTown>(main.transform, "Barman"), "id", NpcTownId.Barman);
+				DialogState.Instance.AddLine(NpcTownId.Barman, "Chapter2");
+				DialogState.Instance.AddLine(NpcTownId.Barman, "Chat1");
+			});
+			Play.Terms("DialogHops/Barman/Chapter2", "The swamp awaits.");
+			Play.Terms("DialogHops/Barman/Chat1", "That's all, friend.");
+			GameHost.Boot("Tavern");
+			GameHost.Seconds(2);
+			Assert.True(GameHost.Click("MainTavern/Barman"));
+			Play.ClickThroughDialog();
+			Assert.True(PopupChapter.Running);
+			GameHost.Seconds(6);
+			Assert.False(PopupChapter.Running);
+			Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
+
+			Assert.True(GameHost.Click("MainTavern/Barman"));
+			Play.ClickThroughDialog();
+			Assert.True(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot)); // saved first
+			GameHost.Seconds(6);
+			Assert.Equal("Credits", SceneManager.GetActiveScene().name);
+			Assert.Equal(ScenesId.Tavern, ((ButtonNavigate)Field(GameHost.Main[0], "buttonBack")).TargetScene); // their way back
+		}
+
+		[Fact]
 		public void PetGarden_EquipFeedThenReleaseAPet()
 		{
 			Scenes((name, main) =>
@@ -231,6 +260,33 @@ namespace Game.Tests
 			Assert.True(P.Resolve<Hero.EquipmentState>().Get(Hero.ItemId.RingBLeather.ToString()).Owned);
 			Assert.True(P.Resolve<PopupEquipment>().gameObject.activeInHierarchy);
 			ClickAway();
+		}
+
+		[Fact]
+		public void Market_ACouponPaysForAConsumableBeforeMoneyDoes()
+		{
+			Scenes((name, main) =>
+			{
+				if (name != "Market") return;
+				PopupFrames();
+				Put<Hero.ItemView>(Put<Transform>(main.transform, "Consumables"), "Potion1").gameObject.GetComponent<ButtonBuyItem>();
+				Field(Field(main, "coupon"), "usable", true); // the coupons' view, used up on a purchase
+			});
+			GameHost.Boot("Market");
+			GameHost.Seconds(2);
+			var money = P.Resolve<resources.Money>();
+			var items = P.Resolve<Hero.ItemState>();
+			money.Increase(100000f);
+			items.Acquire(Hero.ItemId.Coupon);
+			float before = money.Value;
+			Assert.True(GameHost.Click("MainMarket/Consumables/Potion1"));
+			Assert.Equal(1, items.Get(Hero.ItemId.Potion1));
+			Assert.Equal(0, items.Get(Hero.ItemId.Coupon));
+			Assert.Equal(before, money.Value); // the coupon paid
+			GameHost.Seconds(1);
+			Assert.True(GameHost.Click("MainMarket/Consumables/Potion1"));
+			Assert.Equal(2, items.Get(Hero.ItemId.Potion1));
+			Assert.True(money.Value < before); // no coupon left: money paid
 		}
 
 		/// <summary>Boots the Blacksmith scene: its smith, and a Melee and a Range card under UI.</summary>
