@@ -102,28 +102,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IntroWrecksTheShip_TheTrainerOpensTheMap_TheFirstFightIsLostByScript_NothingSaved()
+		public void IntroWrecksTheShip_TheMapsFirstFightIsLostByScript_ThenTheCampOpensWithTheTrainersMoney_NothingSaved()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
 			Play.Terms("DialogNpcTown/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
 			Play.Terms("DialogNpcTown/Trainer/Tutorial2", "Fight it.");
 			Play.Terms("DialogNpcTown/Trainer/Tutorial3", "Train first.");
+			Play.Terms("DialogNpcTown/Trainer/Tutorial4", "Welcome to the camp.", "Here is some money.", "Unlock a discipline.");
 			MapTests.Graph();
 			var map = GameHost.BeforeAwake;
+			TrainingTests.Scene();
+			var camp = GameHost.BeforeAwake;
 			GameHost.BeforeAwake = s => // what the scene files hold: the impact particles, the town's scenery and map building, the map's town and stage graph, the battle screen
 			{
 				if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>();
 				if (s == "Town") Play.Child<TorsaRen.ParalaxManager>("Paralax");
-				if (s == "Town") Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, "Map"), "targetScene", ScenesId.Map);
+				if (s == "Town") foreach (var b in new[] { ScenesId.Map, ScenesId.Training }) Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, b.ToString()), "targetScene", b);
 				if (s == "Map")
 				{
 					map(s);
-					new GameObject(ScenesId.Town.ToString()).transform.SetParent(GameHost.Main[0].transform); // the town on the map
-					var first = GameHost.Main[0].GetComponentsInChildren<Map.StageDataBehaviour>(true)[0]; // the first fight's ground and wave
+					var first = GameHost.Main[0].GetComponentsInChildren<Map.StageDataBehaviour>(true).First(d => d.name == "Combat0"); // the first fight's ground and wave
 					first.Environment = Map.EnvironmentId.Plain;
 					first.waves = new[] { new Map.CombatWave { EnemiesString = new[] { NpcId.MoskitoRed.ToString() } } };
 				}
 				if (s == "Combat") CombatTests.Battle(GameHost.Main[0]);
+				if (s == "Training") camp(s);
 			};
 			try
 			{
@@ -164,6 +167,26 @@ namespace Game.Tests
 				Assert.Equal("Map", SceneManager.GetActiveScene().name);
 				Assert.Equal(Tutorial.StepLoseFight + 3, Tutorial.Step); // back on the map, the pointer goes to the town
 				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
+				GameHost.Seconds(2f);
+				Assert.True(GameHost.Click("Town")); // the stage the pointer shows: home
+				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Town"; i++) GameHost.Frames();
+				GameHost.Seconds(3f);
+				Assert.Equal("Town", SceneManager.GetActiveScene().name);
+				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Training)); // the training camp opens, its building pointed at
+				var money = Play.Get<resources.Money>();
+				float cash = money.Value;
+				GameHost.Click("Training");
+				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Training"; i++) GameHost.Frames();
+				GameHost.Seconds(3f);
+				Assert.Equal(Tutorial.StepMoneyTraining, Tutorial.Step); // the trainer speaks, and pays on his second line
+				Play.ClickThroughDialog();
+				GameHost.Seconds(3f);
+				Assert.True(money.Value > cash);
+				GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
+				Assert.True(Play.Get<Training.TrainingState>().IsUnlocked(MainStats.Melee)); // the first discipline, bought with it
+				GameHost.Click("MainTraining/UI/Lobby/Melee");
+				GameHost.Seconds(2f);
+				Assert.Equal(MainStats.Melee, Training.MainTraining.Current); // the melee session runs; the tutorial waits for five stats from it
 			}
 			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
 		}

@@ -16,8 +16,8 @@ namespace Game.Tests
 	{
 		public void Dispose() => GameHost.BeforeAwake = null;
 
-		/// <summary>What the Map scene file holds: under its GraphBuilder, Chapter1 with the path Combat0 → Fishing1 (no fight, leads
-		/// to the Fishing scene) → Combat2, each stage its data, vertex and button (with its prefab's three skulls). What the player has: the barman's Chapter1
+		/// <summary>What the Map scene file holds: under its GraphBuilder, Chapter1 with the path Town (leads home) → Combat0 → Fishing1
+		/// (no fight, leads to the Fishing scene) → Combat2, each stage its data, vertex and button (with its prefab's three skulls). What the player has: the barman's Chapter1
 		/// quest, said.</summary>
 		internal static void Graph()
 		{
@@ -35,14 +35,14 @@ namespace Game.Tests
 					fill(c);
 				};
 				Vertex prev = null;
-				foreach (var id in new[] { "Combat0", "Fishing1", "Combat2" })
+				foreach (var id in new[] { "Town", "Combat0", "Fishing1", "Combat2" })
 				{
 					var go = new GameObject(id) { IsPlaceholder = true };
 					go.transform.SetParent(chapter.transform);
 					go.transform.position = new Vector3(prev == null ? 0f : prev.transform.position.x + 2f, 0f, 0f);
 					var data = go.GetComponent<StageDataBehaviour>();
 					data.Combat = id.StartsWith("Combat");
-					if (!data.Combat) data.TargetScene = ScenesId.Fishing;
+					if (!data.Combat) data.TargetScene = id == "Town" ? ScenesId.Town : ScenesId.Fishing;
 					go.GetComponent<StageButton>();
 					var v = go.GetComponent<Vertex>();
 					if (prev != null) ((List<Vertex>)typeof(Vertex).GetField("neighbors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prev)).Add(v);

@@ -19,7 +19,7 @@ namespace Game.Tests
 		/// <summary>What the Training scene file and its prefabs hold: one hub UI (its game panel, the lobby's five cards with their unlock buttons,
 		/// the back button, the top menu with the camp's parts, the combo steps' icons), shared by the result screen and the top
 		/// menu; the trainer NPC's id; the backdrop; the projectile prefab's parts.</summary>
-		static void Scene()
+		internal static void Scene()
 		{
 			GameHost.BeforeAwake = scene =>
 			{
