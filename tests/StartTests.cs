@@ -57,7 +57,7 @@ namespace Game.Tests
 			{ "Blacksmith", "the scene sets its NpcTown's id, and the town NPCs' animation tables name other ids" },
 			{ "Museum", "the scene sets its NpcTown's id, and the town NPCs' animation tables name other ids" },
 			{ "MuseumTrophies", "the number of stat bars is the scene's" },
-			{ "Training", "the backdrop and the targets' limit points are scene objects" },
+			{ "Training", "the backdrop (a ParalaxManager) and the hub UI's panels are scene objects; the trainer's idle table names other ids" },
 			{ "Combat", "the fight's stage data and the skeletons' animation events (CombatTests supplies them)" },
 		};
 
