@@ -262,7 +262,7 @@ namespace Game.Tests
 			// back in town (as the result screen's button leads), the popup closed and opened again from the boat: its view
 			// uploads the reached stage to the leaderboard
 			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
-			for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Town"; i++) GameHost.Frames();
+			MapTests.Reach("Town");
 			GameHost.Seconds(3);
 			Assert.True(GameHost.Click("ButtonBack"));
 			GameHost.Seconds(1);

@@ -143,12 +143,12 @@ namespace Game.Tests
 				Assert.Equal(3, Tutorial.Step); // his dialog's end moved the tutorial on: the map opens
 				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Map));
 				GameHost.Click("Map"); // the building the pointer shows
-				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Map"; i++) GameHost.Frames();
+				MapTests.Reach("Map");
 				Assert.Equal("Map", SceneManager.GetActiveScene().name);
 				Assert.Equal(4, Tutorial.Step); // the click moved it on: the pointer goes to the first fight
 				GameHost.Seconds(3f);
 				GameHost.Click("Combat0"); // the fight the pointer shows
-				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Combat"; i++) GameHost.Frames();
+				MapTests.Reach("Combat");
 				GameHost.Seconds(4f);
 				Assert.Equal(5, Tutorial.Step); // the fight's load: the trainer speaks
 				Assert.Equal("Tutorial2", Play.Get<Dialog>().DialogId);
@@ -169,14 +169,14 @@ namespace Game.Tests
 				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
 				GameHost.Seconds(2f);
 				Assert.True(GameHost.Click("Town")); // the stage the pointer shows: home
-				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Town"; i++) GameHost.Frames();
+				MapTests.Reach("Town");
 				GameHost.Seconds(3f);
 				Assert.Equal("Town", SceneManager.GetActiveScene().name);
 				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Training)); // the training camp opens, its building pointed at
 				var money = Play.Get<resources.Money>();
 				float cash = money.Value;
 				GameHost.Click("Training");
-				for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "Training"; i++) GameHost.Frames();
+				MapTests.Reach("Training");
 				GameHost.Seconds(3f);
 				Assert.Equal(Tutorial.StepMoneyTraining, Tutorial.Step); // the trainer speaks, and pays on his second line
 				Play.ClickThroughDialog();

@@ -55,7 +55,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Frames until the named scene is the active one (at most 10 s).</summary>
-		static string Reach(string scene)
+		internal static string Reach(string scene)
 		{
 			for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != scene; i++) GameHost.Frames();
 			GameHost.Frames(5);

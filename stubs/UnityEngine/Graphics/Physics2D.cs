@@ -162,7 +162,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					var (a, b) = (all[i], all[j]);
-					if ((a.c.isTrigger || b.c.isTrigger) && (a.body != null || b.body != null) && a.body != b.body && a.box.Overlaps(b.box) && Touch(a.c, b.c))
+					if ((a.c.isTrigger || b.c.isTrigger) && (a.body != null || b.body != null) && a.body != b.body && a.box.Overlaps(b.box) && Touch(a.c, a.box, b.c, b.box))
 						now.Add((a.c, b.c));
 				}
 			foreach (var p in now) Send(p, touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
@@ -170,14 +170,12 @@ namespace UnityEngine
 			touching = now;
 		}
 
-		static bool Touch(Collider2D a, Collider2D b)
+		/// <summary>Two circles touch by distance (their boxes' centres and half widths); other shapes by their boxes.</summary>
+		static bool Touch(Collider2D a, Rect boxA, Collider2D b, Rect boxB)
 		{
-			if (a.CircleRadius > 0f && b.CircleRadius > 0f)
-			{
-				var (ra, rb) = (a.WorldBox.width * 0.5f, b.WorldBox.width * 0.5f);
-				return (a.WorldBox.center - b.WorldBox.center).sqrMagnitude <= (ra + rb) * (ra + rb);
-			}
-			return true;
+			if (a.CircleRadius <= 0f || b.CircleRadius <= 0f) return true;
+			float r = (boxA.width + boxB.width) * 0.5f;
+			return (boxA.center - boxB.center).sqrMagnitude <= r * r;
 		}
 
 		static void Send((Collider2D a, Collider2D b) p, string message)
