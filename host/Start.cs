@@ -25,7 +25,7 @@ namespace Host
 		/// (Type:Name where the game reads the object's name; Type:Name@field for one under a main behaviour's reference).</summary>
 		public static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
 		{
-			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle TorsaRen.SaveSlot:SaveSlot0@ui" },
+			{ "LogoOnly", "Loader" }, { "MainTitle", "system.MainTitle TorsaRen.SaveSlot:SaveSlot0@ui TorsaRen.UI.ButtonQuit:ButtonQuit@ui" },
 			{ "BootAudio", "DarkTonic.MasterAudio.MasterAudio MainTest" },
 			{ "HeroMenu", "heroMenu.HeroMenu" }, { "Leaderboard", "Leaderboard" }, { "Map", "MapInstaller Map.MainMap" },
 			{ "HeroCreation", "MainHeroCreation" }, { "Town", "Town.MainTown" }, { "Blacksmith", "Town.MainBlacksmith" },
@@ -56,6 +56,7 @@ namespace Host
 			if (!Scenes.ContainsKey(first)) { Console.Error.WriteLine("[host] unknown scene " + first + "; one of: " + string.Join(" ", Scenes.Keys)); return false; }
 			ProjectContext.Reset();
 			EngineLoop.Reset();
+			Ended = false;
 			EngineLoop.SceneLoader = Build;
 			EngineLoop.SceneNameOfIndex = i => Enum.GetName(scenesId, i);
 			EngineLoop.SceneIndexOfName = n => Enum.TryParse(scenesId, n, out object v) ? Convert.ToInt32(v) : -1;
@@ -182,7 +183,7 @@ namespace Host
 				go.SetActive(false); // Awake after filling (and, for a component added on demand, after injection)
 				go.transform.SetParent(owner, false);
 				Component c = null;
-				if (t != typeof(GameObject)) Fill(c = go.AddComponent(t), go.transform, depth + 1, 0, scene);
+				if (t != typeof(GameObject)) Fill(c = go.AddComponent(t == typeof(Collider2D) ? typeof(BoxCollider2D) : t), go.transform, depth + 1, 0, scene); // a collider has a shape: the default box
 				if (held != null) held.Add(go); else go.SetActive(true);
 				return (object)c ?? go;
 			}
@@ -197,8 +198,15 @@ namespace Host
 		/// <summary>Runs n frames of FrameTime; an exception escaping the engine loop is logged and the run goes on.</summary>
 		public static void Frames(int n = 1)
 		{
-			for (int i = 0; i < n; i++) Guard("frame", () => EngineLoop.Step(FrameTime));
+			for (int i = 0; i < n && !Ended; i++)
+			{
+				Guard("frame", () => EngineLoop.Step(FrameTime));
+				if (Application.quitRequested) { Ended = true; Console.WriteLine("[host] the game quit: the run ends"); }
+			}
 		}
+
+		/// <summary>Set once a frame in which the game called Application.Quit is done: no frame runs after it, as the player ends.</summary>
+		public static bool Ended { get; private set; }
 
 		public static void Seconds(float s) => Frames((int)Math.Ceiling(s / FrameTime - 1e-4));
 
@@ -210,12 +218,20 @@ namespace Host
 		}
 
 		/// <summary>Clicks the active GameObject named name as the event system would (pointer down, up, click, to its enabled
-		/// handlers: UI.Button invokes onClick, SGButton fires Clicked); with no handler there, calls its onClick/OnClick/OnPointerClick
-		/// method (MouseListener, SGButtonLite). Then runs one frame. False if nothing was clicked.</summary>
+		/// handlers: UI.Button invokes onClick, SGButton fires Clicked), then runs one frame; an object the game polls the mouse
+		/// for (a MouseListener: SGButtonLite, ...) gets the mouse over its position on screen, the left button pressed for a frame,
+		/// then released for a frame, and the game's own check decides; with neither, its onClick/OnClick/OnPointerClick method is
+		/// called. False if nothing was clicked.</summary>
 		public static bool Click(string name)
 		{
 			var go = GameObject.Find(name);
 			bool done = false;
+			if (go != null && go.GetComponents<TorsaRen.UI.MouseListener>().Any(l => l.isActiveAndEnabled))
+			{
+				Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(go.transform.position));
+				Key(KeyCode.Mouse0);
+				return true;
+			}
 			if (go != null)
 			{
 				var e = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go, pointerEnter = go };
@@ -248,7 +264,7 @@ namespace Host
 
 		/// <summary>One command line: frames N, seconds S, key K (down, a frame, up, a frame), click NAME (then a frame),
 		/// down K, up K, mouse X Y (input for the frames that follow; K a KeyCode name, Mouse0 = left button), scene, quit.
-		/// Blank lines and # comments are skipped. False on quit.</summary>
+		/// Blank lines and # comments are skipped. False on quit, or once the game has quit.</summary>
 		public static bool Command(string line)
 		{
 			var w = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -272,7 +288,7 @@ namespace Host
 					default: Console.Error.WriteLine("[host] unknown command: " + line); break;
 				}
 			});
-			return w[0] != "quit";
+			return w[0] != "quit" && !Ended;
 		}
 
 		// ---- errors ----

@@ -142,6 +142,7 @@ namespace Game.Tests
 				Play.ClickThroughDialog();
 				Assert.Equal(3, Tutorial.Step); // his dialog's end moved the tutorial on: the map opens
 				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Map));
+				GameHost.Seconds(3f); // the building's unlock plays
 				GameHost.Click("Map"); // the building the pointer shows
 				MapTests.Reach("Map");
 				Assert.Equal("Map", SceneManager.GetActiveScene().name);

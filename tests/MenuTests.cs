@@ -138,8 +138,9 @@ namespace Game.Tests
 
 			Put<TorsaRen.UI.ButtonQuit>(esc.Menu.transform, "ButtonQuit");
 			Assert.False(Application.quitRequested);
-			GameHost.Click("ButtonQuit");
+			Assert.False(GameHost.Command("click ButtonQuit")); // the run ends with the frame in which the game quit
 			Assert.True(Application.quitRequested);
+			Assert.True(GameHost.Ended);
 		}
 
 		[Fact]

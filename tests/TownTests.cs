@@ -352,7 +352,9 @@ namespace Game.Tests
 				town.Unlock(ScenesId.Training); // opened by the tutorial
 				town.Unlock(ScenesId.None); // endless mode, after Soph
 				DialogState.Instance.AddLine(NpcTownId.Barman, "Chapter1");
-				Field(Put<ButtonBuilding>(main.transform, "Training"), "targetScene", ScenesId.Training);
+				var training = Put<ButtonBuilding>(main.transform, "Training");
+				Field(training, "targetScene", ScenesId.Training);
+				training.transform.position = new Vector3(-4f, 0f, 0f); // beside the boat, not under it
 				Field(((GameObject)Field(main, "boat")).GetComponent<ButtonBuilding>(), "targetScene", ScenesId.None); // the repaired boat
 			});
 			Play.Terms("DialogNpcTown/Trainer/TrainingLock", "Hear the barman first.");

@@ -107,8 +107,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed) ?? Blank(type);
-        // A placeholder answers a blank component of a concrete type it lacks.
-        Component Blank(Type type) => IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type, BlankAdded) : null;
+        // A placeholder answers a blank component of a concrete type it lacks; a collider is one of a shape, the engine's default box.
+        Component Blank(Type type) => IsPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type == typeof(Collider2D) ? typeof(BoxCollider2D) : type, BlankAdded) : null;
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
