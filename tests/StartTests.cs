@@ -54,10 +54,9 @@ namespace Game.Tests
 		{
 			{ "Map", "the stage graph (GraphBuilder, Vertex, StageDataBehaviour) is authored on the scene's objects" },
 			{ "Fishing", "the lake's stage data comes from the Map scene's graph" },
-			{ "Blacksmith", "the scene sets its NpcTown's id, and the town NPCs' animation tables name other ids" },
-			{ "Museum", "the scene sets its NpcTown's id, and the town NPCs' animation tables name other ids" },
+			{ "Museum", "Mushy's clover slot is named after its item, and his skeleton's bones are skeleton data" },
 			{ "MuseumTrophies", "the number of stat bars is the scene's" },
-			{ "Training", "the backdrop (a ParalaxManager) and the hub UI's panels are scene objects; the trainer's idle table names other ids" },
+			{ "Training", "the backdrop (a ParalaxManager) and the hub UI's panels are scene objects" },
 			{ "Combat", "the fight's stage data and the skeletons' animation events (CombatTests supplies them)" },
 		};
 

@@ -317,29 +317,32 @@ namespace Game.Tests
 			var equipment = P.Resolve<Hero.EquipmentState>();
 			money.Increase(100000f);
 			var card = GameObject.Find("MainBlacksmith/UI/Melee").GetComponent<ButtonBuyEquipment>();
-			int last = equipment.GetLastBought(EquipmentCategory.Melee);
-			var next = Hero.EquipmentData.SetList[last + 1];
-			Assert.Equal(P.Resolve<resources.MoneySettings>().EquipmentMelee.Get(last + 1, Hero.EquipmentData.SetList.Length), card.Price);
-			Assert.True(card.Price > 0f);
-			float before = money.Value;
-
-			Assert.True(GameHost.Click("MainBlacksmith/UI/Melee"));
-			Assert.Equal(before - card.Price, money.Value);
-			Assert.Same(card, ButtonBuyEquipment.IsBuying);
 			var npc = GameObject.Find("MainBlacksmith/Blacksmith").GetComponent<NpcTown>();
-			Assert.Equal("forge", npc.Anim.CurrAnimID);
 			var forge = npc.Anim.Skeleton.Data.FindAnimation("forge"); // the hammer's strike, as the skeleton data holds it
 			var events = new Spine.EventTimeline(1);
 			events.SetFrame(0, new Spine.Event(0.3f, new Spine.EventData("Forge")));
 			forge.Timelines.Add(events);
-			GameHost.Seconds(3);
-			foreach (var part in SetPart.Category[EquipmentCategory.Melee])
-				Assert.True(equipment.Get(new EquipmentIds(part, next).Full).Owned);
-			Assert.Equal(last + 1, equipment.GetLastBought(EquipmentCategory.Melee));
-			Assert.True(Popup.Running); // the new set's popup; closing it frees the cards
-			ClickAway();
-			Assert.False(Popup.Running);
-			Assert.Null(ButtonBuyEquipment.IsBuying);
+			for (int set = 0; set < 2; set++) // two sets in one visit: the smith is back to his idle after each forge
+			{
+				int last = equipment.GetLastBought(EquipmentCategory.Melee);
+				var next = Hero.EquipmentData.SetList[last + 1];
+				Assert.Equal(P.Resolve<resources.MoneySettings>().EquipmentMelee.Get(last + 1, Hero.EquipmentData.SetList.Length), card.Price);
+				Assert.True(card.Price > 0f);
+				float before = money.Value;
+
+				Assert.True(GameHost.Click("MainBlacksmith/UI/Melee"));
+				Assert.Equal(before - card.Price, money.Value);
+				Assert.Same(card, ButtonBuyEquipment.IsBuying);
+				Assert.Equal("forge", npc.Anim.CurrAnimID);
+				GameHost.Seconds(3);
+				foreach (var part in SetPart.Category[EquipmentCategory.Melee])
+					Assert.True(equipment.Get(new EquipmentIds(part, next).Full).Owned);
+				Assert.Equal(last + 1, equipment.GetLastBought(EquipmentCategory.Melee));
+				Assert.True(Popup.Running); // the new set's popup; closing it frees the cards
+				ClickAway();
+				Assert.False(Popup.Running);
+				Assert.Null(ButtonBuyEquipment.IsBuying);
+			}
 		}
 
 		[Fact]

@@ -267,7 +267,17 @@ namespace Town
                 { NpcTownId.Hops,     new Dictionary<string, int> { {idle+1, 1} } },
                 { NpcTownId.Pannini,  new Dictionary<string, int> { {idle+1, 1} } },
                 { NpcTownId.Sophilia, new Dictionary<string, int> { {idle+1, 1} } },
-                { NpcTownId.Potion,   new Dictionary<string, int> { {idle, 1} } }
+                { NpcTownId.Potion,   new Dictionary<string, int> { {idle, 1} } },
+                { NpcTownId.Blacksmith, new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Historian, new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Merchant1, new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Merchant2, new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Sailor,   new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Trainer,  new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Village,  new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Showcase, new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.Recruit,  new Dictionary<string, int> { {idle+1, 1} } },
+                { NpcTownId.SoulMerc2, new Dictionary<string, int> { {idle+1, 1} } }
             };
         }
 
