@@ -108,14 +108,15 @@ namespace Game.Tests
 				P.Resolve<ItemState>().Acquire(ItemId.Clover);
 				P.Resolve<Training.TrainingState>().Unlocked[MainStats.Melee.Str()] = true; // the tutorial's first discipline
 			});
-			UnityEngine.Random.InitState(3);
+			UnityEngine.Random.InitState(4); // Mushy gives money
 			var items = P.Resolve<ItemState>();
-			var hero = P.Resolve<HeroState>();
-			int stats = hero.Stats.Values.Sum();
+			var money = P.Resolve<Money>();
+			float before = money.Value;
 			Assert.Equal(1, items.Get(ItemId.Clover));
 			Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(mm.transform.position));
 			Input.SimulateMouseButton(0, true); GameHost.Frames(3);
 			Input.SimulateMouseButton(0, false); GameHost.Frames();
+			Input.SimulateMousePosition(Vector3.zero); // the mouse moves off Mushy
 			Assert.Equal(0, items.Get(ItemId.Clover));
 			var anim = mm.GetComponent<MushyView>().Anim;
 			Assert.Equal(MushyView.AnimId.Feed, anim.CurrAnimID);
@@ -126,7 +127,11 @@ namespace Game.Tests
 			a.Timelines.Add(tl);
 			GameHost.Seconds(2);
 			Assert.Equal(1f, GameStats.Get(GameStatsId.TotalCloverGiven));
-			Assert.True(hero.Stats.Values.Sum() > stats || !((ObjectSpawner)Field(mm, "lootSpawner")).IsEmpty);
+			Assert.Equal(before, money.Value); // the reward's coins lie under Mushy, away from the mouse
+			var coin = UnityEngine.Object.FindObjectsOfType<Loot>().First(l => l.Type == LootType.Money);
+			Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(coin.transform.position)); // over a coin, as a player picks it up
+			GameHost.Seconds(2);
+			Assert.True(money.Value > before);
 		}
 
 		[Fact]

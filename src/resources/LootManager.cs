@@ -14,7 +14,7 @@ namespace resources {
     /// player's state.
     /// </summary>
     public class LootManager : SGBehaviour {
-        [SerializeField] private float collectDistance;
+        [SerializeField] private float collectDistance = 1f; // the prefab holds the reach: one unit here
         [SerializeField] private Couple autoCollectDelayDefault;
         [SerializeField] private Couple collectPopDistance;
 
