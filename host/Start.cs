@@ -56,6 +56,8 @@ namespace Host
 			if (!Scenes.ContainsKey(first)) { Console.Error.WriteLine("[host] unknown scene " + first + "; one of: " + string.Join(" ", Scenes.Keys)); return false; }
 			ProjectContext.Reset();
 			EngineLoop.Reset();
+			// The store the BuildSettings prefab names for a build: $BUILD_PLATFORM (a PlatformPC name), else Standalone.
+			BuildSettings.PlatformPC = Enum.TryParse(Environment.GetEnvironmentVariable("BUILD_PLATFORM"), true, out PlatformPC platform) ? platform : PlatformPC.Standalone;
 			EngineLoop.SceneLoader = Build;
 			EngineLoop.SceneNameOfIndex = i => Enum.GetName(scenesId, i);
 			EngineLoop.SceneIndexOfName = n => Enum.TryParse(scenesId, n, out object v) ? Convert.ToInt32(v) : -1;

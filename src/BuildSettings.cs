@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// What this build is: its save version and the PC store it is made for. A build sets these on
-/// the BuildSettings prefab; this one is a plain standalone build, without any store service.
+/// the BuildSettings prefab; here the start sets the platform (Standalone unless it names another).
 /// </summary>
 public class BuildSettings : MonoBehaviour {
 	/// <summary>
@@ -13,5 +13,5 @@ public class BuildSettings : MonoBehaviour {
 	/// Saves of an older version are wiped on the title screen.
 	/// </summary>
 	public static float OldestCompatibleVersion { get; } = 1f;
-	public static PlatformPC PlatformPC { get; } = PlatformPC.Standalone;
+	public static PlatformPC PlatformPC { get; set; } = PlatformPC.Standalone;
 }

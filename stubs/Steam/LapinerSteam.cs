@@ -48,7 +48,7 @@ namespace LapinerTools.Steam {
 	/// </summary>
 	public class SteamLeaderboardsMain : SteamMainBase<SteamLeaderboardsMain> {
 		public const string LocalUserName = "Player";
-		static readonly Dictionary<string, int> best = new Dictionary<string, int>();
+		readonly Dictionary<string, int> best = new Dictionary<string, int>();
 		readonly List<Action> pending = new List<Action>();
 
 		public void UploadScore(string leaderboardName, int score) {
