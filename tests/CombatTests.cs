@@ -18,7 +18,7 @@ namespace Game.Tests
 {
 	public class CombatTests : GameTest, IDisposable
 	{
-		public void Dispose() => GameHost.BeforeAwake = null;
+		public void Dispose() { GameHost.BeforeAwake = null; Environment.SetEnvironmentVariable("BUILD_PLATFORM", null); }
 
 		/// <summary>What the scene files hold and what the player has: the Map scene's stage Chapter1/Combat0 (one wave of the
 		/// enemy), chosen on the map; Defense (with its shield) and Agility trained (block, dodge); the Combat scene's camera reverb, a
@@ -226,22 +226,13 @@ namespace Game.Tests
 			Assert.Equal(4, enemy.Taming.Step);
 		}
 
-		[Fact]
-		public void EndlessFromTheBoat_AWinRaisesTheStage_TheScoreIsUploaded()
+		/// <summary>From the town's repaired boat: its popup's play button, the endless fight won, back in town (as the result screen's
+		/// button leads), the popup closed and opened again from the boat: its view uploads the reached stage, which it returns.</summary>
+		static int EndlessWin()
 		{
-			Scenes(NpcId.None, true);
-			GameHost.Boot("Town");
 			var project = ProjectContext.Instance.Container;
-			GameStats.Set(NpcId.Soph + GameStatsId.Killed.ToString(), 1); // Soph killed: the next visit to town repairs the boat
-			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
-			var popup = project.Resolve<PopupEndless>();
-			Put<EndlessView>(popup.transform, "EndlessView"); // the popup prefab's endless view
 			var endless = project.Resolve<EndlessState>();
 			int stage = endless.StageIndex;
-			GameHost.Seconds(3);
-			for (int i = 0; i < 900 && Dialog.Running; i++)
-				if (i % 30 == 0) Mouse(0, 1); else GameHost.Frames(); // Soph's endless intro
-			Assert.False(Dialog.Running);
 			Assert.True(GameHost.Click("Boat"));
 			GameHost.Seconds(1);
 			Assert.True(GameHost.Click("ButtonPlay"));
@@ -268,10 +259,81 @@ namespace Game.Tests
 			GameHost.Seconds(1);
 			Assert.True(GameHost.Click("Boat"));
 			GameHost.Seconds(1);
+			return endless.StageIndex;
+		}
+
+		[Fact]
+		public void EndlessFromTheBoat_AWinRaisesTheStage_TheScoreIsUploaded()
+		{
+			Scenes(NpcId.None, true);
+			GameHost.Boot("Town");
+			var project = ProjectContext.Instance.Container;
+			GameStats.Set(NpcId.Soph + GameStatsId.Killed.ToString(), 1); // Soph killed: the next visit to town repairs the boat
+			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
+			var popup = project.Resolve<PopupEndless>();
+			Put<EndlessView>(popup.transform, "EndlessView"); // the popup prefab's endless view
+			GameHost.Seconds(3);
+			for (int i = 0; i < 900 && Dialog.Running; i++)
+				if (i % 30 == 0) Mouse(0, 1); else GameHost.Frames(); // Soph's endless intro
+			Assert.False(Dialog.Running);
+			int stage = EndlessWin();
 			int best = -1;
 			LapinerTools.Steam.SteamMainBase<LapinerTools.Steam.SteamLeaderboardsMain>.Instance.DownloadScores(SteamAPI.EndlessBoard, e => best = e.Scores[0].Score);
 			GameHost.Frames(2);
-			Assert.Equal(stage + 1, best);
+			Assert.Equal(stage, best);
+		}
+
+		[Fact]
+		public void SteamBuild_APlatinumSaveInTown_TheLeaderboardListsTheEndlessStageWonThisRun()
+		{
+			Environment.SetEnvironmentVariable("BUILD_PLATFORM", "Steam"); // the start's setting: a Steam build
+			Scenes(NpcId.None, true);
+			var scenes = GameHost.BeforeAwake;
+			MenuTests.SaveGame(1, "Aria", () =>
+			{
+				ProjectContext.Instance.Container.Resolve<HeroState>().IncreaseStats(MainStats.Melee, HeroStats.StatsRankSteps[HeroStats.NbRank]); // one platinum rank
+				ProjectContext.Instance.Container.Resolve<Town.TownState>().Unlock(ScenesId.None); // the boat repaired
+			});
+			MenuTests.Title(s => { scenes(s); if (s == "Leaderboard") LeaderboardScene(GameHost.Main[0]); });
+			GameHost.BeforeAwake = s => { scenes(s); if (s == "Town") Put<ButtonLeaderboard>(GameHost.Main[0].transform, "Leaderboards"); }; // in the town's ui
+			Put<EndlessView>(ProjectContext.Instance.Container.Resolve<PopupEndless>().transform, "EndlessView");
+			GameHost.Click("SaveSlot1");
+			MapTests.Reach("Town");
+			GameHost.Seconds(3);
+			Assert.False(GameStatsHelper.HasKilled(NpcId.Soph));
+			int stage = EndlessWin();
+			Assert.True(GameHost.Click("ButtonBack")); // the popup closed
+			GameHost.Seconds(1);
+
+			Assert.True(GameHost.Click("MainTown/Leaderboards/Button"));
+			GameHost.Seconds(1);
+			var rows = ScoreEntryList.Instance.ScoreEntries;
+			Assert.True(Leaderboard.IsOpen);
+			Assert.Equal("ButtonEndless", Leaderboard.Instance.MainTab.CurrTab.btn.name); // in town it opens on Endless
+			Assert.True(rows[0].gameObject.activeSelf);
+			Assert.Equal(stage.ToString(), ((UnityEngine.UI.Text)Field(rows[0], "scoreText")).text);
+			Assert.True(GameHost.Click("ButtonMelee")); // a training's boards: nothing uploads to them here
+			GameHost.Seconds(1);
+			Assert.False(rows[0].gameObject.activeSelf);
+			Assert.True(GameHost.Click("Leaderboard/ButtonBack"));
+			GameHost.Seconds(1);
+			Assert.False(Leaderboard.IsOpen);
+			Assert.False(Leaderboard.Instance.gameObject.activeSelf);
+		}
+
+		/// <summary>The Leaderboard scene's panel: its main tabs (the trainings, then Endless), a stats tab, the sort tabs and one row.</summary>
+		static void LeaderboardScene(MonoBehaviour board)
+		{
+			void Tabs(string field, params string[] ids)
+			{
+				var tabs = (TabSystem)Field(board, field);
+				tabs.Tabs.AddRange(ids.Select(id => new ButtonTabStru { btn = Put<SGButton>(tabs.transform, "Button" + id) }));
+			}
+			Tabs("mainTab", "Melee", "Range", "Magic", "Defense", "Agility", "Endless");
+			Tabs("statsTab", "Combo");
+			Tabs("sortTab", Enum.GetNames(typeof(LeaderboardFilter)));
+			var list = (ScoreEntryList)Field(board, "scoreEntryList");
+			Field(list, "scoreEntries", new[] { Put<ScoreEntry>(list.transform, "Row0") });
 		}
 
 		[Fact]

@@ -93,6 +93,7 @@ namespace Game.Tests
 		{
 			Title(s => // the title's language buttons; the pause menu's options screen and quit button (parts of its prefab)
 			{
+				if (s != "MainTitle") return;
 				var group = (Component)Field(GameHost.Main[0], "btnGroupLanguage");
 				foreach (var l in new[] { "English", "French" }) Field(Put<TorsaRen.UI.SGButtonLanguage>(group.transform, "Lang" + l), "language", l);
 			});
@@ -297,7 +298,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Plays into Home, gains money, names the hero (and plays on) and saves to the slot (as the game saves on its way); returns the money.</summary>
-		static float SaveGame(int slot, string name, System.Action play = null)
+		internal static float SaveGame(int slot, string name, System.Action play = null)
 		{
 			GameHost.Boot("Home");
 			GameHost.Seconds(1f);
@@ -311,10 +312,11 @@ namespace Game.Tests
 			return c.Resolve<resources.Money>().Value;
 		}
 
-		/// <summary>Boots to the title screen (through the boot chain and back), its slot list as the scene file holds it.</summary>
-		static void Title(System.Action<string> more = null)
+		/// <summary>Boots to the title screen (through the boot chain and back), its slot list as the scene file holds it; more adds
+		/// what the files of the scenes it builds hold (given each scene's name).</summary>
+		internal static void Title(System.Action<string> more = null)
 		{
-			GameHost.BeforeAwake = s => { if (s == "MainTitle") { Slots(); more?.Invoke(s); } };
+			GameHost.BeforeAwake = s => { if (s == "MainTitle") Slots(); more?.Invoke(s); };
 			try { GameHost.Boot("MainTitle"); GameHost.Seconds(3f); }
 			finally { GameHost.BeforeAwake = null; }
 			Assert.Equal("MainTitle", SceneManager.GetActiveScene().name);
