@@ -368,6 +368,8 @@ namespace Game.Tests
 			Assert.True(Dialog.Running);
 			Assert.Equal("TrainingLock", P.Resolve<Dialog>().DialogId);
 			Assert.Equal("Town", SceneManager.GetActiveScene().name);
+			GameHost.Click("MainTown/Boat"); // refused by the building's own check while the trainer talks
+			Assert.False(Popup.Running);
 			ClickAway();
 			Assert.False(Dialog.Running);
 
