@@ -24,7 +24,7 @@ namespace Game.Tests
 		/// enemy), chosen on the map; Defense (with its shield) and Agility trained (block, dodge); the Combat scene's camera reverb, a
 		/// backdrop per environment with its Ground layer, one battle screen shared with the loot, its three enemy loot spawners (a drop per burst), its hearts, wave bar and the hero panel's
 		/// action buttons (Skill1..Skill8), its flute button and notes (Note1..3).</summary>
-		static void Scenes(NpcId enemy, bool endless = false)
+		static void Scenes(NpcId enemy, bool endless = false, int waves = 1)
 		{
 			GameHost.BeforeAwake = scene =>
 			{
@@ -33,7 +33,7 @@ namespace Game.Tests
 				var stages = project.Resolve<StagesState>();
 				if (scene == "Map")
 				{
-					FirstFight(main, enemy);
+					FirstFight(main, enemy, waves);
 				}
 				// the dialog prefab's avatar is a UI object (a RectTransform) for its SkeletonGraphic
 				var avatar = (SGAnimation)Field(project.Resolve<Dialog>(), "internalAnim");
@@ -51,7 +51,8 @@ namespace Game.Tests
 				if (!endless) stages.SetState("Combat0", StageState.Unlocked);
 				if (!endless) stages.Location = "Combat0";
 				var training = project.Resolve<TrainingState>();
-				training.Unlocked[MainStats.Defense.ToString()] = training.Unlocked[MainStats.Agility.ToString()] = true;
+				training.Unlocked[MainStats.Defense.ToString()] = training.Unlocked[MainStats.Agility.ToString()] = training.Unlocked[MainStats.Melee.ToString()] = true;
+				project.Resolve<HeroState>().IncreaseStats(MainStats.Defense, 10);
 				var shield = new EquipmentIds("Shield", SetId.Basic); // Defense's training comes with the basic shield, equipped
 				project.Resolve<EquipmentState>().Unlock(shield.Full, false);
 				project.ResolveId<AnimationSpine.SoulSkin>(InjectId.HeroSkin).SetAttachment("Shield", shield.Attachment);
@@ -111,10 +112,10 @@ namespace Game.Tests
 
 		/// <summary>Boots the Combat scene on Combat0 against the enemy (through the boot scenes), clicking through any dialog,
 		/// until a fighter acts: the hero, who opens each round.</summary>
-		static CombatManager Fight(NpcId enemy)
+		static CombatManager Fight(NpcId enemy, int waves = 1)
 		{
 			UnityEngine.Random.InitState(3);
-			Scenes(enemy);
+			Scenes(enemy, waves: waves);
 			GameHost.Boot("Combat");
 			for (int i = 0; i < 600 && FighterAction.FighterActing == null; i++)
 				if (Dialog.Running && i % 30 == 0) Mouse(0, 1); else GameHost.Frames();
@@ -193,6 +194,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponSpecialQueuesAtTheStart_IsRefusedWhileItCoolsDown_QueuesAgainAfterItsTurns()
+		{
+			var cm = Fight(NpcId.MoskitoRed, 5);
+			var hero = GameHost.Scene.Container.Resolve<FighterHero>();
+			var queue = (System.Collections.Generic.List<ActionId>)Field(GameHost.Scene.Container.Resolve<HeroController>(), "queue");
+			GameHost.Key(KeyCode.Q); // Skill1 on the default keyboard: Melee's weapon special
+			Assert.Equal(new[] { ActionId.WeaponSpecial }, queue);
+			// Q again at each of the hero's next turns: refused until the special's cooldown has counted its turns
+			int turns = 0;
+			for (int i = 0; i < 60 * 120 && !Field(cm, "combatEnded").Equals(true) && (turns == 0 || queue.Count == 0); i++)
+			{
+				bool acting = FighterAction.FighterActing == hero;
+				Input.SimulateMouseButton(0, FighterAction.FighterActing is FighterEnemy);
+				foreach (var f in cm.Allies.Concat(cm.Enemies)) ActionEvents(f.Anim);
+				GameHost.Frames();
+				if (acting || FighterAction.FighterActing != hero) continue;
+				if (turns++ == 0) Assert.Contains("Special", hero.ActionManager.CurrId.ToString());
+				GameHost.Key(KeyCode.Q);
+			}
+			Assert.Equal(ProjectContext.Instance.Container.Resolve<SkillStats>().WeaponSpecialCooldown(), turns);
+			Assert.Equal(new[] { ActionId.WeaponSpecial }, queue);
+		}
+
+		[Fact]
 		public void FlutePlaysTheTargetsMelodyThreeTimes_ThePetIsCaught()
 		{
 			var cm = Fight(NpcId.MoskitoRed);
@@ -226,29 +251,31 @@ namespace Game.Tests
 			Assert.Equal(4, enemy.Taming.Step);
 		}
 
-		[Fact]
-		public void EndlessFromTheBoat_AWinRaisesTheStage_TheScoreIsUploaded()
+		/// <summary>Endless mode from the town's boat (Soph killed, the boat repaired), at the given stage as a profile that has
+		/// seen it holds it: the popup's Play, then the fight, the left button held through the enemies' turns, until it ends.</summary>
+		static CombatManager Endless(int stage)
 		{
 			Scenes(NpcId.None, true);
 			GameHost.Boot("Town");
 			var project = ProjectContext.Instance.Container;
 			GameStats.Set(NpcId.Soph + GameStatsId.Killed.ToString(), 1); // Soph killed: the next visit to town repairs the boat
+			var endless = project.Resolve<EndlessState>();
+			endless.StageIndex = endless.StageIndexNew = stage;
 			project.Resolve<ScenesManager>().NavigateTo(ScenesId.Town);
 			var popup = project.Resolve<PopupEndless>();
 			Put<EndlessView>(popup.transform, "EndlessView"); // the popup prefab's endless view
-			var endless = project.Resolve<EndlessState>();
-			int stage = endless.StageIndex;
 			GameHost.Seconds(3);
 			for (int i = 0; i < 900 && Dialog.Running; i++)
 				if (i % 30 == 0) Mouse(0, 1); else GameHost.Frames(); // Soph's endless intro
 			Assert.False(Dialog.Running);
 			Assert.True(GameHost.Click("Boat"));
 			GameHost.Seconds(1);
-			Assert.True(GameHost.Click("ButtonPlay"));
+			Assert.True(GameHost.Click("ButtonPlay") && GameHost.Click("Confirm")); // the prefab's Play button is the popup's confirm: it closes it
 			for (int i = 0; i < 600 && FighterAction.FighterActing == null; i++)
 				if (Dialog.Running && i % 30 == 0) Mouse(0, 1); else GameHost.Frames();
 			var cm = GameHost.Scene.Container.Resolve<CombatManager>();
 			Assert.True(CombatManager.IsEndless);
+			Assert.False(Popup.Running);
 			for (int i = 0; i < 60 * 150 && !Field(cm, "combatEnded").Equals(true); i++)
 			{
 				Input.SimulateMouseButton(0, FighterAction.FighterActing is FighterEnemy);
@@ -256,8 +283,18 @@ namespace Game.Tests
 				foreach (var f in cm.Enemies) ActionEvents(f.Anim);
 				GameHost.Frames();
 			}
+			Assert.True(Field(cm, "combatEnded").Equals(true));
+			return cm;
+		}
+
+		[Fact]
+		public void EndlessFromTheBoat_AWinRaisesTheStage_TheScoreIsUploaded()
+		{
+			var cm = Endless(0);
+			var project = ProjectContext.Instance.Container;
+			var endless = project.Resolve<EndlessState>();
 			Assert.Empty(cm.Enemies);
-			Assert.Equal(stage + 1, endless.StageIndex);
+			Assert.Equal(1, endless.StageIndex);
 
 			// back in town (as the result screen's button leads), the popup closed and opened again from the boat: its view
 			// uploads the reached stage to the leaderboard
@@ -271,7 +308,15 @@ namespace Game.Tests
 			int best = -1;
 			LapinerTools.Steam.SteamMainBase<LapinerTools.Steam.SteamLeaderboardsMain>.Instance.DownloadScores(SteamAPI.EndlessBoard, e => best = e.Scores[0].Score);
 			GameHost.Frames(2);
-			Assert.Equal(stage + 1, best);
+			Assert.Equal(1, best);
+		}
+
+		[Fact]
+		public void SophStageEveryThirtieth_ItsFightEnds()
+		{
+			var cm = Endless(30);
+			Assert.Equal(Map.EnvironmentId.Volcano, cm.CurrStageData.Environment);
+			Assert.Equal(new[] { NpcId.Soph.ToString() }, cm.CurrStageData.Waves.Last().EnemiesString);
 		}
 
 		[Fact]

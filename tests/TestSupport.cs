@@ -61,8 +61,8 @@ namespace Game.Tests
 			return go.GetComponent<T>();
 		}
 
-		/// <summary>What the Map scene file holds at the least: its graph with Chapter1's first stage, a fight with one enemy.</summary>
-		protected static void FirstFight(MonoBehaviour map, NpcId enemy)
+		/// <summary>What the Map scene file holds at the least: its graph with Chapter1's first stage, a fight with one enemy a wave.</summary>
+		protected static void FirstFight(MonoBehaviour map, NpcId enemy, int waves = 1)
 		{
 			var chapter = new GameObject("Chapter1");
 			chapter.transform.SetParent(new GameObject("Graph").AddComponent<TorsaRen.GraphEditor.GraphBuilder>().transform);
@@ -71,7 +71,7 @@ namespace Game.Tests
 			stage.transform.SetParent(chapter.transform);
 			stage.Combat = true;
 			stage.Environment = Map.EnvironmentId.Plain;
-			stage.waves = new[] { new Map.CombatWave { EnemiesString = new[] { enemy.ToString() } } };
+			stage.waves = Array.ConvertAll(new int[waves], _ => new Map.CombatWave { EnemiesString = new[] { enemy.ToString() } });
 		}
 
 		/// <summary>Sets (with a value) or reads a serialized field, as a scene file holds it.</summary>

@@ -253,7 +253,7 @@ namespace Combat
             {
                 duration = Mathf.RoundToInt(duration);
             }
-            return new Counter().Set(duration);
+            return new Counter().Set(duration, 1);
         }
 
         private Timer newTimer(float duration, bool applyGlobalCDMod = true)

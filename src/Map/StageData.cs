@@ -114,6 +114,7 @@ namespace Map
 			{ EnvironmentId.Ship,			AudioReverbPreset.Plain },
 			{ EnvironmentId.Swamp,			AudioReverbPreset.Forest },
 			{ EnvironmentId.Tower,			AudioReverbPreset.Room },
+			{ EnvironmentId.Volcano,		AudioReverbPreset.Plain },
 		};
 	}
 }
