@@ -20,8 +20,9 @@ namespace Game.Tests
 	{
 		public void Dispose() => GameHost.BeforeAwake = null;
 
-		/// <summary>What the scene files hold and what the player has: the Map scene's stage Chapter1/Combat0 (one wave of the
-		/// enemy), chosen on the map; Defense (with its shield) and Agility trained (block, dodge); the Combat scene's camera reverb, a
+		/// <summary>What the scene files hold and what the player has: the Map scene's stage Chapter1/Combat0 (waves of the
+		/// enemy, one each), chosen on the map; Melee, Defense (10 points, with its shield) and Agility trained (the weapon special,
+		/// block, dodge); the Combat scene's camera reverb, a
 		/// backdrop per environment with its Ground layer, one battle screen shared with the loot, its three enemy loot spawners (a drop per burst), its hearts, wave bar and the hero panel's
 		/// action buttons (Skill1..Skill8), its flute button and notes (Note1..3).</summary>
 		static void Scenes(NpcId enemy, bool endless = false, int waves = 1)
@@ -196,7 +197,7 @@ namespace Game.Tests
 		[Fact]
 		public void WeaponSpecialQueuesAtTheStart_IsRefusedWhileItCoolsDown_QueuesAgainAfterItsTurns()
 		{
-			var cm = Fight(NpcId.MoskitoRed, 5);
+			var cm = Fight(NpcId.SoulRogueThrow, 5); // a knife thrower: each knife lands before the hero's next turn starts
 			var hero = GameHost.Scene.Container.Resolve<FighterHero>();
 			var queue = (System.Collections.Generic.List<ActionId>)Field(GameHost.Scene.Container.Resolve<HeroController>(), "queue");
 			GameHost.Key(KeyCode.Q); // Skill1 on the default keyboard: Melee's weapon special

@@ -16,7 +16,7 @@ public class CombatSettings : SGBehaviour {
 	[Header("Timing")]
 	[SerializeField] private float combatStartDelay;
 	[SerializeField] private float firstWaveTurnDelay;
-	[SerializeField] private float turnIntervalDelay;
+	[SerializeField] private float turnIntervalDelay = 1;
 
 	[SerializeField] private float disappearDuration;
 	[SerializeField] private float spawnDelay;
