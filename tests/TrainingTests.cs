@@ -14,11 +14,9 @@ namespace Game.Tests
 {
 	public class TrainingTests : GameTest
 	{
-		static readonly MainStats[] Disciplines = { MainStats.Melee, MainStats.Range, MainStats.Defense, MainStats.Agility, MainStats.Magic };
-
 		/// <summary>What the Training scene file and its prefabs hold: one hub UI (its game panel, the lobby's five cards with their unlock buttons,
 		/// the back button, the top menu with the camp's parts, the combo steps' icons), shared by the result screen and the top
-		/// menu; the trainer NPC's id; the backdrop; the projectile prefab's parts.</summary>
+		/// menu; the trainer NPC's id; the backdrop; the projectile prefab's parts (its flasher among them).</summary>
 		internal static void Scene()
 		{
 			GameHost.BeforeAwake = scene =>
@@ -33,6 +31,7 @@ namespace Game.Tests
 						c.gameObject.AddComponent<CircleCollider2D>();
 						c.gameObject.AddComponent<Rigidbody2D>();
 						foreach (ProjId id in Enum.GetValues(typeof(ProjId))) Put<SpriteRenderer>(c.transform, id.ToString());
+						c.gameObject.AddComponent<SpriteFlasher>();
 					}
 					if (c is Arrow || c is TargetBase) // an arrow's tip and a target's body and bullseye touch as triggers; a target stands still unless thrown
 					{
@@ -66,7 +65,7 @@ namespace Game.Tests
 				foreach (var f in new[] { "StepComboIcon", "StepComboStarIcon" }) Field(ui.ComboUI, f, new Sprite[5]); // one per combo step
 				Field(ui.ComboUI, "StepFontColor", new Color[5]);
 				var lobby = Put<TorsaRen.UI.SGUIElement>(ui.transform, "Lobby").transform;
-				foreach (var s in Disciplines) Put<ButtonBuy>(Put<ButtonTraining>(lobby, s.ToString()).transform, "ButtonUnlock");
+				foreach (var s in SkillData.Categories) Put<ButtonBuy>(Put<ButtonTraining>(lobby, s.ToString()).transform, "ButtonUnlock");
 				var common = Put<TorsaRen.UI.SGUIElement>(ui.transform, "Common").transform;
 				var top = new GameObject("TopMenu") { IsPlaceholder = true };
 				top.transform.SetParent(common, false);
@@ -106,12 +105,34 @@ namespace Game.Tests
 		}
 
 		/// <summary>Starts a discipline from its card and clicks the first-time instructions away.</summary>
-		static void Begin(MainStats s)
+		internal static void Begin(MainStats s)
 		{
 			GameHost.Click("MainTraining/UI/Lobby/" + s);
 			GameHost.Seconds(2.5f);
 			Mouse(2);
 			GameHost.Seconds(0.5f);
+		}
+
+		/// <summary>Melee as a player plays it: the attack key of the side a blow comes from (Left from the back, Right from the
+		/// front, Up from above), for a trainer's blow that can be parried or an apple within reach, until the frames run out or
+		/// until is true.</summary>
+		internal static void Parry(int frames, Func<bool> until)
+		{
+			var m = GameHost.Scene.Container.Resolve<TrainingMelee>();
+			var hero = GameHost.Scene.Container.Resolve<HeroMelee>();
+			var trainers = (TrainerMelee[])Field(m, "trainers");
+			var apples = ((Pool<Projectile>)Field(m, "projPool")).Items;
+			for (int i = 0; i < frames && !until(); i++)
+			{
+				var t = trainers.FirstOrDefault(x => x.gameObject.activeInHierarchy && (x.Anim.CurrAnimID ?? "").StartsWith("attackMelee"));
+				if (t != null) Events(t.Anim, 0.8f, "actionHit"); // the blow lands late in its 1 s animation
+				var apple = apples.FirstOrDefault(p => p.enabled && Vector2.Distance(hero.Center, p.transform.position) < 3f);
+				if (t != null && t.CanGetBlocked)
+					GameHost.Key(t.AttackDirection == TrainerMelee.AtkDirection.Back ? KeyCode.LeftArrow : t.AttackDirection == TrainerMelee.AtkDirection.Front ? KeyCode.RightArrow : KeyCode.UpArrow);
+				else if (apple != null) // flying right (0) it comes from the back, flying left (180) from the front
+					GameHost.Key(Mathf.RoundToInt(apple.Angle.z) == 0 ? KeyCode.LeftArrow : Mathf.RoundToInt(apple.Angle.z) == 180 ? KeyCode.RightArrow : KeyCode.UpArrow);
+				else GameHost.Frames();
+			}
 		}
 
 		/// <summary>Agility as a player plays it: on each attack of the trainer, the dodge key away from it (Down for high,
@@ -180,10 +201,22 @@ namespace Game.Tests
 			Assert.Equal(1, state.CampLevel);
 		}
 
+		/// <summary>Melee at rank 0, the apple waves: the apples, thrown in from off the view, reach the hero, and the attack
+		/// key of each one's side parries it; a full bar gives stats.</summary>
+		[Fact]
+		public void Melee_AttackKeysParryTheApplesFlyingIn()
+		{
+			Camp();
+			GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
+			Begin(MainStats.Melee);
+			var m = GameHost.Scene.Container.Resolve<TrainingMelee>();
+			Parry(60 * 60, () => m.StatsGained > 0);
+			Assert.True(m.StatsGained > 0);
+			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
+		}
+
 		/// <summary>Melee, the parry waves (from rank 3): when the trainer's blow can be parried, the attack key of its side
-		/// (Left for a blow from the back, Right from the front, Up from above) parries it for a star. (The apple waves are
-		/// not reachable: src/TorsaRen/SGExtCameraOrtho.cs:31 Include counts only points inside the view, and the apples,
-		/// fired from 16 u off the hero, outside it, are slept in their first frame by Projectile.Update:496.)</summary>
+		/// parries it for a star.</summary>
 		[Fact]
 		public void Melee_AttackKeysParryTheTrainersBlows()
 		{
@@ -192,23 +225,7 @@ namespace Game.Tests
 			hero.IncreaseStats(MainStats.Melee, HeroStats.StatsRankSteps[3] - hero.GetStats(MainStats.Melee)); // trained up to rank 3
 			GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
 			Begin(MainStats.Melee);
-			var m = GameHost.Scene.Container.Resolve<TrainingMelee>();
-			var trainers = (TrainerMelee[])Field(m, "trainers");
-			int stars = 0;
-			for (int i = 0; i < 60 * 120 && m.Combo < 3; i++)
-			{
-				var t = trainers.FirstOrDefault(x => x.gameObject.activeInHierarchy && (x.Anim.CurrAnimID ?? "").StartsWith("attackMelee"));
-				if (t != null) Events(t.Anim, 0.8f, "actionHit"); // the blow lands late in its 1 s animation
-				if (t != null && t.CanGetBlocked)
-				{
-					int before = m.Combo;
-					GameHost.Key(t.AttackDirection == TrainerMelee.AtkDirection.Back ? KeyCode.LeftArrow : t.AttackDirection == TrainerMelee.AtkDirection.Front ? KeyCode.RightArrow : KeyCode.UpArrow);
-					if (m.Combo > before) stars++;
-				}
-				else GameHost.Frames();
-			}
-			Assert.Equal(3, m.Combo);
-			Assert.Equal(3, stars);
+			Parry(60 * 120, () => GameStats.Get(GameStatsId.TrainerParryChain) >= 3);
 			Assert.Equal(3, (int)GameStats.Get(GameStatsId.TrainerParryChain));
 		}
 

@@ -27,13 +27,31 @@ public static class SGExtCameraOrtho
 
 	public static Vector2 MousePos2D(this Camera cam) => cam.MousePos();
 
-	/// <summary>Whether t shows inside the camera's screen rectangle grown by marginInPixels on every side.</summary>
+	/// <summary>
+	/// Whether t counts as in view: inside the camera's screen rectangle grown by marginInPixels on every side, or outside
+	/// it but closer to it than where it stood when last asked about the frame before, or asked about for the first time
+	/// (ever, or since it moved while not asked about, as a pooled object put back in play). So a transform flying into
+	/// the view counts, one leaving it or standing outside does not.
+	/// </summary>
 	public static bool Include(this Camera cam, Transform t, float marginInPixels = 0f)
 	{
-		Vector3 p = cam.WorldToScreenPoint(t.position);
+		float d = outside(cam, t.position, marginInPixels);
+		bool known = asked.TryGetValue(t, out Asked last);
+		bool inView = d == 0f || !known || (last.Frame == Time.frameCount - 1 ? d < outside(cam, last.Pos, marginInPixels) : t.position != last.Pos);
+		asked.AddOrUpdate(t, new Asked { Pos = t.position, Frame = Time.frameCount });
+		return inView;
+	}
+
+	class Asked { public Vector3 Pos; public int Frame; }
+
+	static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, Asked> asked = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, Asked>();
+
+	/// <summary>How far, in pixels, a world point lies outside the screen rectangle grown by m (0 inside it).</summary>
+	static float outside(Camera cam, Vector3 pos, float m)
+	{
+		Vector3 p = cam.WorldToScreenPoint(pos);
 		Rect r = cam.pixelRect;
-		float m = marginInPixels;
-		return p.x >= r.x - m && p.x <= r.x + r.width + m && p.y >= r.y - m && p.y <= r.y + r.height + m;
+		return new Vector2(Mathf.Max(r.x - m - p.x, 0f, p.x - r.x - r.width - m), Mathf.Max(r.y - m - p.y, 0f, p.y - r.y - r.height - m)).magnitude;
 	}
 
 	/// <summary>A random point of the view kept marginX and marginY away from its edges.</summary>
