@@ -102,7 +102,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IntroWrecksTheShip_TheMapsFirstFightIsLostByScript_ThenTheCampOpensWithTheTrainersMoney_NothingSaved()
+		public void IntroWrecksTheShip_TheMapsFirstFightIsLostByScript_TheCampTrainsMeleeAndDefense_TheSmithForgesTheFirstWeapon_NothingSaved()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
 			Play.Terms("DialogNpcTown/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
@@ -113,11 +113,12 @@ namespace Game.Tests
 			var map = GameHost.BeforeAwake;
 			TrainingTests.Scene();
 			var camp = GameHost.BeforeAwake;
-			GameHost.BeforeAwake = s => // what the scene files hold: the impact particles, the town's scenery and map building, the map's town and stage graph, the battle screen
+			GameHost.BeforeAwake = s => // what the scene files hold: the hero menu, the impact particles, the town's scenery and buildings, the map's town and stage graph, the battle screen, the camp, the smithy
 			{
+				if (s == "HeroMenu") MenuTests.HeroMenuScene();
 				if (s == "HeroCreation") new GameObject("ParticlesImpact").AddComponent<ParticleSystem>();
 				if (s == "Town") Play.Child<TorsaRen.ParalaxManager>("Paralax");
-				if (s == "Town") foreach (var b in new[] { ScenesId.Map, ScenesId.Training }) Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, b.ToString()), "targetScene", b);
+				if (s == "Town") foreach (var b in new[] { ScenesId.Map, ScenesId.Training, ScenesId.Blacksmith }) Field(Put<Town.ButtonBuilding>(GameHost.Main[0].transform, b.ToString()), "targetScene", b);
 				if (s == "Map")
 				{
 					map(s);
@@ -127,6 +128,7 @@ namespace Game.Tests
 				}
 				if (s == "Combat") CombatTests.Battle(GameHost.Main[0]);
 				if (s == "Training") camp(s);
+				if (s == "Blacksmith") TownTests.Smithy(GameHost.Main[0]);
 			};
 			try
 			{
@@ -142,6 +144,7 @@ namespace Game.Tests
 				Play.ClickThroughDialog();
 				Assert.Equal(3, Tutorial.Step); // his dialog's end moved the tutorial on: the map opens
 				Assert.True(Play.Get<Town.TownState>().Get(ScenesId.Map));
+				GameHost.Seconds(2f); // its unlock effect
 				GameHost.Click("Map"); // the building the pointer shows
 				MapTests.Reach("Map");
 				Assert.Equal("Map", SceneManager.GetActiveScene().name);
@@ -184,9 +187,63 @@ namespace Game.Tests
 				Assert.True(money.Value > cash);
 				GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
 				Assert.True(Play.Get<Training.TrainingState>().IsUnlocked(MainStats.Melee)); // the first discipline, bought with it
-				GameHost.Click("MainTraining/UI/Lobby/Melee");
+				TrainingTests.Begin(MainStats.Melee); // the card, the instructions clicked away: the session starts
+				var melee = GameHost.Scene.Container.Resolve<Training.TrainingMelee>();
+				var skin = Play.Get<HeroDisplay>().Skin;
+				TrainingTests.Parry(60 * 60, () => Dialog.Running); // the apples parried with the keys until five stats pause it
+				Assert.True(melee.StatsGained >= Tutorial.MeleeStatsRequired);
+				Assert.Equal("Tutorial5", Play.Get<Dialog>().DialogId);
+				Play.ClickThroughDialog();
+				GameHost.Click("MainTraining/UI/Common/ButtonBack"); // the back button it points at: the result counts the stats in
+				for (int i = 0; i < 60 * 30 && Training.TrainingResult.Running; i++) GameHost.Frames();
+				Assert.Equal(HeroSkinDefault.DefaultWeapon, skin.GetAttachment("Weapon")); // the stick back in hand
+				TownTests.ClickAway(); // the new skill's popup, then the trainer
+				Assert.Equal(Tutorial.StepUpgradeCamp[0], Tutorial.Step);
+				GameHost.Click("MainTraining/UI/Common/TopMenu/ButtonOpen");
+				GameHost.Seconds(1f);
+				for (int i = 0; i < 3; i++) { GameHost.Click("MainTraining/UI/Common/TopMenu/ButtonUpgrade"); GameHost.Seconds(2f); } // each part built
+				Assert.Equal(3, Play.Get<Training.TrainingState>().CampLevel);
+				GameHost.Click("MainTraining/UI/Common/ButtonBack");
 				GameHost.Seconds(2f);
-				Assert.Equal(MainStats.Melee, Training.MainTraining.Current); // the melee session runs; the tutorial waits for five stats from it
+				Assert.Equal(Tutorial.StepPauseTraining[1], Tutorial.Step); // the Defense card pointed at: bought and played
+				GameHost.Click("MainTraining/UI/Lobby/Defense/ButtonUnlock");
+				TrainingTests.Begin(MainStats.Defense);
+				Assert.Equal(MainStats.Defense, Training.MainTraining.Current);
+				TrainingTests.Block(60 * 90, () => Dialog.Running);
+				Assert.True(GameHost.Scene.Container.Resolve<Training.TrainingDefense>().StatsGained >= Tutorial.DefenseStatsRequired);
+				TownTests.ClickAway();
+				GameHost.Click("MainTraining/UI/Common/ButtonBack");
+				for (int i = 0; i < 60 * 30 && Training.TrainingResult.Running; i++) GameHost.Frames();
+				GameHost.Click("ButtonHeroMenu"); // the avatar: the hero menu, its Melee stats card pointed at
+				GameHost.Seconds(2f);
+				Assert.Equal(Tutorial.StepSpendStats, Tutorial.Step);
+				GameHost.Click("HeroMenu/STATS/Melee");
+				TownTests.ClickAway();
+				GameHost.Click("HeroMenu/ButtonBack");
+				GameHost.Seconds(1f);
+				GameHost.Click("MainTraining/UI/Common/ButtonBack"); // to the town, the smith pointed at
+				MapTests.Reach("Town");
+				GameHost.Seconds(3f); // its unlock effect
+				GameHost.Click("Blacksmith");
+				MapTests.Reach("Blacksmith");
+				GameHost.Seconds(3f);
+				GameHost.Click("MainBlacksmith/UI/ButtonBuyMelee"); // the first weapon, forged on the hammer's strike
+				TownTests.Strike();
+				GameHost.Seconds(3f);
+				TownTests.ClickAway(); // the new set's popup, then the trainer
+				GameHost.Click("ButtonHeroMenu");
+				GameHost.Seconds(2f);
+				GameHost.Click("TabINVENTORY");
+				GameHost.Seconds(1f);
+				Assert.Equal(Tutorial.StepChooseWeapon, Tutorial.Step);
+				GameHost.Click("Sword" + EquipmentData.SetList[Play.Get<EquipmentState>().GetLastBought(EquipmentCategory.Melee)]);
+				GameHost.Click("HeroMenu/ButtonBack");
+				GameHost.Seconds(2f);
+				Assert.Equal("Tutorial12Sword", Play.Get<Dialog>().DialogId); // the trainer on the sword taken
+				Play.ClickThroughDialog();
+				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
+				// Next the back button the tutorial points at, refused while the smith stays in his forge animation: his idle
+				// throws, NpcTownData.AnimChances having no Blacksmith row.
 			}
 			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
 		}

@@ -264,8 +264,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>The hero menu scene's parts: its header's three tabs (stats with one button per main stat and one per derived
-		/// stat, inventory with its own tabs, skills with its buttons' level pips), each tab's button named Tab + the tab.</summary>
-		static void HeroMenuScene()
+		/// stat, inventory with its own tabs and the derived stats it shows, skills with its buttons' level pips), each tab's
+		/// button named Tab + the tab.</summary>
+		internal static void HeroMenuScene()
 		{
 			var menu = GameHost.Main[0].transform;
 			var header = Put<TorsaRen.UI.TabSystem>(menu, "HEADER");
@@ -281,8 +282,10 @@ namespace Game.Tests
 					foreach (var d in ProjectContext.Instance.Container.Resolve<Hero.HeroStats>().StatsInfluence.Values.SelectMany(l => l).Distinct())
 						Put<heroMenu.ButtonStatsDerived>(tab.transform, d).gameObject.tag = "StatsDerived";
 				}
-				if (c is heroMenu.TabInventory) // its own tabs, one per kind of piece
+				if (c is heroMenu.TabInventory) // its own tabs, one per kind of piece; the derived stats a piece changes
 				{
+					foreach (var d in new[] { "MeleeDmg", "BlockedDmg", "MagicDmg", "RangeDmg", "Armor" })
+						Put<heroMenu.ButtonStatsDerived>(tab.transform, d).gameObject.tag = "StatsEquipment";
 					var sub = (TorsaRen.UI.TabSystem)Field(c, "tabs");
 					foreach (var t in new[] { "TabMelee", "TabArmor", "TabRange", "TabRing", "TabItem" })
 						sub.Tabs.Add(new TorsaRen.UI.ButtonTabStru { btn = Put<TorsaRen.UI.SGButton>(sub.transform, "Button" + t), tab = Put<RectTransform>(tab.transform, t).gameObject });

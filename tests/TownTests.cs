@@ -56,7 +56,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Clicks until no popup or dialog is left open (each waits a moment before it can be closed).</summary>
-		static void ClickAway()
+		internal static void ClickAway()
 		{
 			for (int i = 0; i < 30 && (Popup.Running || Dialog.Running); i++)
 			{
@@ -289,24 +289,38 @@ namespace Game.Tests
 			Assert.True(money.Value < before); // no coupon left: money paid
 		}
 
-		/// <summary>Boots the Blacksmith scene: its smith, and a Melee and a Range card under UI.</summary>
+		/// <summary>Boots the Blacksmith scene.</summary>
 		static void Smithy()
 		{
-			Scenes((name, main) =>
-			{
-				if (name != "Blacksmith") return;
-				PopupFrames();
-				Field(Put<NpcTown>(main.transform, "Blacksmith"), "id", NpcTownId.Blacksmith);
-				var ui = Put<Transform>(main.transform, "UI");
-				foreach (var c in new[] { EquipmentCategory.Melee, EquipmentCategory.Range })
-				{
-					var card = Put<ButtonBuyEquipment>(ui, c.ToString());
-					Field(card, "category", c);
-					Field(Field(card, "equipmentSpawner"), "nbObjectPerBurst", 1); // the spawner drops the pieces one at a time
-				}
-			});
+			Scenes((name, main) => { if (name == "Blacksmith") Smithy(main); });
 			GameHost.Boot("Blacksmith");
 			GameHost.Seconds(2);
+		}
+
+		/// <summary>What the Blacksmith scene holds: its smith, and a Melee and a Range card (ButtonBuyMelee, ...) and the hero's
+		/// avatar under UI.</summary>
+		internal static void Smithy(MonoBehaviour main)
+		{
+			PopupFrames();
+			Field(Put<NpcTown>(main.transform, "Blacksmith"), "id", NpcTownId.Blacksmith);
+			var ui = Put<Transform>(main.transform, "UI");
+			Put<Hero.HeroAvatar>(ui, "HeroAvatar");
+			foreach (var c in new[] { EquipmentCategory.Melee, EquipmentCategory.Range })
+			{
+				var card = Put<ButtonBuyEquipment>(ui, "ButtonBuy" + c);
+				Field(card, "category", c);
+				Field(Field(card, "equipmentSpawner"), "nbObjectPerBurst", 1); // the spawner drops the pieces one at a time
+			}
+		}
+
+		/// <summary>The smith, his forge animation as the skeleton data holds it: the hammer's strike.</summary>
+		internal static NpcTown Strike()
+		{
+			var npc = GameObject.Find("MainBlacksmith/Blacksmith").GetComponent<NpcTown>();
+			var events = new Spine.EventTimeline(1);
+			events.SetFrame(0, new Spine.Event(0.3f, new Spine.EventData("Forge")));
+			npc.Anim.Skeleton.Data.FindAnimation("forge").Timelines.Add(events);
+			return npc;
 		}
 
 		[Fact]
@@ -316,22 +330,17 @@ namespace Game.Tests
 			var money = P.Resolve<resources.Money>();
 			var equipment = P.Resolve<Hero.EquipmentState>();
 			money.Increase(100000f);
-			var card = GameObject.Find("MainBlacksmith/UI/Melee").GetComponent<ButtonBuyEquipment>();
+			var card = GameObject.Find("MainBlacksmith/UI/ButtonBuyMelee").GetComponent<ButtonBuyEquipment>();
 			int last = equipment.GetLastBought(EquipmentCategory.Melee);
 			var next = Hero.EquipmentData.SetList[last + 1];
 			Assert.Equal(P.Resolve<resources.MoneySettings>().EquipmentMelee.Get(last + 1, Hero.EquipmentData.SetList.Length), card.Price);
 			Assert.True(card.Price > 0f);
 			float before = money.Value;
 
-			Assert.True(GameHost.Click("MainBlacksmith/UI/Melee"));
+			Assert.True(GameHost.Click("MainBlacksmith/UI/ButtonBuyMelee"));
 			Assert.Equal(before - card.Price, money.Value);
 			Assert.Same(card, ButtonBuyEquipment.IsBuying);
-			var npc = GameObject.Find("MainBlacksmith/Blacksmith").GetComponent<NpcTown>();
-			Assert.Equal("forge", npc.Anim.CurrAnimID);
-			var forge = npc.Anim.Skeleton.Data.FindAnimation("forge"); // the hammer's strike, as the skeleton data holds it
-			var events = new Spine.EventTimeline(1);
-			events.SetFrame(0, new Spine.Event(0.3f, new Spine.EventData("Forge")));
-			forge.Timelines.Add(events);
+			Assert.Equal("forge", Strike().Anim.CurrAnimID);
 			GameHost.Seconds(3);
 			foreach (var part in SetPart.Category[EquipmentCategory.Melee])
 				Assert.True(equipment.Get(new EquipmentIds(part, next).Full).Owned);
@@ -377,18 +386,18 @@ namespace Game.Tests
 			Smithy();
 			var money = P.Resolve<resources.Money>();
 			var equipment = P.Resolve<Hero.EquipmentState>();
-			var melee = GameObject.Find("MainBlacksmith/UI/Melee").GetComponent<ButtonBuyEquipment>();
+			var melee = GameObject.Find("MainBlacksmith/UI/ButtonBuyMelee").GetComponent<ButtonBuyEquipment>();
 			int last = equipment.GetLastBought(EquipmentCategory.Melee), rangeLast = equipment.GetLastBought(EquipmentCategory.Range);
 			money.Increase(melee.Price - 1f - money.Value); // one coin short
 			float before = money.Value;
-			GameHost.Click("MainBlacksmith/UI/Melee");
+			GameHost.Click("MainBlacksmith/UI/ButtonBuyMelee");
 			Assert.Equal(before, money.Value);
 
 			money.Increase(100000f);
 			before = money.Value;
-			var range = GameObject.Find("MainBlacksmith/UI/Range").GetComponent<ButtonBuyEquipment>();
+			var range = GameObject.Find("MainBlacksmith/UI/ButtonBuyRange").GetComponent<ButtonBuyEquipment>();
 			Assert.False(range.Prerequisit); // Range is not trained
-			GameHost.Click("MainBlacksmith/UI/Range");
+			GameHost.Click("MainBlacksmith/UI/ButtonBuyRange");
 			Assert.Equal(before, money.Value);
 			GameHost.Seconds(2);
 			Assert.Equal(last, equipment.GetLastBought(EquipmentCategory.Melee));

@@ -276,25 +276,34 @@ namespace Game.Tests
 			GameHost.Click("MainTraining/UI/Lobby/Defense/ButtonUnlock");
 			Begin(MainStats.Defense);
 			var m = GameHost.Scene.Container.Resolve<TrainingDefense>();
+			int best = 0;
+			Block(60 * 20, () =>
+			{
+				Assert.False(best > 0 && m.Combo == 0); // nothing gets through
+				best = Math.Max(best, m.Combo);
+				return false;
+			});
+			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
+			Assert.True(best > 0);
+		}
+
+		/// <summary>Defense as a player plays it: the shield turned to the apple nearest the hero, until the frames run out or
+		/// until is true.</summary>
+		internal static void Block(int frames, Func<bool> until)
+		{
 			var hero = GameHost.Scene.Container.Resolve<HeroDefense>();
 			var shield = new GameObject("Shield"); // the shield's bounding box on the hero's skeleton, turned where the player points
 			shield.transform.SetParent(hero.transform, false);
 			shield.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 			shield.AddComponent<CircleCollider2D>().isTrigger = true;
 			shield.AddComponent<ShieldDefense>();
-			int best = 0;
-			for (int i = 0; i < 60 * 20; i++)
+			for (int i = 0; i < frames && !until(); i++)
 			{
 				var apple = UnityEngine.Object.FindObjectsOfType<Projectile>().Where(p => p.enabled && p.Id != ProjId.Star)
 					.OrderBy(p => Vector2.Distance(p.transform.position, hero.Center)).FirstOrDefault();
 				if (apple != null) shield.transform.position = hero.Center + ((Vector2)apple.transform.position - hero.Center).normalized * 1.5f;
-				int before = m.Combo;
 				GameHost.Frames();
-				Assert.False(before > 0 && m.Combo == 0); // nothing gets through
-				best = Math.Max(best, m.Combo);
 			}
-			Assert.True(GameStats.Get(GameStatsId.TotalApple) > 0);
-			Assert.True(best > 0);
 		}
 
 		[Fact]

@@ -7,7 +7,8 @@ namespace AnimationSpine
 {
 	/// <summary>
 	/// Skin of the soul skeleton (the hero, mercenaries and soul NPCs). Every slot exists from the
-	/// start with an empty attachment; the fluent setters dress it. Face and hair attachments are
+	/// start with an empty attachment, but the Weapon slot with the default stick (what a revert
+	/// falls back to); the fluent setters dress it. Face and hair attachments are
 	/// the enum value as a number ("0", "1", ...), armour attachments the set name ("Iron"), weapons
 	/// the full id ("SwordIron"). Apply also decides which held items show (the main weapons);
 	/// ApplyRaw applies the slots as they stand.
@@ -36,7 +37,7 @@ namespace AnimationSpine
 		public SoulSkin()
 		{
 			foreach (string slot in own)
-				AddSlot(slot);
+				AddSlot(slot, slot == "Weapon" ? HeroSkinDefault.DefaultWeapon : string.Empty);
 			foreach (string[] s in sourced)
 				AddSlot(s[0], string.Empty, s[1]);
 			showMain();
