@@ -229,6 +229,8 @@ namespace Game.Tests
 			Assert.Equal(3, (int)GameStats.Get(GameStatsId.TrainerParryChain));
 		}
 
+		/// <summary>Range: the bow follows the mouse from where it rests; held and released on a target, the arrow hits it and
+		/// the target scores.</summary>
 		[Fact]
 		public void Range_HoldAndReleaseTheMouseOnATargetScores()
 		{
@@ -236,16 +238,24 @@ namespace Game.Tests
 			GameHost.Click("MainTraining/UI/Lobby/Range/ButtonUnlock");
 			Begin(MainStats.Range);
 			var m = GameHost.Scene.Container.Resolve<TrainingRange>();
+			var bow = GameHost.Scene.Container.Resolve<HeroBow>().transform;
+			Vector3 from = bow.position, goal = from;
 			TargetBase.ScaleByDepth = AnimationCurve.Linear(0f, 0f, 1f, 1f); // the range's depth curve
-			for (int i = 0; i < 20 && m.Combo == 0; i++)
+			TargetBase scored = null;
+			for (int i = 0; i < 20 && scored == null; i++)
 			{
 				var target = UnityEngine.Object.FindObjectsOfType<TargetBase>().FirstOrDefault();
 				if (target == null) { GameHost.Seconds(0.5f); continue; }
+				target.OnGetScored += (t, star, scale) => scored = t;
 				Input.SimulateMousePosition(Camera.main.WorldToScreenPoint(target.transform.position)); // aim, draw, release
+				goal = Camera.main.MousePos() + (Vector3)Field(bow.GetComponent<HeroBow>(), "offsetFromMouse"); // where the bow goes
+				from = bow.position;
 				Mouse(50);
 				GameHost.Seconds(0.5f);
 			}
+			Assert.NotNull(scored);
 			Assert.True(m.Combo > 0);
+			Assert.True(Vector3.Distance(bow.position, goal) < Vector3.Distance(from, goal) / 2); // the bow drawn toward the aim
 		}
 
 		[Fact]

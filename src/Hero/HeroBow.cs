@@ -8,7 +8,7 @@ namespace Hero
 	public class HeroBow : SGBehaviour
 	{
 		[SerializeField]
-		private float dragPower;
+		private float dragPower = 1f; // the prefab holds it: the gap to the aim closed at its own length per second here
 
 		private bool canShoot;
 		private bool mustAutoShoot;
