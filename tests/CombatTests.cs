@@ -281,6 +281,12 @@ namespace Game.Tests
 			var cm = GameHost.Scene.Container.Resolve<CombatManager>();
 			Assert.True(CombatManager.IsEndless);
 			Assert.False(Popup.Running);
+			return PlayOut(cm);
+		}
+
+		/// <summary>The fight played until it ends, the left button held through the enemies' turns.</summary>
+		internal static CombatManager PlayOut(CombatManager cm)
+		{
 			for (int i = 0; i < 60 * 150 && !Field(cm, "combatEnded").Equals(true); i++)
 			{
 				Input.SimulateMouseButton(0, FighterAction.FighterActing is FighterEnemy);

@@ -102,7 +102,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IntroWrecksTheShip_TheMapsFirstFightIsLostByScript_TheCampTrainsMeleeAndDefense_TheSmithForgesTheFirstWeapon_NothingSaved()
+		public void IntroWrecksTheShip_TheFirstFightIsLostByScript_TheCampTrains_TheSmithForges_TheBossIsBeaten_TheTutorialEnds_NothingSavedUntilThen()
 		{
 			Play.Terms("DialogNpcTown/Sailor/Intro", "Land ahoy, [playerName]!", "Hold on.", "A reef!", "[shout]Brace!");
 			Play.Terms("DialogNpcTown/Trainer/Tutorial1", "Welcome ashore.", "Go to the map.");
@@ -122,9 +122,9 @@ namespace Game.Tests
 				if (s == "Map")
 				{
 					map(s);
-					var first = GameHost.Main[0].GetComponentsInChildren<Map.StageDataBehaviour>(true).First(d => d.name == "Combat0"); // the first fight's ground and wave
+					var first = GameHost.Main[0].GetComponentsInChildren<Map.StageDataBehaviour>(true).First(d => d.name == "Combat0"); // the first fight's ground and three waves, the third the tutorial's boss
 					first.Environment = Map.EnvironmentId.Plain;
-					first.waves = new[] { new Map.CombatWave { EnemiesString = new[] { NpcId.MoskitoRed.ToString() } } };
+					first.waves = System.Array.ConvertAll(new int[3], _ => new Map.CombatWave { EnemiesString = new[] { NpcId.MoskitoRed.ToString() } });
 				}
 				if (s == "Combat") CombatTests.Battle(GameHost.Main[0]);
 				if (s == "Training") camp(s);
@@ -242,8 +242,30 @@ namespace Game.Tests
 				Assert.Equal("Tutorial12Sword", Play.Get<Dialog>().DialogId); // the trainer on the sword taken
 				Play.ClickThroughDialog();
 				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot));
-				// Next the back button the tutorial points at, refused while the smith stays in his forge animation: his idle
-				// throws, NpcTownData.AnimChances having no Blacksmith row.
+				GameHost.Click("MainBlacksmith/UI/ButtonBack"); // the back button it points at: the town, the trainer's next words, the map pointed at
+				MapTests.Reach("Town");
+				GameHost.Seconds(3f);
+				Assert.Equal(Tutorial.StepClickMap[1], Tutorial.Step);
+				GameHost.Click("Map");
+				MapTests.Reach("Map");
+				GameHost.Seconds(3f);
+				GameHost.Click("Combat0"); // the first fight again, its third wave the boss
+				MapTests.Reach("Combat");
+				Assert.Equal(Tutorial.StepBoss, Tutorial.Step);
+				Assert.Empty(CombatTests.PlayOut(GameHost.Scene.Container.Resolve<Combat.CombatManager>()).Enemies); // won with the new sword
+				GameHost.Seconds(6f); // the trainer speaks, the chest falls
+				Assert.Equal(Tutorial.StepBattleChest, Tutorial.Step);
+				GameHost.Click(Combat.CombatLoot.Instance.Chest.name); // the chest it points at, then the result's button
+				GameHost.Seconds(3f);
+				GameHost.Click("ButtonContinue");
+				MapTests.Reach("Map");
+				GameHost.Seconds(3f); // the trainer's last words end it
+				Assert.False(Tutorial.Running);
+				Assert.Equal(1f, TorsaRen.GameStats.Get(GameStatsId.TutorialDone));
+				Assert.False(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot)); // the map's save came while it still ran
+				GameHost.Click("Town");
+				MapTests.Reach("Town");
+				Assert.True(TorsaRen.SaveSystem.SlotExists(TorsaRen.SaveSystem.CurrentSlot)); // the town's autosave, the first
 			}
 			finally { GameHost.BeforeAwake = null; Play.StopTutorial(); }
 		}

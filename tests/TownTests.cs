@@ -297,14 +297,15 @@ namespace Game.Tests
 			GameHost.Seconds(2);
 		}
 
-		/// <summary>What the Blacksmith scene holds: its smith, and a Melee and a Range card (ButtonBuyMelee, ...) and the hero's
-		/// avatar under UI.</summary>
+		/// <summary>What the Blacksmith scene holds: its smith, and a Melee and a Range card (ButtonBuyMelee, ...), the hero's
+		/// avatar and the back button to the town under UI.</summary>
 		internal static void Smithy(MonoBehaviour main)
 		{
 			PopupFrames();
 			Field(Put<NpcTown>(main.transform, "Blacksmith"), "id", NpcTownId.Blacksmith);
 			var ui = Put<Transform>(main.transform, "UI");
 			Put<Hero.HeroAvatar>(ui, "HeroAvatar");
+			Put<ButtonNavigate>(ui, "ButtonBack").TargetScene = ScenesId.Town;
 			foreach (var c in new[] { EquipmentCategory.Melee, EquipmentCategory.Range })
 			{
 				var card = Put<ButtonBuyEquipment>(ui, "ButtonBuy" + c);
