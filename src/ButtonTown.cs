@@ -10,6 +10,7 @@ public class ButtonTown : ButtonNavigate {
   [SerializeField] Transform town;
   [SerializeField] CanvasGroup global;
   [SerializeField] GameObject alertQuest;
+  bool fadingOut;
 
   protected override void Awake () {
     base.Awake();
@@ -42,11 +43,12 @@ public class ButtonTown : ButtonNavigate {
       }
     }
     else {
-      if (global.gameObject.activeSelf) {
+      if (global.gameObject.activeSelf && !fadingOut) {
         global.DOKill();
-        // Hidden only after the short fade-out, so activeSelf stays true until then and the fade
-        // is not restarted each step.
-        global.DOFade(0, 0.07f).OnComplete(()=>global.gameObject.SetActive(false));
+        // Hidden only after the short fade-out; fadingOut keeps the fade from being restarted
+        // each step until then.
+        fadingOut = true;
+        global.DOFade(0, 0.07f).OnComplete(()=>{ fadingOut = false; global.gameObject.SetActive(false); });
       }
 
       if (alertQuest.gameObject.activeSelf) {
