@@ -121,6 +121,7 @@ namespace Combat
             // Killing running camera tweens and resetting the size to 5 keeps overlapping focus
             // calls from stacking offsets.
             DOTween.Kill(Camera.main);
+            DOTween.Kill(Camera.main.transform, true);
             Camera.main.orthographicSize = 5f;
             // Two yoyo loops zoom in and return, so the whole effect lasts twice the duration.
             Camera.main.DOOrthoSize(orthoSize, duration).SetEase(Ease.OutQuart).SetLoops(2, LoopType.Yoyo);
