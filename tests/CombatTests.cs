@@ -413,6 +413,15 @@ namespace Game.Tests
 			Assert.True(GameHost.Click(loot.Chest.name));
 			GameHost.Seconds(1);
 			Assert.False(((ObjectSpawner)Field(loot, "lootChestSpawner")).IsEmpty);
+			// more drops at once than enemy spawners (enemies falling to one blow): the last waits for a spawner to free
+			var spawners = (ObjectSpawner[])Field(loot, "lootEnemySpawners");
+			for (int i = 0; i < spawners.Length; i++) loot.LootEnemy(enemy);
+			int dropped = spawners.Sum(s => s.Container.childCount);
+			loot.LootEnemy(enemy);
+			Assert.Equal(dropped, spawners.Sum(s => s.Container.childCount));
+			for (int i = 0; i < 60 * 10 && spawners.All(s => s.IsSpawning); i++) GameHost.Frames();
+			GameHost.Frames();
+			Assert.True(spawners.Sum(s => s.Container.childCount) > dropped);
 		}
 	}
 }

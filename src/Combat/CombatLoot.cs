@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using resources;
 using TorsaRen;
 using UnityEngine;
@@ -77,8 +79,8 @@ namespace Combat
 		}
 
 		/// <summary>
-		/// First enemy spawner not busy, or null when all are spawning; callers then throw on
-		/// Spawn.
+		/// First enemy spawner not busy, or null when all are spawning; the loot then waits for one
+		/// to free.
 		/// </summary>
 		private ObjectSpawner availableLootEnemySpawner {
 			get {
@@ -91,19 +93,35 @@ namespace Combat
 
 		public void LootEnemy(FighterEnemy enemy)
 		{
-			availableLootEnemySpawner.Spawn(lootFactory.EnemyDrop(enemy.Level), (enemy as Fighter).transform.position + Vector3.up);
+			spawnEnemyLoot(lootFactory.EnemyDrop(enemy.Level), (enemy as Fighter).transform.position + Vector3.up);
+		}
+
+		private void spawnEnemyLoot(List<Loot> drop, Vector3 position)
+		{
+			var spawner = availableLootEnemySpawner;
+			if (spawner == null)
+				StartCoroutine(waitForSpawner(drop, position));
+			else
+				spawner.Spawn(drop, position);
+		}
+
+		private IEnumerator waitForSpawner(List<Loot> drop, Vector3 position)
+		{
+			ObjectSpawner spawner;
+			while ((spawner = availableLootEnemySpawner) == null)
+				yield return null;
+			spawner.Spawn(drop, position);
 		}
 
 		public void LootPickpocket(Fighter fighter, FighterHero hero)
 		{
 			var enemy = fighter as FighterEnemy;
-			var spawner = availableLootEnemySpawner;
 
-			// Also returns when the fighter is not an enemy but not null, enemy.Level throws.
-			if (fighter == null || hero == null)
+			// Also returns when the fighter is not an enemy.
+			if (enemy == null || hero == null)
 				return;
 
-			spawner.Spawn(lootFactory.EnemyPickpocket(enemy.Level), hero.transform.position + Vector3.up + Vector3.right);
+			spawnEnemyLoot(lootFactory.EnemyPickpocket(enemy.Level), hero.transform.position + Vector3.up + Vector3.right);
 		}
 
 		protected override void OnDestroy()
