@@ -748,7 +748,7 @@ namespace Combat
 				}
 
 				// VFX
-				Fx.OnActionHit(fighter, currMainTarget, hit, dodge.success);
+				Fx.OnActionHit(fighter, target, hit, dodge.success);
 			}
 
 			// Lifesteal
