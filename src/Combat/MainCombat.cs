@@ -57,11 +57,10 @@ namespace Combat
                     actionFx.Background = Instantiate(paralax);
                     actionFx.Background.transform.position = Vector3.zero;
 
-                    if (paralax.Flip != null)
+                    if (actionFx.Background.Flip != null)
                     {
-                        // The flip is applied to the prefab, not to the instance made just above,
-                        // so it takes effect only for later instances.
-                        paralax.Flip.SetScaleX(combatManager.CurrStageData.FlipEnvironment ? -1 : 1);
+                        // The flip is applied to the instance made just above.
+                        actionFx.Background.Flip.SetScaleX(combatManager.CurrStageData.FlipEnvironment ? -1 : 1);
                     }
                 }
             }
