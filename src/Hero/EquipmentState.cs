@@ -99,7 +99,7 @@ namespace Hero
 				var bestLevel = 0; 
 				foreach(var pair in State)
 				{
-					if(EquipmentHelper.IsArmor(pair.Key) 
+					if(EquipmentHelper.IsArmor(pair.Key, true)
 						&& pair.Value.Owned
 						&& pair.Value.Level> bestLevel)
 					{
