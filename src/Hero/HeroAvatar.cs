@@ -135,7 +135,10 @@ namespace Hero
 			{
 				skin.Apply(anim);
 			}
-			updateAlert();
+			if (alertState != null)
+			{
+				updateAlert();
+			}
 		}
 
 		private void onEarnSkillPoints()
