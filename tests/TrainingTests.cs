@@ -209,6 +209,13 @@ namespace Game.Tests
 			Camp();
 			GameHost.Click("MainTraining/UI/Lobby/Melee/ButtonUnlock");
 			Begin(MainStats.Melee);
+			// a second blow to the side the first swing faces chains into the third swing
+			var anim = GameHost.Scene.Container.Resolve<HeroMelee>().Hero.Anim;
+			GameHost.Key(KeyCode.RightArrow);
+			Assert.False(anim.FlipX);
+			GameHost.Key(KeyCode.RightArrow);
+			for (int i = 0; i < 60 && !anim.IsPlaying("trainAttackMelee3"); i++) GameHost.Frames();
+			Assert.True(anim.IsPlaying("trainAttackMelee3"));
 			var m = GameHost.Scene.Container.Resolve<TrainingMelee>();
 			Parry(60 * 60, () => m.StatsGained > 0);
 			Assert.True(m.StatsGained > 0);

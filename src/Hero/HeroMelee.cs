@@ -30,8 +30,8 @@ namespace Hero
 
 		private void handleAttack(string key)
 		{
-			handleAttackX(key, "Right", hero.Anim.FlipX, Combat.Direction.Front, "SwingShort" + 1);
-			handleAttackX(key, "Left", !hero.Anim.FlipX, Combat.Direction.Back, "SwingShort" + 2);
+			handleAttackX(key, "Right", !hero.Anim.FlipX, Combat.Direction.Front, "SwingShort" + 1);
+			handleAttackX(key, "Left", hero.Anim.FlipX, Combat.Direction.Back, "SwingShort" + 2);
 			handleAttackY(key);
 		}
 
