@@ -16,7 +16,7 @@ namespace Hero
 		/// term.
 		/// </summary>
 		public static string		GetNameTerm(ItemId	id) { return IsRing(id) ? "Equipment/Name/" + id : ("Items/Name/" + GetCategory(id) + "/" + id); }
-		public static string		GetDescTerm(ItemId	id) { return IsRing(id) ? "Equipment/DeDescriptionscri/" + id : ("Items/Description/" + GetCategory(id) + "/" + id); }
+		public static string		GetDescTerm(ItemId	id) { return IsRing(id) ? "Equipment/Description/" + id : ("Items/Description/" + GetCategory(id) + "/" + id); }
 		
 		
 		static SpritePool itemSrites;
