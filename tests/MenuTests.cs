@@ -17,11 +17,12 @@ namespace Game.Tests
 		[Fact]
 		public void ASavedSlotContinuesInTownWithItsState_AnEmptyOneStartsHeroCreation()
 		{
-			float money = SaveGame(1, "Aria");
+			float money = SaveGame(1, "Aria", () => GameStats.Set(GameStatsId.TotalGameTime.Str(), 90000f));
 			SaveSystem.CleanSlot(0); // slot 0 left empty
 			Title();
 			var slot = Slot(1);
 			Assert.Equal("Aria", ((Text)Field(slot, "heroName")).text); // the slot shows its hero
+			Assert.Equal("25h 00m", ((Text)Field(slot, "timePlayed")).text); // and its whole play time, past a day
 			Assert.True(((GameObject)Field(slot, "content")).activeSelf);
 			Assert.False(((GameObject)Field(Slot(0), "content")).activeSelf);
 

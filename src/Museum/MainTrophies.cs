@@ -180,7 +180,7 @@ namespace Museum
 				else if(gameStatId == GameStatsId.TotalGameTime)
 				{
 					TimeSpan t = TimeSpan.FromSeconds(GameStats.Get(gameStatId));
-					stats[n].Value.text = string.Format("{0:D2}h {1:D2}m", t.Hours, t.Minutes);
+					stats[n].Value.text = string.Format("{0:D2}h {1:D2}m", (int)t.TotalHours, t.Minutes);
 				}
 				else if(gameStatId == GameStatsId.TotalSuperCritic)
 				{

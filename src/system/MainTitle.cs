@@ -91,8 +91,8 @@ namespace system {
             // Throws if a save lacks the total game time entry in "gameStats".
             float totalGame = SaveSystem.LoadDictionaryFromSlot<string, float>("gameStats", slot.SlotIndex)[GameStatsId.TotalGameTime.Str()];
             TimeSpan game   = TimeSpan.FromSeconds(totalGame);
-            // Hours is the hours component only, so 90000 seconds (25h) shows as "01h 00m".
-            string gameTime = string.Format("{0:D2}h {1:D2}m", game.Hours, game.Minutes);
+            // Whole hours, days included, so 90000 seconds shows as "25h 00m".
+            string gameTime = string.Format("{0:D2}h {1:D2}m", (int)game.TotalHours, game.Minutes);
             var soulSkin    = new AnimationSpine.SoulSkin();
             soulSkin.SlotState = SaveSystem.LoadDictionaryFromSlot<string, TorsaRen.Animation.SlotState>("heroSkin", slot.SlotIndex);
             slot.SetInfo(heroName, xpHero.Level, gameTime, soulSkin);
