@@ -19,7 +19,7 @@ public class OutlineConsistency : MonoBehaviour
         this.valueOrigin = new Vector2[this.outlines.Length];
         for (int i = 0; i < this.outlines.Length; i++)
         {
-            this.valueOrigin[i] = this.outlines[i].effectDistance;
+            this.valueOrigin[i] = this.outlines[i].effectDistance * transform.localScale.x;
         }
     }
 
