@@ -102,6 +102,7 @@ public class PetCatchManager : SGBehaviour
 
     private void onSwitchTarget()
     {
+        melodyIndex = 0;
         UI.HeartsUpdate(targetControler.CurrTarget);
     }
 
