@@ -90,8 +90,8 @@ public class ScoreEntry : SGUIElement
     private IEnumerator LoadSteamAvatarTexture(LeaderboardsScoreEntry entry)
     {
         var steamLeaderboards = SteamMainBase<SteamLeaderboardsMain>.Instance;
-        // Skips the loop when no avatar texture is set for this entry.
-        var isAvatarLoaded = !steamLeaderboards.IsAvatarTextureSet(entry);
+        // Polls until an avatar texture is available for this entry.
+        var isAvatarLoaded = false;
         while (!isAvatarLoaded)
         {
             // Each retry destroys the texture it made before, so failed polls do not pile up
