@@ -254,6 +254,10 @@ namespace TorsaRen
         /// </summary>
         private void Update()
         {
+	        // Presses are read here because FixedUpdate may not run on the frame of the press.
+	        if (mouseControl == MouseControl.DragAndDrop && Input.GetMouseButtonDown (0) && UISettings.UIClearAndUnpaused ())
+		        mouseOrigin = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y));
+
 	        transform.Translate (moveForce * moveSpeed * SGTime.SmoothScaled);
 
 	        Vector3 clampPos = transform.position;
