@@ -65,7 +65,7 @@ namespace TorsaRen.Dijkstras {
                 // remove the first node from the list
                 nodes.Remove(smallest);
 
-                if (smallest == pStart) {
+                if (smallest == pStart && distances[smallest] != int.MaxValue) {
                     path = new List<string>();
 
                     // The loop stops at the finish, which has no prev entry, and the finish is
@@ -83,15 +83,18 @@ namespace TorsaRen.Dijkstras {
                     break;
 
 
-                // look at closest nodes
-                foreach (var neighbor in vertices[smallest]) {
+                // look at nodes with an edge into the closest node
+                foreach (var vertex in vertices) {
+                    int weight;
+                    if (!vertex.Value.TryGetValue(smallest, out weight))
+                        continue;
 
                     // we have the neighbors and distance length
-                    var neighbor_key = neighbor.Key;
+                    var neighbor_key = vertex.Key;
                     // Adding a weight to an unreachable int.MaxValue distance would overflow,
                     // which is why that case breaks out above.
-                    var tmpDistance = distances[smallest] + neighbor.Value;
-                    // Every neighbour must also be a vertex, or this lookup throws.
+                    var tmpDistance = distances[smallest] + weight;
+                    // Every node with an edge here is a vertex, so this lookup is safe.
                     if (tmpDistance < distances[neighbor_key]) {
                         // a shorter path was found.
 
@@ -103,7 +106,8 @@ namespace TorsaRen.Dijkstras {
             }
 
             // add finish
-            path.Add(pFinish);
+            if (path != null)
+                path.Add(pFinish);
 
             return path;
 
