@@ -11,10 +11,10 @@ namespace TorsaRen.GraphEditor {
             Debug.Log(pos);
             Gizmos.DrawRay(pos, direction);
 
-            // This overload turns the head strokes about Z, while the colored one turns them about
-            // Y, so the two heads lie in different planes.
-            Vector3 right = Quaternion.LookRotation(direction) * Quaternion.Euler(0.0f, 0.0f, 180 + arrowHeadAngle) * new Vector3(0.0f, 0.0f, 1.0f);
-            Vector3 left = Quaternion.LookRotation(direction) * Quaternion.Euler(0.0f, 0.0f, 180 - arrowHeadAngle) * new Vector3(0.0f, 0.0f, 1.0f);
+            // This overload turns the head strokes about Y, like the colored one, so the two heads
+            // lie in the same plane.
+            Vector3 right = Quaternion.LookRotation(direction) * Quaternion.Euler(0.0f, 180 + arrowHeadAngle, 0.0f) * new Vector3(0.0f, 0.0f, 1.0f);
+            Vector3 left = Quaternion.LookRotation(direction) * Quaternion.Euler(0.0f, 180 - arrowHeadAngle, 0.0f) * new Vector3(0.0f, 0.0f, 1.0f);
             Gizmos.DrawRay(pos + direction, right * arrowHeadLength);
             Gizmos.DrawRay(pos + direction, left * arrowHeadLength);
         }
