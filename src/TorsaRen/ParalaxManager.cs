@@ -79,7 +79,7 @@ namespace TorsaRen
 		private Tweener scrollToOrigin(LayerData layer, Vector2 offsetRatio, float duration, TweenCallback callback)
 		{
 			var layerObj = layer.obj;
-			DOTween.Kill( layerObj ); 
+			DOTween.Kill( layerObj.transform ); 
 			// Example: origin x 2, moveRatio 0.5, offsetRatio.x 1, margin 1.5 gives a start at x
 			// 2.75, then an eased move back to 2.
 			float offsetX = layerObj.Display.PosOrigin.x + layer.moveRatio * offsetRatio.x * margin;
@@ -113,9 +113,9 @@ namespace TorsaRen
 				float offsetY = layer.obj.Display.PosOrigin.y + layer.moveRatio * offsetYRatio * margin;
 
 				Vector3 posA = new Vector3(offsetX, offsetY, t.position.z);
-				// posB mirrors only the X of posA, including its origin part, and keeps the
-				// current Y. With durationY given, DOMoveY therefore goes to the Y it already has.
-				Vector3 posB = new Vector3(-offsetX, t.position.y, t.position.z);
+				// posB mirrors posA about the origin on both axes, so the layer oscillates
+				// around its origin.
+				Vector3 posB = new Vector3(2f * layer.obj.Display.PosOrigin.x - offsetX, 2f * layer.obj.Display.PosOrigin.y - offsetY, t.position.z);
 				t.position = posA;
 
 				// -1 means "use durationX for both axes".
