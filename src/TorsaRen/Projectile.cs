@@ -203,6 +203,7 @@ namespace TorsaRen
         {
             movement = Movement.ToTarget;
             this.target = target;
+            prevDistanceTarget = float.MaxValue;
             targetTransform = trackTargetWithTransform;
             Speed = speed;
             enabled = true;
@@ -220,6 +221,7 @@ namespace TorsaRen
         public Projectile Fire(float angle, float speed)
         {
             this.movement = Movement.Angular;
+            prevDistanceTarget = float.MaxValue;
             this.Speed = speed;
             this.enabled = true;
             this.Angle = new Vector3(0f, 0f, angle);
@@ -237,6 +239,7 @@ namespace TorsaRen
             // Angle is not updated here, so applyAngleToSprite keeps the previous angle.
             movement = Movement.Elipse;
             this.target = target;
+            prevDistanceTarget = float.MaxValue;
             this.enabled = true;
             this.force = force;
             this.forceCounter = forceCounter;
