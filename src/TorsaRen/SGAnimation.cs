@@ -522,7 +522,7 @@ namespace TorsaRen {
 			// once even on a looping animation.
 			if(CompleteCallback != null) {
 				CompleteCallback();
-				AnimationState.Complete -= handleComplete;
+				track.Complete -= handleComplete;
 			}
 		}
 
@@ -622,9 +622,9 @@ namespace TorsaRen {
 					// A looping entry wraps with modulo, which keeps the result in 0..1. A
 					// one-shot entry can go past 1 once its track time passes the duration.
 					if(te != null && te.Loop)
-						return (trackEntry.TrackTime % d) / d;
+						return (te.TrackTime % d) / d;
 					else
-						return trackEntry.TrackTime / d;
+						return te.TrackTime / d;
 					
 				} else
 					return 0;
