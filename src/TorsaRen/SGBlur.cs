@@ -26,6 +26,7 @@ namespace TorsaRen {
 		/// </summary>
 		public bool Enabled{
 			get{ 
+				initialize();
 				return  image.enabled;
 			}
 
