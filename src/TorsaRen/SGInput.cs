@@ -271,11 +271,25 @@ namespace TorsaRen
         /// <returns>TRUE if this input is in the up state</returns>
         public static bool GetUp(string id)
         {
-            for (int i = 0; i < bindingKey[id].Length; i++)
+            if (bindingKey.ContainsKey(id))
             {
-                if (Input.GetKeyUp(bindingKey[id][i]))
+                for (int i = 0; i < bindingKey[id].Length; i++)
                 {
-                    return true;
+                    if (Input.GetKeyUp(bindingKey[id][i]))
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            if (bindingMouse.ContainsKey(id))
+            {
+                for (int i = 0; i < bindingMouse[id].Length; i++)
+                {
+                    if (Input.GetMouseButtonUp((int)bindingMouse[id][i]))
+                    {
+                        return true;
+                    }
                 }
             }
 
