@@ -63,8 +63,8 @@ namespace TorsaRen
 
         public static void SlowMotion(float timeScale, float duration, float smoothOnDuration = 0f, float smoothOffDuration = 0f, Ease easeOn = Ease.OutCubic, Ease easeOff = Ease.InCubic)
         {
-            // This only logs. With on plus off at or above duration the off ramp's delay goes to
-            // zero or below, so the ramps overlap.
+            // This only logs. With on plus off at or above duration the off ramp starts before
+            // the on ramp ends, so the ramps overlap.
             if ((smoothOnDuration + smoothOffDuration) >= duration)
             {
                 Debug.Log("SlowMotion:: smooth duration should not be inferior or equal to slow motion duration");
@@ -86,11 +86,11 @@ namespace TorsaRen
                 DOTween.To(() => Scale, delegate (float x) {
                     Scale = x;
                 }, timeScale, smoothOnDuration).SetEase<TweenerCore<float, float, FloatOptions>>(easeOn).SetUpdate<TweenerCore<float, float, FloatOptions>>(true).SetId<TweenerCore<float, float, FloatOptions>>(TweenId + 1);
-                // The off ramp waits out the hold. For duration 2, on 0.5 and off 0.5 it waits 1
-                // s, so both ramps finish at 2 s.
+                // The off ramp waits out the on ramp and the hold. For duration 2, on 0.5 and off
+                // 0.5 it waits 1.5 s, so it finishes at 2 s.
                 DOTween.To(() => Scale, delegate (float x) {
                     Scale = x;
-                }, 1f, smoothOffDuration).SetEase<TweenerCore<float, float, FloatOptions>>(easeOff).SetUpdate<TweenerCore<float, float, FloatOptions>>(true).SetId<TweenerCore<float, float, FloatOptions>>(TweenId + 2).SetDelay<TweenerCore<float, float, FloatOptions>>(duration - smoothOnDuration - smoothOffDuration);
+                }, 1f, smoothOffDuration).SetEase<TweenerCore<float, float, FloatOptions>>(easeOff).SetUpdate<TweenerCore<float, float, FloatOptions>>(true).SetId<TweenerCore<float, float, FloatOptions>>(TweenId + 2).SetDelay<TweenerCore<float, float, FloatOptions>>(duration - smoothOffDuration);
             }
         }
 
