@@ -76,6 +76,7 @@ namespace Game.Tests
 			c.Resolve<Money>().Increase(1234f);
 			c.Resolve<XpHero>().Increase(150f);
 			c.Resolve<HeroState>().IncreaseStats(MainStats.Range, 10);
+			HeroState.Name = "Ann \"Red\" Lee"; // a name typed with quotes
 			float money = c.Resolve<Money>().Value, xp = c.Resolve<XpHero>().Value;
 			int range = c.Resolve<HeroState>().GetStats(MainStats.Range);
 			SaveSystem.SetCurrentSlot(3);
@@ -89,6 +90,7 @@ namespace Game.Tests
 			Assert.Equal(xp, c.Resolve<XpHero>().Value);
 			Assert.Equal(2, c.Resolve<XpHero>().Level);
 			Assert.Equal(range, c.Resolve<HeroState>().GetStats(MainStats.Range));
+			Assert.Equal("Ann \"Red\" Lee", HeroState.Name);
 		}
 
 		/// <summary>Boots the scene and runs the boot chain (audio, hero menu, leaderboard, map) back to it.</summary>

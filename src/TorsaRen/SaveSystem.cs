@@ -318,7 +318,7 @@ namespace TorsaRen
 
             foreach (KeyValuePair<K, V> kvp in dictionary)
             {
-                jsonDictionary += "{\"" + TagKey + "\":" + formatData(id, kvp.Key.ToString(), true);
+                jsonDictionary += "{\"" + TagKey + "\":" + formatData(id, kvp.Key, true);
                 jsonDictionary += ", \"" + TagValue + "\":" + formatData(id, kvp.Value, true) + "}";
 
                 nb++;
@@ -350,7 +350,7 @@ namespace TorsaRen
                 || value.GetType() == typeof(double) || value.GetType() == typeof(char)
                 || value.GetType() == typeof(string) || value.GetType() == typeof(bool))
             {
-                data = prefix + "\"" + value.ToString() + "\"";
+                data = prefix + "\"" + value.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
             }
             else if (value is Enum)
             {
