@@ -35,7 +35,8 @@ namespace TorsaRen {
             // turn off.
             c.Set(1, duration);
             c.Start();
-            // This handler is added without removing it first, unlike the ones below.
+            // This handler is removed before it is added, like the ones below.
+            c.Complete -= onComplete;
             c.Complete += onComplete;
             if (status[id].OnApply != null) {
                 // Removing before adding keeps the per-status callbacks to one subscription,
