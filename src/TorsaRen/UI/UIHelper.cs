@@ -55,7 +55,7 @@ namespace TorsaRen.UI
             {
                 // The curve is sampled from 0 to 1 across the row and scaled by interval.y. A
                 // single element keeps firstPos.y.
-                float yCurve = nbElements == 0 ? firstPos.y : yLayout.Get(((float)i / (float)nbElements), 1, interval.y, 0, string.Empty, 0);
+                float yCurve = nbElements == 0 ? 0f : yLayout.Get(((float)i / (float)nbElements), 1, interval.y, 0, string.Empty, 0);
                 Vector2 pos = firstPos + new Vector2(i * interval.x, yCurve);
                 float rot = (nbElements == 0 ? 0 : rotationLeft - rotationDiff * i);
 
