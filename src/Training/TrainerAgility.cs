@@ -20,8 +20,8 @@ namespace Training
     public bool Switched { get; private set; }
     public Vector2 Center
     {
-      // Unlike HeroTraining.Center, this adds localScale.y instead of multiplying it.
-      get { return new Vector2(transform.position.x, transform.position.y + 2.34f + transform.localScale.y); }
+      // Like HeroTraining.Center, this multiplies the offset by localScale.y.
+      get { return new Vector2(transform.position.x, transform.position.y + 2.34f * transform.localScale.y); }
     }
 
     protected override void Start()
