@@ -252,6 +252,7 @@ namespace Training
                 target.ForceDisappear();
             }
             forgetAllTarget();
+            DOTween.Kill("TweenDelayedCallSpawn");
             wave.Start();
         }
 
@@ -307,6 +308,7 @@ namespace Training
             extentPool.Clear();
             rotatePool.Clear();
             rollPool.Clear();
+            DOTween.Kill("TweenDelayedCallSpawn");
             wave.Stop();
         }
 
