@@ -210,7 +210,7 @@ namespace heroMenu
                 derived["Armor"].Focus( hero.EquipStats.ArmorSetProtection(btn.Id.Part, level) - hero.EquipStats.ArmorSetProtection(string.Empty, -1));
             }
 
-            infoDesc.gameObject.SetActive(true);
+            infoDesc.gameObject.SetActive(isRing || slot == "Weapon");
             titlePopupContent.Appear(EquipmentHelper.GetNameTerm(btn.Id.Attachment), position: btn.Rect.localPosition + Vector3.up * 30);
             if (isRing)
             {
