@@ -39,7 +39,7 @@ public class EndlessState
     public int DefaultStageIndexSeen => 0;
 
     /// <summary>0 to 4</summary>
-    public int CurrStage => StageIndex%5;
+    public int CurrStage => StageIndex%EndlessData.Step;
 
     /// <summary>
     /// Return shell type (A for the first five stages of every ten, B otherwise)
@@ -332,7 +332,7 @@ public class EndlessView : SGUIElement
         // A gain is only animated for the shell of the stage just cleared, not redrawn from
         // scratch.
         bool inc = state.StageIndexNew < state.StageIndex;
-        int ima = state.StageIndexNew%5;
+        int ima = state.StageIndexNew%EndlessData.Step;
 
         if (inc) {
             shells[ima].PopProgress(ima);
