@@ -34,7 +34,7 @@ namespace resources {
 
         public static float GetAbsolute(float price, CurrencyId inCurrency) {
             // Each tier is worth 1000 of the one below: 2 at tier 2 is 2,000,000.
-            return price * Mathf.Pow(1000, (int)inCurrency);
+            return price * Mathf.Pow(Currency.Step, (int)inCurrency);
         }
 
         public static float GetAbsolute(this Relative relative) {
@@ -55,8 +55,8 @@ namespace resources {
         public static Relative GetRelative(this float value) {
             Relative currentValue = new Relative(value, 0);
             // Divides by 1000 until under 1000 or at the top tier: 1500 becomes 1.5 at tier 1.
-            while (currentValue.Value >= 1000 && currentValue.Currency < Currency.Nb - 1) {
-                currentValue.Value /= 1000;
+            while (currentValue.Value >= Currency.Step && currentValue.Currency < Currency.Nb - 1) {
+                currentValue.Value /= Currency.Step;
                 currentValue.Currency++;
             }
             return currentValue;
