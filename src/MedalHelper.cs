@@ -47,7 +47,7 @@ public static class MedalHelper
     }
 
     /// <summary>
-    /// Passing -1 to GetRequirementCombos throws, since arrays don't support negative indexes.
+    /// -1 makes GetRequirementCombos use the current combo grade, the one Rank gives.
     /// </summary>
     public static int Requirement(MedalId id, Hero.MainStats stats) => id == MedalId.Mission ? TrainingMedalData.GetRequirementMission(Rank(id, stats)) : TrainingMedalData.GetRequirementCombos(stats + id.Str(), -1);
 }
