@@ -93,7 +93,7 @@ namespace Combat
 
 		public void LootEnemy(FighterEnemy enemy)
 		{
-			spawnEnemyLoot(lootFactory.EnemyDrop(enemy.Level), (enemy as Fighter).transform.position + Vector3.up);
+			spawnEnemyLoot(lootFactory.EnemyDrop(enemy.Level), enemy.transform.position + Vector3.up);
 		}
 
 		private void spawnEnemyLoot(List<Loot> drop, Vector3 position)
