@@ -93,19 +93,13 @@ namespace Combat
 
 		public void LootEnemy(FighterEnemy enemy)
 		{
-			spawnEnemyLoot(lootFactory.EnemyDrop(enemy.Level), enemy.transform.position + Vector3.up);
+			StartCoroutine(spawnEnemyLoot(lootFactory.EnemyDrop(enemy.Level), enemy.transform.position + Vector3.up));
 		}
 
-		private void spawnEnemyLoot(List<Loot> drop, Vector3 position)
-		{
-			var spawner = availableLootEnemySpawner;
-			if (spawner == null)
-				StartCoroutine(waitForSpawner(drop, position));
-			else
-				spawner.Spawn(drop, position);
-		}
-
-		private IEnumerator waitForSpawner(List<Loot> drop, Vector3 position)
+		/// <summary>
+		/// Runs at once up to its first wait, so a free spawner takes the drop in the same frame.
+		/// </summary>
+		private IEnumerator spawnEnemyLoot(List<Loot> drop, Vector3 position)
 		{
 			ObjectSpawner spawner;
 			while ((spawner = availableLootEnemySpawner) == null)
@@ -121,7 +115,7 @@ namespace Combat
 			if (enemy == null || hero == null)
 				return;
 
-			spawnEnemyLoot(lootFactory.EnemyPickpocket(enemy.Level), hero.transform.position + Vector3.up + Vector3.right);
+			StartCoroutine(spawnEnemyLoot(lootFactory.EnemyPickpocket(enemy.Level), hero.transform.position + Vector3.up + Vector3.right));
 		}
 
 		protected override void OnDestroy()
