@@ -88,16 +88,14 @@ public class MuseumNotif : SGUIElement
 		// Running is cleared before the next queued call runs, so that call passes canPop and
 		// starts straight away instead of being queued again.
 		Running = false;
+		Disable();
 
 		if (queue.Count > 0)
 		{
-			// The queued call runs before Disable(), so the new toast's Enable() ends up undone by
-			// the Disable that follows.
+			// The queued call runs after Disable(), so the new toast's Enable() shows it.
 			queue[0].Invoke();
 			queue.RemoveAt(0);
 		}
-
-		Disable();
 	}
 
 	private bool isTrophy(Type t)

@@ -175,6 +175,8 @@ namespace Game.Tests
 			Assert.Contains(logs, l => l.Contains("UnlockAchievement(Coin1)"));
 			Assert.Equal(1f, GameStats.Get(GameStatsId.Trophy.Str() + TrophyId.Coin2));
 			Assert.True(MuseumNotif.Running);
+			GameHost.Seconds(2); // the lost child's toast closes: the queued Coin2 toast shows
+			Assert.True(MuseumNotif.Running && MuseumNotif.Instance.gameObject.activeSelf);
 		}
 
 		[Fact]
