@@ -136,7 +136,6 @@ namespace TorsaRen
 			// out as free.
 			instance.SetActive(true);
 			instance.transform.position = pos;
-			ps.Play();
 			// Restores the prefab scale recorded in the instance's Awake, so earlier scaling does
 			// not carry over.
 			SGExtParticleSystem.SetScale(ps, instance.GetComponent<ParticleSelfManager>().ScaleOrigin);
@@ -146,7 +145,7 @@ namespace TorsaRen
 			foreach(ParticleSystem part in partis)
 			{
 				var main = part.main;
-				// Set after Play() was already called.
+				// Set before Play() below, which starts with this delay.
 				main.startDelay = delay;
 				var renderer = part.GetComponent<Renderer>();
 				// Renderers already on a layer whose name starts with "particles" keep it unless
@@ -155,6 +154,7 @@ namespace TorsaRen
 				    || overrideLayer)
 					renderer.sortingLayerName = layer != string.Empty ? layer : "particles1";
 			}
+			ps.Play();
 			
 			return ps;
 		}
