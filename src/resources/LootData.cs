@@ -97,7 +97,7 @@ namespace resources
         }
         public Couple Get(LootSource src, LootType type)
         {
-            // Throws if the source lacks that loot type, as Frog has no Xp.
+            // Throws if the source lacks that loot type, as Catch has no Xp.
             return resourceNbLoot[src][type];
         }
     }
