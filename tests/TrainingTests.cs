@@ -136,7 +136,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Agility as a player plays it: on each attack of the trainer, the dodge key away from it (Down for high,
-		/// Up for low, towards him for a front attack), until the frames run out or until is true.</summary>
+		/// Up for low, away from him for a front attack), until the frames run out or until is true.</summary>
 		static void Dodge(int frames, Func<bool> until)
 		{
 			var trainer = GameHost.Scene.Container.Resolve<TrainerAgility>();

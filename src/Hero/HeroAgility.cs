@@ -94,8 +94,8 @@ namespace Hero
         #region dodge
         if (SGInput.GetDown("Right", true))
         {
-          // Only the arrow key that points toward the trainer triggers a front dodge, which
-          // depends on the switched side.
+          // Only the arrow key that points away from the trainer triggers a front dodge, which
+          // depends on the switched side: the trainer stands to the right until switched.
           if (switched)
           {
             dodge("dodgeFront");
@@ -110,7 +110,8 @@ namespace Hero
         }
         else if (SGInput.GetDown("Up", true))
         {
-          // Up and Down are mapped to the opposite dodge animations.
+          // Up and Down are mapped to the opposite dodge animations: each key moves away from
+          // the attack that the animation is named after.
           dodge("dodgeDown");
         }
         else if (SGInput.GetDown("Down", true))
